@@ -1,0 +1,53 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Cyvalio.Engine.Core.System.Command
+{
+    /// <summary>
+    /// Deletes a scene by instance name through the scene manager, retried until the deletion
+    /// reports success.
+    /// </summary>
+    class DeleteSceneCommand : AbstractCommand
+    {
+        private string _scene_name;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DeleteSceneCommand"/> class.
+        /// </summary>
+        /// <param name="scene_instance_name">Scene instance_name.</param>
+        public DeleteSceneCommand(string scene_instance_name)
+        {
+            _scene_name = scene_instance_name;
+            _requirement_param = scene_instance_name;
+            _name = COMMAND.DELETE_SCENE;
+            _requirements = new List<COMMAND_REQUIREMENT>();
+            _requirements.Add(COMMAND_REQUIREMENT.SCENE_NAME);
+        }
+
+        /// <summary>
+        /// Executes the command.
+        /// </summary>
+        public override bool execute()
+        {
+            if (!_executed)
+            {
+                // A false result leaves _executed unset, so the queue keeps retrying until
+                // deleteScene succeeds.
+                bool result = Main.scene_manager.deleteScene(_scene_name);
+                if (result)
+                {
+                    _success = true;
+                    _executed = true;
+                    return true;
+                }
+                else return false;
+            }
+            else return false;
+        }
+
+        public override List<COMMAND_REQUIREMENT> getRequirements()
+        {
+            return new List<COMMAND_REQUIREMENT>(_requirements);
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+using System.Xml;
+
+using Assets.Scripts.Com.Cyvalio.Game.Data;
+
+public class CreditsScrolling : MonoBehaviour {
+
+	Vector3 pos;
+	UILabel credits_text;
+	public int n=0;
+	void OnEnable () {
+		XmlDocument credit = new XmlDocument();
+		TextAsset textAsset = (TextAsset)Resources.Load ("credits", typeof(TextAsset));
+		credit.LoadXml(textAsset.text);
+		
+		
+		credits_text = GetComponent<UILabel>();
+		var comDetail = credit.SelectNodes("root/company");
+		foreach (XmlElement t in comDetail)
+		{
+			
+			// Each company element overwrites the text, so only the last company's credits remain.
+			credits_text.text = t.GetAttribute("name");
+			var titleList = t.SelectNodes("title");
+			
+			foreach (XmlElement x in titleList)
+			{
+				credits_text.text += "\n\n"+x.GetAttribute("name");
+				
+				var groups = x.SelectNodes("group");
+				
+				foreach (XmlElement g in groups)
+				{
+					var employees = g.SelectNodes("employee");
+					foreach (XmlElement em in employees)
+					{
+						credits_text.text += "\n"+em.GetAttribute("name");
+					}
+					
+				}
+			}
+			
+			
+		}
+
+		pos = transform.localPosition;
+
+		// Places the label one half-height plus 100 below the origin; each further step of n adds
+		// a full height plus 100, so copies can be stacked.
+		pos.y = GetComponent<UIWidget> ().localSize.y / 2f * -1f;
+		pos.y -= 100;
+		for(int i=0; i<n;i++){
+			pos.y -= GetComponent<UIWidget> ().localSize.y;
+			pos.y -= 100;
+		}
+		transform.localPosition = pos;
+
+
+		// The collider is sized to match the label after the text is filled in.
+		Vector3 _NewColliderSize = new Vector3();
+		_NewColliderSize.x = GetComponent<UIWidget>().localSize.x;
+		_NewColliderSize.y = GetComponent<UIWidget>().localSize.y;
+		_NewColliderSize.z = 0;
+		GetComponent<BoxCollider>().size = _NewColliderSize ;
+
+	}
+
+	void FixedUpdate () {
+		pos = transform.position;
+
+		// The credits move in world space at one tenth of a unit per second.
+		pos.y += Time.deltaTime / 10;
+		transform.position = pos;
+	}
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+
+}

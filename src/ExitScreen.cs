@@ -1,0 +1,62 @@
+using UnityEngine;
+using Assets.Scripts.Com.Cyvalio.Game.Data;
+/**
+ * This class handles functioning of Exit Page 
+ */
+public class ExitScreen : MonoBehaviour {
+
+
+	public GameObject YesButton;
+	public GameObject NoButton;
+
+
+	/**
+	 * Button containing Yes on exit page
+	 * @var UIButton
+	 */
+	UIButton _yesButton;
+
+	/**
+	 * Button containing No on exit page
+	 * @var UIButton
+	 */
+	UIButton _noButton;
+
+	public string yes = "yes";
+	public string no = "no";
+
+	/**
+	 * Called when the object is enabled
+	 * Assign _yesButton and _noButton 
+	 * This also handles events associated with the buttons
+	 */
+	void OnEnable ()
+	{
+
+		_yesButton = YesButton.GetComponent<UIButton> ();
+		_noButton = NoButton.GetComponent<UIButton> ();
+		EventDelegate ED1 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
+		// The button passes this string to ExitButtonClicked as its single argument.
+		EventDelegate.Parameter para1 = new EventDelegate.Parameter (this, yes);
+		ED1.parameters [0] = para1;
+		_yesButton.onClick.Add (ED1);
+
+		EventDelegate ED2 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
+		EventDelegate.Parameter para2 = new EventDelegate.Parameter (this, no);
+		ED2.parameters [0] = para2;
+		_noButton.onClick.Add (ED2);
+	}
+
+
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class PoliceCutSceneScopeAnimation : MonoBehaviour {
+
+	/// <summary>
+	/// Sets the Animator speed to zero, freezing it on the current frame; it stays frozen until
+	/// speed is set again.
+	/// </summary>
+	public void StopAnimation(){
+		Animator anim = gameObject.GetComponent<Animator>();
+		anim.speed = 0;
+	}
+}

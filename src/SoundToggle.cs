@@ -1,0 +1,93 @@
+using UnityEngine;
+
+public class SoundToggle : MonoBehaviour {
+
+	// Use this for initialization
+
+	void Start () 
+	{
+
+	}
+	// Update is called once per frame
+
+	void Update () 
+	{
+
+	}
+    public UISlider volumeSlider;
+    public void ToggleSound()
+    {
+        if(volumeSlider != null)
+        {
+            // Exact float comparison: only a slider at exactly 1 takes this branch.
+            if(volumeSlider.value == 1)
+            {
+                foreach(UIToggle togs in GetComponents<UIToggle>())
+                {
+                    // Toggles are told apart by the activeSprite's ToString text, which is "name
+                    // (Type)" for a Unity object.
+                    if(togs.activeSprite.ToString() == "Sound On (UISprite)")
+                    {
+                        togs.value = false;
+                    } 
+                    else
+                    {
+                        togs.value = true;
+                    }
+                }
+            }
+            else
+            {
+                foreach(UIToggle togs in GetComponents<UIToggle>())
+                {
+                    if(togs.activeSprite.ToString() == "Sound On (UISprite)")
+                    {
+                        togs.value = true;
+                    } 
+                    else
+                    {
+                        togs.value = false;
+                    }
+                }
+            }
+        }
+        // Volume follows the first UIToggle on this object after the toggles are set.
+        dis();
+    }
+
+    public void KeepSound()
+    {
+        if(volumeSlider != null)
+        { 
+            // Any slider value other than 1 leaves the toggles unchanged.
+            if(volumeSlider.value == 1)
+            {
+                foreach(UIToggle togs in GetComponents<UIToggle>())
+                {
+                    if(togs.activeSprite.ToString() == "Sound On (UISprite)")
+                    {
+                        togs.value = false;
+                    } 
+                    else
+                    {
+                        togs.value = true;
+                    }
+                }
+            }
+        }
+    }
+
+    public void dis()
+    {
+        UIToggle uiToggle = this.GetComponent<UIToggle>();
+        // On applies the NGUI sound volume; off sends 0.
+        if(uiToggle.value == true)
+        {
+            CaseFilesGUI.instance.VolumeChange(NGUITools.soundVolume);
+        }
+        else
+        {
+            CaseFilesGUI.instance.VolumeChange(0);
+        }
+    }
+}
