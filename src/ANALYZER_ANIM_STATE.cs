@@ -1,5 +1,5 @@
 /// <summary>
-/// Values run 0 to 5 in declaration order; reordering members renumbers them.
+/// Values run 0 to 6 in declaration order; reordering members renumbers them.
 /// </summary>
 public enum ANALYZER_ANIM_STATE
 {
@@ -8,5 +8,6 @@ public enum ANALYZER_ANIM_STATE
     NOTICE_BOARD_TO_ANALYZER,
     ANALYZER_TO_NOTICE_BOARD,
     NOTICE_BOARD_TO_ZOOM_OUT,
-    ZOOM_OUT_TO_DOOR
+    ZOOM_OUT_TO_DOOR,
+    NONE
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Assets.Scripts.Cyvalio.Engine.Core.Messages;
 using Assets.Scripts.Cyvalio.Engine.Core.System.Command;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 using Assets.Scripts.Com.Cyvalio.Game.Data;

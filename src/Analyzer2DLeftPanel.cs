@@ -4,6 +4,7 @@ using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 using Assets.Scripts.Com.Cyvalio.Game.Data.InventoryObject;
 using Assets.Scripts.Com.Game.Data.InventoryObject;
 using UnityEngine;
+using ClueObject = Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 
 /// <summary>
 /// Side panel for the 2D analyzer that pages through visited scenes, numbered 4 to 8, and shows

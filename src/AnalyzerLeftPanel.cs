@@ -4,6 +4,7 @@ using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 using Assets.Scripts.Com.Cyvalio.Game.Data.InventoryObject;
 using UnityEngine;
+using ClueObject = Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 
 /// <summary>
 /// Side panel for the analyzer that pages through locations in the order they were unlocked.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Com.Cyvalio.Game.Data.Json;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Engine.Gui;
 public class AnalyzerTimer : MonoBehaviour {

@@ -6,7 +6,7 @@ using Assets.Scripts.Cyvalio.Engine.Core.System.Command;
 using Assets.Scripts.Com.Cyvalio.Engine.Gui;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
-using Assets.Scripts.Com.Cyvalio.Game.Managers;
+using ClueObject = Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 
 /*
 	Class Name : CaseFilesGUI
@@ -924,7 +924,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	/// Assigning a new list replaces every onClick handler the button had, including ones set in
 	/// the editor. The button must exist for the given enum value, or this throws.
 	/// </summary>
-	public void setButtonDelegate(Buttons button_name, MonoBehaviour targetMonobehaviour, string methodName, AbstractCommand param)
+	public void setButtonDelegate(Buttons button_name, MonoBehaviour targetMonobehaviour, string methodName, AbstractCommand param = null)
 	{
 		UIButton button = getButton(button_name).GetComponent<UIButton>();
 
@@ -1022,7 +1022,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	/// Fades a screen from 0 to 1 over 0.5 seconds. The optional callback is attached only when the
 	/// screen itself has the alpha tween. Faded children get no callback.
 	/// </summary>
-	public void fadeinScreen(Screens screenName, MonoBehaviour targetMonobehaviour, string methodName, AbstractCommand param)
+	public void fadeinScreen(Screens screenName, MonoBehaviour targetMonobehaviour, string methodName, AbstractCommand param = null)
 	{
 		GameObject screen = getScreen(screenName);
 		getScreen(screenName).SetActive(true);
@@ -1097,7 +1097,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	/// by the optional callback. The screen is activated first so the tween can run even if it was
 	/// hidden.
 	/// </summary>
-	public void fadeoutScreen(Screens screenName, MonoBehaviour targetMonobehaviour, string methodName, AbstractCommand param)
+	public void fadeoutScreen(Screens screenName, MonoBehaviour targetMonobehaviour, string methodName, AbstractCommand param = null)
 	{
 		GameObject screen = getScreen(screenName);
 		// The screen to close is stored before the delegate is built, because the delegate's

@@ -1,11 +1,9 @@
 using UnityEngine;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
-using Assets.Scripts.Com.Cyvalio.Game.Data.UserData;
 using Assets.Scripts.Com.Cyvalio.Game.Data.InventoryObject;
 using Assets.Scripts.Com.Game.Data.InventoryObject;
 using System.Collections.Generic;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
-using Assets.Scripts.Com.Cyvalio.Game.Data.LocationObject;
 
 public class ClueInventory : MonoBehaviour {
 	int fromIndex;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Com.Cyvalio.Game.Core;
 using System.Collections;
 using UnityEngine;
-using Assets.Scripts.Com.Cyvalio.Game.Data.HiddenObject;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 using Assets.Scripts.Com.Cyvalio.Game.QuestCore;
 using Assets.Scripts.Com.Cyvalio.Engine.Gui;
@@ -181,7 +180,7 @@ public class ClueItem : MonoBehaviour ,IEventDisptacher ,IClickableItem
         _is_click_enabled = state;
     }
     
-    public void playAnim(bool state)  
+    public void playAnim(bool state = true)  
     {
         _is_picked = state;
         Hashtable values_clue_state = new Hashtable();

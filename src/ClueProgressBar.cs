@@ -2,7 +2,6 @@ using UnityEngine;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using System.Collections.Generic;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
-using Assets.Scripts.Com.Cyvalio.Game.Data.UserData;
 using System;
 
 public class ClueProgressBar : MonoBehaviour {

@@ -1,18 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Undefined is never assigned in the shown code; a switch on it falls to the default branch, which
-/// leaves the arrow unrotated and unshifted.
-/// </summary>
-public enum ArrowDirection
-{
-	Up,
-	Down,
-	Right,
-	Left,
-	Undefined
-}
-/// <summary>
 /// Builds tutorial overlays under "GUI Root": a dimmed spotlight made of one textured square plus
 /// four black patches, and a single bouncing arrow named "TutorialArrow".
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Cyvalio.Engine.Event;
 
 /// <summary>
 /// Dispatcher shared by the managers: listeners are kept per event type as a list of wrappers, each

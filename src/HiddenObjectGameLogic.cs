@@ -3,14 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using Assets.Scripts.Cyvalio.Engine.Core.System.Command;
-using Assets.Scripts.Com.Cyvalio.Engine.Core.Sound;
 using Assets.Scripts.Com.Cyvalio.Engine.Gui;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
-using Assets.Scripts.Com.Cyvalio.Game.Data.Profiles;
 using Assets.Scripts.Com.Cyvalio.Game.QuestCore;
 using UnityEngine;
 using GameMain = Assets.Scripts.Com.Cyvalio.Game.Data.GameMain;
+using InventoryObject = Assets.Scripts.Com.Cyvalio.Game.Data.InventoryObject;
 
 public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 {

@@ -207,7 +207,7 @@ public class HiddenObjectItem : MonoBehaviour, IEventDisptacher, IClickableItem 
 		_is_click_enabled = state;
 	}
 
-	public void playAnim(bool state)
+	public void playAnim(bool state = true)
 	{
 		_is_picked = state;
 	}
@@ -216,7 +216,7 @@ public class HiddenObjectItem : MonoBehaviour, IEventDisptacher, IClickableItem 
 	/// Chooses whether to show a remark and which one; call it before playAnim so the text is set
 	/// when drawing starts.
 	/// </summary>
-	public void checkDialogProbability(bool is_ho_item)
+	public void checkDialogProbability(bool is_ho_item = false)
 	{
 		this.is_ho_item = is_ho_item;
 		// Random.Range with ints excludes the upper bound: 0 to 99 here, ids 32 to 33 for hidden

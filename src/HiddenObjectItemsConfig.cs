@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Cyvalio;
 
 /// <summary>
 /// Holds one hidden-object item read from scene data: its id, names, position as raw strings,

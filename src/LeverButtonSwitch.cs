@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
+using ClueObject = Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 
 /// <summary>
 /// Toggles the lab (analyzer) and notice-board buttons on the case-file screen and keeps the

@@ -215,7 +215,7 @@ public class MainCanvas : MonoBehaviour
     }
 
     // enable or disable player movement and mouse look / view controls
-    public void enablePlayerController(bool is_movement_enable, bool can_look_around, bool can_look_up_down, bool can_bob)
+    public void enablePlayerController(bool is_movement_enable, bool can_look_around = false, bool can_look_up_down = false, bool can_bob = false)
     {
 
         this._player_controller.enabled = is_movement_enable;

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
+using ClueObject = Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 
 public class MapScreenPopup : MonoBehaviour
 {

@@ -5,6 +5,8 @@ using UnityEngine;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Game.Data.InventoryObject;
+using ClueObject = Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
+using InventoryObject = Assets.Scripts.Com.Cyvalio.Game.Data.InventoryObject;
 
 public class NoticeBoard : MonoBehaviour
 {

@@ -122,7 +122,7 @@ public class NoticeBoard3D : MonoBehaviour {
 
                     ITEM_SUB_CATEGORY item_category = ITEM_SUB_CATEGORY.WORDS_NOT_CLEAR;
                     Dictionary<string, string> analyzed_result = temp2.config.clue_result;
-                    if (temp2.config.category == ITEM_CATEGORY.CLUE)
+                    if (temp2.config.category == CLUE_CATEGORY.CRIME_CLUE)
                     {
                         inv = temp.inventory;
                         // Throws KeyNotFoundException if a CLUE-category clue has no entry in the

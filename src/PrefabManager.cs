@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Cyvalio.Engine.Event;
 
 /// <summary>
 /// Manager that exposes its own EventDispatcher, forwarding every listener call to it.

@@ -38,11 +38,17 @@ public enum SCENE_EVENT {
 	SCENE_DELETED,
 	SCENE_SWITCH_ON,
 	SCENE_SWITCH_OFF,
-	SCENE_DOOR_LOCKED
+	SCENE_DOOR_LOCKED,
+	SCENE_COMPLETE,
+	SCENE_CINEMATIC_PAUSED,
+	ON_CLICK
 }
 
 public enum CUSTOM_EVENT {
-	ANIM_COMPLETE
+	ANIM_COMPLETE,
+	COMPLETE,
+	CUT_SCENE_COMPLETE,
+	TRANSITION_COMPLETE
 }
 
 public enum CHOICE_ID {
@@ -53,7 +59,8 @@ public enum CHOICE_ID {
 public enum SCENE_ACTION_COMMAND {
 	NONE,
 	ADD_ITEM,
-	DIALOGUE_INFO
+	DIALOGUE_INFO,
+	SHOW_DIALOG
 }
 
 public interface IEventDisptacher {
@@ -333,9 +340,7 @@ public class Scene: MonoBehaviour, IEventDisptacher {
 
 			if(room_data != null) {
 				XmlNode cut_scene_node = room_data.SelectSingleNode("scene"+"/"+"cut_scene");
-				// `SelectSingleNode` returns null when the room XML has no `cut_scene` element,
-				// and reading `Attributes` on that null node throws.
-				if(cut_scene_node.Attributes["instance"] != null) {
+				if(cut_scene_node != null && cut_scene_node.Attributes["instance"] != null) {
 					string instance_name = cut_scene_node.Attributes["instance"].Value;
 					_cut_scene = GameObject.Find(instance_name);
 					if(_cut_scene != null) {

@@ -2,18 +2,12 @@ using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 
-using Assets.Scripts.Cyvalio.Engine.Core.Event;
-using Assets.Scripts.Cyvalio.Utils.Extensions;
 using System.Collections;
 
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
-using Assets.Scripts.Com.Cyvalio.Game.Data.GameData;
 
 using Assets.Scripts.Cyvalio.Engine.Core.System.Command;
-using Assets.Scripts.Com.Cyvalio.Game.UI;
-using Assets.Scripts.Cyvalio.Utils.Engine.Event;
-using Assets.Scripts.Cyvalio.Data.GameConfig;
 
 /// <summary>
 /// Keeps the room settings cache, builds and swaps the single live room on the game canvas, writes
@@ -234,7 +228,7 @@ public class SceneManager : MonoBehaviour, IEventDisptacher
                     {
                         if (item.Attributes["lock"] != null)
                         {
-                            item.Attributes["lock"].Value = enable.ToString();
+                            item.Attributes["lock"].Value = enable.ToString().ToLower();
                         }
                     }
                 }
@@ -349,9 +343,7 @@ public class SceneManager : MonoBehaviour, IEventDisptacher
     private void onSceneDeleted(BaseEvent evt, Hashtable values)
     {
         Scene scene = (Scene)evt.currentTarget;
-        // This removes the SCENE_COMPLETE key, not SCENE_DELETED, so the deleted listener stays
-        // attached.
-        scene.removeEventListener(SCENE_EVENT.SCENE_COMPLETE.ToString(), onSceneDeleted);
+        scene.removeEventListener(SCENE_EVENT.SCENE_DELETED.ToString(), onSceneDeleted);
         GameObject canvas = GameObject.FindGameObjectWithTag("Player");
         // A suspect marked guilty, anything other than "NONE", sends the player to the main menu;
         // otherwise back to the map.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Scripts.Cyvalio.Engine.Core.Event;
-using Cyvalio;
 
 /// <summary>
 /// All Uri constants used to get config data from xml , json, etc.

@@ -1,4 +1,3 @@
-using Assets.Scripts.Com.Cyvalio.Engine.Manager;
 using UnityEngine;
 namespace Assets.Scripts.Com.Cyvalio.Engine.Data
 {

@@ -7,6 +7,8 @@ using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
 using Assets.Scripts.Com.Cyvalio.Game.QuestCore;
 using Assets.Scripts.Cyvalio.Engine.Core.System.Command;
+using ClueObject = Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
+using InventoryObject = Assets.Scripts.Com.Cyvalio.Game.Data.InventoryObject;
 
 namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
 {

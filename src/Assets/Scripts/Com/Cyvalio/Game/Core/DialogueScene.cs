@@ -3,12 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
-using Assets.Scripts.Com.Cyvalio.Game.Event;
-using Assets.Scripts.Com.Cyvalio.Game.Controller;
-using Assets.Scripts.Com.Cyvalio.Game.Common.Debug;
-using Assets.Scripts.Com.Cyvalio.Game.Enum;
-using Assets.Scripts.Com.Cyvalio.Game.Common;
-using Assets.Scripts.Com.Belvavio.GUI;
 
 
 namespace Assets.Scripts.Com.Cyvalio.Game.Core

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
 using Assets.Scripts.Com.Cyvalio.Game.QuestCore;
 using Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects;
-using Assets.Scripts.Com.Cyvalio.Game.Data.InventoryObjects;
 using Assets.Scripts.Cyvalio.Engine.Core.System.Command;
 
 namespace Assets.Scripts.Com.Cyvalio.Game.Data

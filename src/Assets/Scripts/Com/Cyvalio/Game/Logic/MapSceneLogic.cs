@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Assets.Scripts.Com.Cyvalio.Engine.Gui;
-using Assets.Scripts.Com.Cyvalio.Game.Interfaces;
 
 namespace Assets.Scripts.Com.Cyvalio.Game.Logic
 {

@@ -5,11 +5,9 @@ using System.Xml.XPath;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
-using Assets.Scripts.Com.Cyvalio.Frontend.Core;
 using Assets.Scripts.Com.Cyvalio.Engine.Gui;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
-using Assets.Scripts.Com.Cyvalio.Game.Data.Script;
 
 namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 {

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Cyvalio.Engine.Core.System.Command
         /// <param name="type">Type.</param>
         /// <param name="param">Param.</param>
         /// <param name="parent">Parent.</param>
-        public static AbstractCommand generateCommand(COMMAND type, string param, Scene parent)
+        public static AbstractCommand generateCommand(COMMAND type, string param = null, Scene parent = null)
         {
             // Any COMMAND value with no case below gives an EmptyCommand, which always succeeds
             // and so leaves the queue at once.

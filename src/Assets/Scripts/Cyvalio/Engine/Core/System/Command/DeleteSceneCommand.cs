@@ -42,7 +42,7 @@ namespace Assets.Scripts.Cyvalio.Engine.Core.System.Command
                 }
                 else return false;
             }
-            else return false;
+            else return true;
         }
 
         public override List<COMMAND_REQUIREMENT> getRequirements()

@@ -49,7 +49,7 @@ namespace Assets.Scripts.Cyvalio.Engine.Core.System.Command.AttachScriptCommand
                 }
                 else return false;
             }
-            else return false;
+            else return true;
         }
 
         public override List<COMMAND_REQUIREMENT> getRequirements()

@@ -41,7 +41,7 @@ namespace Assets.Scripts.Cyvalio.Engine.Core.System.Command.SceneManagerCommand
                 }
                 else return false;
             }
-            else return false;
+            else return true;
         }
 
         public override List<COMMAND_REQUIREMENT> getRequirements()

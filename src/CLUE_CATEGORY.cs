@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject
+{
+    public enum CLUE_CATEGORY
+    {
+        CRIME_CLUE,
+        SUSPECT_AND_VICTIM
+    }
+}

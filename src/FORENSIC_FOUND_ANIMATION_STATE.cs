@@ -1,0 +1,4 @@
+public enum FORENSIC_FOUND_ANIMATION_STATE
+{
+    FORENSIC_END
+}

@@ -1,0 +1,6 @@
+public interface IClickableItem
+{
+    void setActiveState(bool state);
+    void playAnim(bool state = true);
+    void playSound();
+}

@@ -1,0 +1,6 @@
+public enum INTERACTIVE_STATES
+{
+    IDLE,
+    OPEN,
+    CLOSE
+}

@@ -1,0 +1,4 @@
+public enum INTERFACE_EVENT
+{
+    CLICK
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Com.Cyvalio.Game.Core
+{
+    public enum LockAnimation
+    {
+        Locked,
+        Unlocked
+    }
+}

@@ -1,0 +1,6 @@
+public enum MovementStates
+{
+    BACKWARD = -1,
+    NO_MOVEMENT,
+    FORWARD
+}

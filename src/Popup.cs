@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Com.Cyvalio.Game.Data
+{
+    public enum Popup
+    {
+        Credits,
+        Settings
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
+{
+    public enum QUEST_EVENT
+    {
+        STATE_CHANGED,
+        COMPLETE
+    }
+}

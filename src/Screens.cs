@@ -1,0 +1,23 @@
+public enum Screens
+{
+    MainMenu,
+    Map,
+    HUD,
+    Lever,
+    Analyzer,
+    NoticeBoard,
+    Warrant,
+    Tablet,
+    CasePaper,
+    Dialogue,
+    Tutorial,
+    LoadingAnimation,
+    EndAnimation,
+    BackStory_CutScene,
+    Black,
+    Credits,
+    Profile,
+    Settings,
+    PurchaseScreen,
+    AdsBuyScreen
+}

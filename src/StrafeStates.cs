@@ -1,0 +1,6 @@
+public enum StrafeStates
+{
+    LEFT = -1,
+    NO_STRAFE,
+    RIGHT
+}

@@ -1,0 +1,30 @@
+// Stand-in for the Unity engine (UnityEngine): immediate-mode GUI types (OnGUI draws nothing).
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+	public class GUIStyleState
+	{
+		public Color textColor = Color.black;
+	}
+	public class GUIStyle
+	{
+		public TextAnchor alignment;
+		public int fontSize;
+		public GUIStyleState normal = new GUIStyleState();
+	}
+	public class GUISkin : Object
+	{
+		public Font font;
+	}
+
+	public static class GUI
+	{
+		static GUISkin defaultSkin = new GUISkin();
+		public static GUISkin skin { get { return defaultSkin; } set { defaultSkin = value; } }
+		public static void DrawTexture(Rect position, Texture image) { }
+		public static void Label(Rect position, string text) { }
+		public static void Label(Rect position, string text, GUIStyle style) { }
+	}
+}

@@ -1,0 +1,29 @@
+using System;
+using Assets.Scripts.Cyvalio.Engine.Core.System.Command;
+using Xunit;
+
+public class CommandTests
+{
+    [Theory]
+    [InlineData(COMMAND.EMPTY, "EmptyCommand")]
+    [InlineData(COMMAND.RENDER_SCENE, "RenderSceneCommand")]
+    [InlineData(COMMAND.LOAD_MAP, "LoadMapUiCommand")]
+    [InlineData(COMMAND.LOAD_MAIN_MENU, "LoadMainMenuUiCommand")]
+    [InlineData(COMMAND.ENABLE_CONTROLLER, "EnableControllerCommand")]
+    [InlineData(COMMAND.DELETE_SCENE, "DeleteSceneCommand")]
+    [InlineData(COMMAND.LOAD_SCENE, "LoadSceneCommand")]
+    [InlineData(COMMAND.SPRITE_VISIBLE, "EmptyCommand")]
+    public void FactoryMapsEachCommandToItsClass(COMMAND type, string expected)
+    {
+        AbstractCommand command = CommandFactory.generateCommand(type, "police_station");
+
+        Assert.Equal(expected, command.GetType().Name);
+        Assert.Equal(type == COMMAND.SPRITE_VISIBLE ? "EMPTY" : type.ToString(), command.name);
+    }
+
+    [Fact]
+    public void AddScriptNeedsAScene()
+    {
+        Assert.Throws<ArgumentNullException>(() => CommandFactory.generateCommand(COMMAND.ADD_SCRIPT, "PoliceSceneLogic"));
+    }
+}
