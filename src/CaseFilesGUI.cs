@@ -595,7 +595,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		else
 		{
 			TutorialObject.SetActive(false);
-			dialogueComplete(_doilogue_id,DIALOGUE_TYPE.DIALOG_BOX);
+			dialogueComplete(_doilogue_id,_doilogue_type);
 
 			return;
 		}
@@ -644,10 +644,13 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	/// dialogue screen with its next button disabled. Any other type is shown as tutorial popup
 	/// text.
 	/// </summary>
+	private DIALOGUE_TYPE _doilogue_type;
+
 	public void setDialogueList(List<DialogueConfig> doilogueList, string dialogueID,DIALOGUE_TYPE dialog_type)
 	{
 		_doilogueList = doilogueList;
 		_doilogue_id = dialogueID;
+		_doilogue_type = dialog_type;
 		_doilogueCount = 0;
 		doilogueState = 0;
 		if(dialog_type == DIALOGUE_TYPE.CINEMATIC_DIALOG)

@@ -46,7 +46,6 @@ public class TypingScript : MonoBehaviour
 		TweenScale scale = GetComponent<TweenScale>();
 		scale.from = Vector3.one;
 		scale.to = new Vector3(0.2f, 0.2f, 0.2f);
-		scale.enabled = true;
 		scale.ResetToBeginning();
 		scale.PlayForward();
 		yield return new WaitForSeconds(Mathf.Max(move.duration, scale.duration));

@@ -56,7 +56,7 @@ public class UIToggle : MonoBehaviour
 {
 	public UIWidget activeSprite;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	bool mValue;
+	bool mValue, mStarted;
 
 	public bool value
 	{
@@ -66,11 +66,11 @@ public class UIToggle : MonoBehaviour
 			if (mValue == value) return;
 			mValue = value;
 			if (activeSprite != null) activeSprite.alpha = value ? 1f : 0f;
-			EventDelegate.Execute(onChange);
+			if (mStarted) EventDelegate.Execute(onChange);
 		}
 	}
 
-	void Start() { if (activeSprite != null) activeSprite.alpha = mValue ? 1f : 0f; }
+	void Start() { mStarted = true; if (activeSprite != null) activeSprite.alpha = mValue ? 1f : 0f; }
 	void OnClick() { if (enabled) value = !value; }
 }
 
@@ -79,6 +79,7 @@ public class UIProgressBar : MonoBehaviour
 	public UIWidget foregroundWidget;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	float mValue = 1f;
+	bool mStarted;
 
 	public float value
 	{
@@ -89,9 +90,11 @@ public class UIProgressBar : MonoBehaviour
 			if (mValue == v) return;
 			mValue = v;
 			ForceUpdate();
-			EventDelegate.Execute(onChange);
+			if (mStarted) EventDelegate.Execute(onChange);
 		}
 	}
+
+	void Start() { mStarted = true; ForceUpdate(); }
 
 	public void ForceUpdate()
 	{

@@ -295,7 +295,7 @@ namespace UnityEngine
 
 		internal static void Broadcast(string message, object arg)
 		{
-			foreach (MonoBehaviour m in behaviours.ToArray()) if (m.live && !m.destroyed) Call(m, message, arg);
+			foreach (MonoBehaviour m in behaviours.ToArray()) if (m.awoken && !m.destroyed && m.go.activeInHierarchy) Call(m, message, arg);
 		}
 
 		internal static void RunFrame(float dt)

@@ -29,7 +29,7 @@ namespace UnityEngine
 		public bool activeSelf { get { return activeFlag; } }
 		public bool activeInHierarchy
 		{
-			get { return activeFlag && !isAsset && !destroyed && (tr.par == null || tr.par.go.activeInHierarchy); }
+			get { return activeFlag && !isAsset && !destroyed && ((object)tr.par == null || tr.par.go.activeInHierarchy); }
 		}
 		public bool CompareTag(string t) { return tagName == t; }
 

@@ -227,6 +227,9 @@ namespace UnityEngine
 		{
 			Type t;
 			if (types.TryGetValue(name, out t)) return t;
+			// Like the player, load every script assembly beside the program before looking.
+			foreach (string dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+				try { Assembly.Load(AssemblyName.GetAssemblyName(dll)); } catch (Exception) { }
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] all;
