@@ -126,6 +126,11 @@ public class GUIMethods : MonoBehaviour
 		CaseFilesGUI.instance.nextDoilogue();
 	}
 
+	public void nextDialogueForTutorial()
+	{
+		CaseFilesGUI.instance.nextDialogueForTutorial();
+	}
+
 	public void closeLever()
 	{
 		Debug.Log("Closed Lever");

@@ -86,7 +86,8 @@ namespace UnityEngine
 	public class MeshCollider : Collider { }
 	public class CharacterController : Collider
 	{
-		public void Move(Vector3 motion) { transform.position += motion; }
+		// No floor is modelled: the controller walks on the level it stands on and never falls below it.
+		public void Move(Vector3 motion) { transform.position += new Vector3(motion.x, Mathf.Max(motion.y, 0f), motion.z); }
 	}
 	public class Rigidbody : Component
 	{

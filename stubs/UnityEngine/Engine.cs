@@ -72,11 +72,11 @@ namespace UnityEngine
 			if (c is Renderer) renderers.Add((Renderer)c);
 		}
 
-		internal static void Adopt(GameObject root)
+		internal static void Adopt(GameObject root, bool wake = true)
 		{
 			foreach (GameObject g in Tree(root)) { g.isAsset = false; foreach (Component c in g.comps) Register(c); }
 			roots.Add(root);
-			if (root.activeInHierarchy) ActivationChanged(root, true);
+			if (wake && root.activeInHierarchy) ActivationChanged(root, true);
 		}
 
 		internal static void ActivationChanged(GameObject g, bool on)

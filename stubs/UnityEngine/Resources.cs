@@ -164,7 +164,10 @@ namespace UnityEngine
 				return;
 			}
 			foreach (GameObject r in Engine.roots.ToArray()) if (!r.dontDestroy) Engine.DestroyNow(r);
-			foreach (GameObject r in ViewLoader.Build(file)) Engine.Adopt(r);
+			// The whole scene is in place before the first Awake.
+			List<GameObject> built = ViewLoader.Build(file);
+			foreach (GameObject r in built) Engine.Adopt(r, false);
+			foreach (GameObject r in built) if (r.activeInHierarchy) Engine.ActivationChanged(r, true);
 		}
 	}
 
