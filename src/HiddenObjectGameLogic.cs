@@ -617,6 +617,13 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
                     this._entry_item_list.Add(scene_obj.instance_name, component5);
                 }
             }
+            else if (obj_category == ItemsCategory.FORENSIC_ITEM)
+            {
+                ForensicItem component6 = Main.main_canvas.forensic_list_pool[scene_obj.instance_name].forensic_go.GetComponent<ForensicItem>();
+                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onForensicItemClickedHandler, component6);
+                component6.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onForensicItemClickedHandler);
+                this._forensic_items_list[scene_obj.instance_name] = component6;
+            }
 
             // Interactive items skip setLockState because their lock value is applied to
             // animate_door instead.
@@ -869,7 +876,7 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 
     private void onHoItemClickedHandler(BaseEvent evt, Hashtable values)
     {
-        string instance_name = (string) evt.arguments["instance_name"];
+        string instance_name = ((string) evt.arguments["instance_name"]).Replace("(Clone)", "");
         HiddenObjectItem ho_item = (HiddenObjectItem) evt.arguments["game_object"];
         // Only unfound normal items count as a find. Other clicks just animate the item and may
         // trigger a dialogue.

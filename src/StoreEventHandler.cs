@@ -65,8 +65,6 @@ public class StoreEventHandler
 				
 				if (obj[i].ProductId == "full_version_50_product_id")
 				{
-					GameMain.player_data.PriceText = obj[i].MarketPriceAndCurrency;
-
 					discounted_item_price = obj[i].MarketPriceAndCurrency;
 					UnityEngine.Debug.Log("Market Refresh Discounted item price: " + discounted_item_price);
 				}			

@@ -95,6 +95,7 @@ public class UIProgressBar : MonoBehaviour
 	}
 
 	void Start() { mStarted = true; ForceUpdate(); }
+	void OnDrag(Vector2 delta) { UIWidget w = GetComponent<UIWidget>(); if (w != null && w.width > 0) value += delta.x / w.width; }
 
 	public void ForceUpdate()
 	{

@@ -126,11 +126,18 @@ namespace UnityEngine
 		public bool IsName(string name) { return hash == Animator.StringToHash(name); }
 	}
 
+	// An animation clip's event (clips are art, so a view lists them on the Animator): `time` seconds into the
+	// state named `state`, the Animator sends functionName(stringParameter) to its object.
+	[Serializable]
+	public class AnimationEvent { public string state, functionName, stringParameter; public float time; }
+
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
+		public List<AnimationEvent> events = new List<AnimationEvent>();
 		[NonSerialized] int state;
-		[NonSerialized] float started;
+		[NonSerialized] float time;
+		static List<Animator> playing = new List<Animator>();
 
 		public static int StringToHash(string name)
 		{
@@ -138,10 +145,24 @@ namespace UnityEngine
 			foreach (char c in name) h = unchecked(h * 31 + c);
 			return h;
 		}
-		public void Play(int stateNameHash) { state = stateNameHash; started = Time.time; }
+		public void Play(int stateNameHash) { state = stateNameHash; time = 0; if (!playing.Contains(this)) playing.Add(this); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { hash = state, time = (Time.time - started) * speed };
+			return new AnimatorStateInfo { hash = state, time = time };
+		}
+
+		internal static void Advance(float dt)
+		{
+			playing.RemoveAll(a => a.destroyed);
+			foreach (Animator a in playing.ToArray())
+			{
+				if (!a.en || !a.go.activeInHierarchy) continue;
+				float from = a.time;
+				a.time += dt * a.speed;
+				foreach (AnimationEvent e in a.events)
+					if (StringToHash(e.state) == a.state && e.time > from && e.time <= a.time)
+						a.go.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 	}
 

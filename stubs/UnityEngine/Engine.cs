@@ -320,6 +320,7 @@ namespace UnityEngine
 				RunStarts();
 				Each("Update");
 				Resume(0);
+				Animator.Advance(Time.deltaTime);
 				RunInvokes();
 				Each("LateUpdate");
 				Visibility();

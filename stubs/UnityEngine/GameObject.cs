@@ -54,6 +54,8 @@ namespace UnityEngine
 		{
 			Component c = AttachRaw(componentType);
 			if (activeInHierarchy) Engine.Wake(c);
+			Renderer r = (Renderer)GetComponent(typeof(Renderer));
+			if (c is MonoBehaviour && r != null && r.visible) Engine.Call((MonoBehaviour)c, "OnBecameVisible");
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

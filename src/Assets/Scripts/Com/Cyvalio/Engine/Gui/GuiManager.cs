@@ -868,6 +868,7 @@ namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
                     break;
 
                 case Buttons.Lever_NoticeBoard:
+                    _case_files_gui.setButtonDelegate (button_name, GetComponent<GuiManager> (), "onInvokegoToNoticeBoard");
                     break;
 
                 case Buttons.Lever_Analyzer:

@@ -315,11 +315,11 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 		private void onRoomEnteredConpleteTrigger(BaseEvent evt, Hashtable values)
 		{
 			string room_id = (string)values["room_id"];
-			Main.scene_manager.current_scene.removeEventListener(SCENE_EVENT.SCENE_ROOM_ENTERED.ToString(), onRoomEnteredConpleteTrigger);
 			// The configured room id must be a numeric string, because Int32.Parse throws on
 			// anything else.
 			if(Int32.Parse(room_id) == Main.scene_manager.current_scene.id)
 			{
+				Main.scene_manager.removeEventListener(ROOM_STATE.ENTERED_ROOM.ToString(), onRoomEnteredConpleteTrigger);
 				gotoActivateState();
 				acceptQuest();
 			}

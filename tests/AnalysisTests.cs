@@ -1,0 +1,230 @@
+using System.IO;
+using Assets.Scripts.Com.Cyvalio.Game.Data;
+using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
+using Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects;
+using Assets.Scripts.Com.Cyvalio.Game.QuestCore;
+using UnityEngine;
+using Xunit;
+
+// The police station's analyzer, notice board and warrant. Each test starts where a player stands after
+// Maria's house: the torn photo (clue 21) and the forensic items in hand, the station set to ANALYZE and the
+// quest that prints the photo running (all through the game's own calls); then Start, the map's police
+// station, and a tap on the board.
+public class AnalysisTests
+{
+    const string Analyze = "GUI Root/Analyzer/Analyze Button", Print = "GUI Root/Analyzer/Print Button";
+
+    static void AtTheBoard(string suspect = "NONE", bool gloves = true)
+    {
+        GameRun.Boot();
+        Player p = GameMain.player_data;
+        p.saveloginComplete("1"); p.saveBackStoryComplete("1"); p.saveLoadingComplete("1");
+        p.unlockLocationOnMap("2"); p.addLocationInorder(2);
+        p.player_inventory.addItemToUserInventory("21");
+        if (!gloves) p.player_inventory.removeItemFromInventory("5", 2);   // a new profile holds two of each
+        SceneConfig station = GameMain.game_resource_cache.room_scene_cache["1"];
+        station.state = "ANALYZE";
+        Main.scene_manager.setSceneStatusInXml(station);
+        p.suspect_guilty_id = suspect;
+        GameMain.quest_manager.findQuestId("9").setState(QUEST_STATE.QUEST_COMPLETED);
+        GameRun.Tap("Start Button");
+        GameRun.Wait(3f);
+        GameRun.Tap("Police Station Button");
+        GameRun.Wait(10f);
+        GameRun.Tap("PL_Board 1");
+        GameRun.Wait(3f);
+    }
+
+    static void StartAnalysis()
+    {
+        GameRun.Tap("GUI Root/Lever/Analyzer Button");
+        GameRun.Wait(3f);
+        GameRun.Tap(Analyze);
+    }
+
+    static string PhotoState() { return GameMain.clue_manager.getClue("21").config.required_items_to_analyze["1"].clue_state; }
+
+    static bool Enabled(string button) { return GameRun.Find(button).GetComponent<UIButton>().isEnabled; }
+
+    static string Text(string label) { return GameRun.Find(label).GetComponent<UILabel>().text; }
+
+    static WARRANT_STATE Warrant(string suspect)
+    {
+        EngineHost.Drag(GameRun.Find("GUI Root/Warrant/" + suspect), GameRun.Find("GUI Root/Warrant/Selected Suspect"));
+        GameRun.Wait(1f);
+        GameRun.Tap("GUI Root/Warrant/Generate Button");
+        return GameMain.clue_manager.getClue(suspect).config.warrant_state;
+    }
+
+    [Fact]
+    public void AnalyzingAClueTakesFifteenMinutesAndThenItCanBePrinted()
+    {
+        AtTheBoard();
+        GameRun.Tap("GUI Root/Lever/Analyzer Button");
+        GameRun.Wait(3f);
+        Assert.True(GameRun.Shown("Analyzer"));
+        Assert.Equal("Torn photo", Text("GUI Root/Analyzer/Clue Name"));
+        Assert.True(Enabled(Analyze));
+        Assert.False(Enabled(Print));
+
+        GameRun.Tap(Analyze);
+        Assert.Contains("Notification in 900s: Crime Mystery And The Adventures - Torn photo has been analysed", GameRun.Log);
+        Assert.Equal(1u, GameMain.player_data.player_inventory.getInventoryItem("1").count);
+        GameRun.Wait(890f);
+        Assert.Equal("ANALYZING_IN_PROCESS", PhotoState());
+        Assert.False(Enabled(Print));
+
+        GameRun.Wait(15f);
+        Assert.Equal("CLUE_ANALYZED", PhotoState());
+        Assert.True(Enabled(Print));
+        Assert.StartsWith("Part of a face", Text("GUI Root/Analyzer/Result Description"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    static void PrintThePhoto()
+    {
+        StartAnalysis();
+        GameRun.Wait(905f);
+        GameRun.Tap(Print);
+        GameRun.Wait(30f);
+    }
+
+    [Fact]
+    public void PrintingPinsTheClueOnBothNoticeBoardsAndItZooms()
+    {
+        AtTheBoard();
+        PrintThePhoto();
+
+        Assert.Equal(ANALYZE_STATE.CLUE_PRINTED, GameMain.clue_manager.getClue("21").config.state);
+        Assert.True(GameRun.Shown("Notice Board"));
+        Assert.False(GameRun.Shown("Analyzer"));
+        GameObject pinned = GameRun.Find("GUI Root/Notice Board/ma21");
+        Assert.True(pinned.activeInHierarchy);
+        Assert.Equal("CL_Photo", pinned.GetComponent<UISprite>().spriteName);
+        Vector3 onBoard = pinned.transform.localPosition;
+
+        GameRun.Tap("GUI Root/Notice Board/ma21");
+        GameRun.Wait(2f);
+        Assert.True((pinned.transform.localPosition - new Vector3(0, 80, 0)).magnitude < 0.1f);
+        GameRun.Tap("GUI Root/Notice Board/ma21");
+        GameRun.Wait(2f);
+        Assert.True((pinned.transform.localPosition - onBoard).magnitude < 0.1f);
+
+        GameRun.Tap("GUI Root/Lever/3D Cube Button");
+        GameRun.Wait(5f);
+        Assert.False(GameRun.Shown("Notice Board"));
+        Assert.True(GameRun.Shown("NoticeBoard_Police/NoticeBoard3D/ma_ph_13D"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Theory]
+    [InlineData("102", WARRANT_STATE.SUSPECT_GUILTY, "GUI Root/Warrant/Guilty")]
+    [InlineData("103", WARRANT_STATE.SUSPECT_INVALID, "GUI Root/Warrant/Invalid")]
+    public void TheWarrantGivesItsVerdictWhenItsTimerRunsOut(string suspect, WARRANT_STATE verdict, string shown)
+    {
+        AtTheBoard(suspect: "102");
+        Assert.True(GameRun.Shown("Warrant"));
+
+        Assert.Equal(WARRANT_STATE.WARRANT_IN_PROCESS, Warrant(suspect));
+        EngineHost.Background(890f);
+        GameRun.Wait(5f);
+        Assert.Equal(WARRANT_STATE.WARRANT_IN_PROCESS, GameMain.clue_manager.getClue(suspect).config.warrant_state);
+        GameRun.Wait(10f);
+        Assert.Equal(verdict, GameMain.clue_manager.getClue(suspect).config.warrant_state);
+        Assert.True(GameRun.Find(shown).activeSelf);
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void TimeInTheBackgroundCountsTowardsTheAnalysis()
+    {
+        AtTheBoard();
+        StartAnalysis();
+        EngineHost.Background(600f);
+        GameRun.Wait(1f);
+        Assert.Equal("ANALYZING_IN_PROCESS", PhotoState());
+        Assert.Matches("^0(5:00|4:5[0-9])$", Text("Timers/Timer 1/Time"));
+
+        EngineHost.Background(300f);
+        GameRun.Wait(1f);
+        Assert.Equal("CLUE_ANALYZED", PhotoState());
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void TheCaseSolvedEndingLeadsBackToAFreshMainMenu()
+    {
+        AtTheBoard(suspect: "102");
+        Warrant("102");
+        EngineHost.Background(900f);
+        GameRun.Wait(5f);
+        Assert.False(GameRun.Shown("Warrant"));
+
+        Main.gui_manager.onInvokeShowGameEndAnimation();   // what the quest action SHOW_GAME_END_ANIMATION runs
+        GameRun.Wait(10f);
+        Assert.True(GameRun.Shown("GUI Root/End Animation/Solved Text"));
+        GameRun.Tap("GUI Root/End Animation/No Button");
+        GameRun.Wait(10f);
+
+        Assert.True(GameRun.Shown("Main Menu Screen"));
+        Assert.Equal("NONE", GameMain.player_data.suspect_guilty_id);
+        Assert.Equal(WARRANT_STATE.NONE, GameMain.clue_manager.getClue("102").config.warrant_state);
+        Assert.DoesNotContain("SUSPECT_GUILTY", File.ReadAllText(Path.Combine(GameRun.Save, "Users", "clues.xml")));
+    }
+
+    [Fact]
+    public void AnalyzeStaysLockedWhileAForensicItemIsMissing()
+    {
+        AtTheBoard(gloves: false);
+        GameRun.Tap("GUI Root/Lever/Analyzer Button");
+        GameRun.Wait(3f);
+        Assert.Equal("0 /1", Text("GUI Root/Analyzer/Required Items/Item 5/Count"));
+        Assert.Equal("2 /1", Text("GUI Root/Analyzer/Required Items/Item 4/Count"));
+        Assert.False(Enabled(Analyze));
+    }
+
+    [Fact]
+    public void LeavingTheAnalyzerMidwayKeepsTheCountdown()
+    {
+        AtTheBoard();
+        StartAnalysis();
+        GameRun.Wait(300f);
+        GameRun.Tap("GUI Root/Lever/Notice Board Button");
+        GameRun.Wait(3f);
+        Assert.False(GameRun.Shown("Analyzer"));
+        Assert.True(GameRun.Shown("GUI Root/Lever/Analyzer Button"));
+        GameRun.Tap("GUI Root/Lever/Analyzer Button");
+        GameRun.Wait(3f);
+        Assert.False(Enabled(Analyze));
+        GameRun.Wait(585f);
+        Assert.Equal("ANALYZING_IN_PROCESS", PhotoState());
+        GameRun.Wait(15f);
+        Assert.Equal("CLUE_ANALYZED", PhotoState());
+        Assert.True(GameRun.Shown("Analyzer"));
+        Assert.True(Enabled(Print));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void MatchedCluesZoomTogetherAndGoBackToTheBoard()
+    {
+        AtTheBoard();
+        PrintThePhoto();
+        GameObject photo = GameRun.Find("GUI Root/Notice Board/ma21");
+        Vector3 onBoard = photo.transform.localPosition;
+
+        Main.gui_manager.onInvokeShowCluesMatchedUI("21", "1", "100", "1");   // the quest action MATCH_CLUES
+        GameRun.Wait(5f);
+        Assert.Equal(MATCH_STATE.MATCHING_IN_PROCESS, GameMain.clue_manager.getClue("100").config.match_state);
+        Assert.Equal(new Vector3(0.8f, 0.8f, 0.8f), photo.transform.localScale);
+        Assert.False(Enabled("GUI Root/Lever/3D Cube Button"));
+
+        Main.gui_manager.onInvokeResumeClueMatchAnim();   // the quest action RESUME_CLUE_END_ANIMATION
+        GameRun.Wait(5f);
+        Assert.Equal(MATCH_STATE.COMPLETE, GameMain.clue_manager.getClue("21").config.match_state);
+        Assert.Equal(MATCH_STATE.COMPLETE, GameMain.clue_manager.getClue("100").config.match_state);
+        Assert.True((photo.transform.localPosition - onBoard).magnitude < 0.1f);
+        Assert.True(Enabled("GUI Root/Lever/3D Cube Button"));
+        Assert.Equal("", GameRun.Errors());
+    }
+}

@@ -1,0 +1,159 @@
+using System.IO;
+using System.Xml;
+using Assets.Scripts.Com.Cyvalio.Game.Data;
+using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
+using Assets.Scripts.Com.Cyvalio.Game.QuestCore;
+using Assets.Scripts.Cyvalio.Engine.Core.System.Command;
+using UnityEngine;
+using Xunit;
+
+public class QuestTests
+{
+    static string Text(string path) { return GameRun.Find(path).GetComponent<UILabel>().text; }
+
+    static string QuestState(string id)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.Load(Path.Combine(GameRun.Save, "Users", "quests.xml"));
+        return doc.SelectSingleNode("//quest[@id='" + id + "']").Attributes["state"].Value;
+    }
+
+    // Boots, then enters the police station the way the map does (a queued render command).
+    static void EnterStation(string save = null)
+    {
+        GameRun.Boot(save);
+        GameRun.Wait(1f);
+        Main.game_data.RenderNewScene("police_station");
+        GameRun.Wait(3f);
+    }
+
+    // The line showing in whichever dialogue box the game opened, and its Next button.
+    internal static string Line()
+    {
+        return GameRun.Shown("Doilogue Screen") ? Text("GUI Root/Doilogue Screen/Character Doilogue/Text") : Text("GUI Root/Tutorial/Label");
+    }
+
+    static void Next()
+    {
+        GameRun.Tap(GameRun.Shown("Doilogue Screen") ? "GUI Root/Doilogue Screen/Next Button" : "GUI Root/Tutorial/Button");
+        GameRun.Wait(3f);
+    }
+
+    static void PickUpCaseFile()
+    {
+        Assert.Equal("The station is quiet this early.", Line());
+        Next();
+        Assert.Equal("Welcome, [99ff00]Player[-]. A woman was found dead at her home last night.", Line());
+        Next();
+        Assert.Equal("The case file is on the table. Pick it up.", Line());
+        Next();
+        GameRun.Tap("PL_CasePaper");
+        GameRun.Wait(2f);
+    }
+
+    [Fact]
+    public void EnteringTheStationRunsTheFirstQuests()
+    {
+        EnterStation();
+        PickUpCaseFile();
+
+        Assert.True(GameRun.Shown("Case Paper"));
+        Assert.Equal("QUEST_COMPLETED", QuestState("4"));
+        Assert.Equal("IN_PROGRESS", QuestState("5"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void CompletedQuestsStayCompletedAfterARestart()
+    {
+        EnterStation();
+        PickUpCaseFile();
+
+        EnterStation(GameRun.Save);
+        Assert.False(GameRun.Shown("Tutorial"));
+        Assert.Null(GameMain.quest_manager.findQuestId("4"));
+        Assert.Equal(QUEST_STATE.IN_PROGRESS, GameMain.quest_manager.findQuestId("5").current_state);
+        Assert.Equal("QUEST_COMPLETED", QuestState("4"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    const string Pack = @"<root>
+  <quest_entry id=""1"" label=""entry""><actions><action command=""START_QUEST_PACK"" id=""1""/></actions></quest_entry>
+  <quest_pack id=""1"">
+    <quest id=""20"" label=""two tasks"">
+      <triggers><trigger event=""on_event_complete"" instance=""GO""/></triggers>
+      <tasks><task event=""ON_EVENT_COMPLETE"" instance=""A""/><task event=""on_event_complete"" instance=""B""/></tasks>
+      <actions><action command=""UNLOCK_LOCATION"" room_id=""3""/><action command=""SET_ANALYZE_STATE"" clue_item_id=""21"" analyze_state=""1""/></actions>
+    </quest>
+    <quest id=""21"" label=""after""><triggers><trigger event=""ON_QUEST_COMPLETE"" id=""20""/></triggers>
+      <actions><action command=""DO_NOT_SELF_COMPLETE""/></actions></quest>
+  </quest_pack>
+</root>";
+
+    static void BootWith(string quests)
+    {
+        string save = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(save, "Users"));
+        File.WriteAllText(Path.Combine(save, "Users", "quests.xml"), quests);
+        GameRun.Boot(save);
+        GameRun.Wait(1f);
+    }
+
+    static void Event(string instance) { Main.gui_manager.onLoadGuiInstance(instance); GameRun.Wait(0.2f); }
+
+    [Fact]
+    public void ATriggerOpensTheQuestAndItsTasksCompleteItAcrossARestart()
+    {
+        BootWith(Pack);
+        Event("A");
+        Assert.Equal("STARTED", QuestState("20"));
+        Event("GO");
+        Event("A");
+        Assert.Equal("IN_PROGRESS", QuestState("20"));
+
+        GameRun.Boot(GameRun.Save);
+        GameRun.Wait(1f);
+        Event("B");
+
+        Assert.Equal("QUEST_COMPLETED", QuestState("20"));
+        Assert.Equal("STARTED", QuestState("21"));
+        Assert.True(GameMain.player_data.unlocked_location_id.ContainsKey("3"));
+        GameRun.Boot(GameRun.Save);
+        GameRun.Wait(1f);
+        Clue clue = GameMain.clue_manager.getClue("21");
+        Assert.Equal(ANALYZE_STATE.PRINTING_CLUE, clue.config.state);
+        Assert.Equal("1", clue.config.analyzed_state);
+        Assert.Contains("21", GameMain.player_data.clue_print_order);
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void ARoomTriggerAcceptsTheQuestOnlyOnce()
+    {
+        BootWith(Pack.Replace(@"<trigger event=""on_event_complete"" instance=""GO""/>", @"<trigger event=""ON_ENTERED_ROOM"" room_id=""1""/>"));
+        Main.game_data.RenderNewScene("police_station");
+        GameRun.Wait(3f);
+        Event("A");
+        Main.game_data.RenderNewScene("police_station");
+        GameRun.Wait(3f);
+        Event("B");
+
+        Assert.Equal("QUEST_COMPLETED", QuestState("20"));
+    }
+
+    [Fact]
+    public void CommandsRunOnePerFrameAndAFailingOneIsRetried()
+    {
+        GameRun.Boot();
+        Main.command_manager.Enqueue(CommandFactory.generateCommand(COMMAND.DELETE_SCENE, "police_station"));
+        Main.game_data.RenderNewScene("police_station");
+        string[] rooms = new string[3];
+        for (int i = 0; i < 3; i++)
+        {
+            EngineHost.RunFrame(GameRun.Frame);
+            rooms[i] = Main.scene_manager.current_scene?.instance_name;
+        }
+
+        Assert.Equal(new string[] { null, "police_station", null }, rooms);
+    }
+}
