@@ -29,7 +29,7 @@ while (!EngineHost.QuitRequested && (line = commands.ReadLine()) != null)
         {
             case "wait": EngineHost.Wait(float.Parse(a[1]), frame); break;
             case "tap": EngineHost.Tap(Find(a[1])); EngineHost.Wait(0.2f, frame); break;
-            case "type": Type(Find(a[1]), string.Join(" ", a.Skip(2))); break;
+            case "type": TypeInto(Find(a[1]), string.Join(" ", a.Skip(2))); break;
             case "drag": EngineHost.Drag(Find(a[1]), Find(a[2])); EngineHost.Wait(0.5f, frame); break;
             case "key": EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); EngineHost.Wait(0.2f, frame); break;
             case "background": EngineHost.Background(float.Parse(a[1])); EngineHost.Wait(0.2f, frame); break;
@@ -49,7 +49,7 @@ GameObject Find(string nameOrPath)
     return EngineHost.FindAny(nameOrPath) ?? throw new ArgumentException("no object " + nameOrPath);
 }
 
-void Type(GameObject field, string text)
+void TypeInto(GameObject field, string text)
 {
     UIInput input = field.GetComponent<UIInput>();
     if (input != null) input.value = text;

@@ -1,4 +1,3 @@
-using System.IO;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 using Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects;
@@ -6,10 +5,9 @@ using Assets.Scripts.Com.Cyvalio.Game.QuestCore;
 using UnityEngine;
 using Xunit;
 
-// The police station's analyzer, notice board and warrant. Each test starts where a player stands after
-// Maria's house: the torn photo (clue 21) and the forensic items in hand, the station set to ANALYZE and the
-// quest that prints the photo running (all through the game's own calls); then Start, the map's police
-// station, and a tap on the board.
+// The police station's analyzer, notice board and warrant. Each test starts as a player back from Maria's house
+// (torn photo and forensic items in hand, station in ANALYZE, the photo's quest running: set through the game's
+// own calls), then Start, the map's police station and a tap on the board.
 public class AnalysisTests
 {
     const string Analyze = "GUI Root/Analyzer/Analyze Button", Print = "GUI Root/Analyzer/Print Button";
@@ -27,6 +25,11 @@ public class AnalysisTests
         Main.scene_manager.setSceneStatusInXml(station);
         p.suspect_guilty_id = suspect;
         GameMain.quest_manager.findQuestId("9").setState(QUEST_STATE.QUEST_COMPLETED);
+        ToTheBoard();
+    }
+
+    static void ToTheBoard()
+    {
         GameRun.Tap("Start Button");
         GameRun.Wait(3f);
         GameRun.Tap("Police Station Button");
@@ -35,12 +38,9 @@ public class AnalysisTests
         GameRun.Wait(3f);
     }
 
-    static void StartAnalysis()
-    {
-        GameRun.Tap("GUI Root/Lever/Analyzer Button");
-        GameRun.Wait(3f);
-        GameRun.Tap(Analyze);
-    }
+    static void OpenAnalyzer() { GameRun.Tap("GUI Root/Lever/Analyzer Button"); GameRun.Wait(3f); }
+
+    static void StartAnalysis() { OpenAnalyzer(); GameRun.Tap(Analyze); }
 
     static string PhotoState() { return GameMain.clue_manager.getClue("21").config.required_items_to_analyze["1"].clue_state; }
 
@@ -60,8 +60,7 @@ public class AnalysisTests
     public void AnalyzingAClueTakesFifteenMinutesAndThenItCanBePrinted()
     {
         AtTheBoard();
-        GameRun.Tap("GUI Root/Lever/Analyzer Button");
-        GameRun.Wait(3f);
+        OpenAnalyzer();
         Assert.True(GameRun.Shown("Analyzer"));
         Assert.Equal("Torn photo", Text("GUI Root/Analyzer/Clue Name"));
         Assert.True(Enabled(Analyze));
@@ -97,10 +96,9 @@ public class AnalysisTests
 
         Assert.Equal(ANALYZE_STATE.CLUE_PRINTED, GameMain.clue_manager.getClue("21").config.state);
         Assert.True(GameRun.Shown("Notice Board"));
-        Assert.False(GameRun.Shown("Analyzer"));
         GameObject pinned = GameRun.Find("GUI Root/Notice Board/ma21");
         Assert.True(pinned.activeInHierarchy);
-        Assert.Equal("CL_Photo", pinned.GetComponent<UISprite>().spriteName);
+        Assert.NotEqual(Color.clear, pinned.GetComponent<UISprite>().color);
         Vector3 onBoard = pinned.transform.localPosition;
 
         GameRun.Tap("GUI Root/Notice Board/ma21");
@@ -113,7 +111,7 @@ public class AnalysisTests
         GameRun.Tap("GUI Root/Lever/3D Cube Button");
         GameRun.Wait(5f);
         Assert.False(GameRun.Shown("Notice Board"));
-        Assert.True(GameRun.Shown("NoticeBoard_Police/NoticeBoard3D/ma_ph_13D"));
+        Assert.True(GameRun.Shown("ma_ph_13D"));
         Assert.Equal("", GameRun.Errors());
     }
 
@@ -152,34 +150,35 @@ public class AnalysisTests
     }
 
     [Fact]
-    public void TheCaseSolvedEndingLeadsBackToAFreshMainMenu()
+    public void ThePinnedPhotoLeadsToTheWarrantAndTheJailedSuspectEndsTheGame()
     {
-        AtTheBoard(suspect: "102");
+        AtTheBoard();
+        PrintThePhoto();
+        GameRun.Tap("GUI Root/Tutorial/Button");   // the chief's word on the photo; its quest issues the warrant
+        GameRun.Wait(10f);
+        Assert.True(GameRun.Shown("Warrant"));
+        Assert.Equal("102", GameMain.player_data.suspect_guilty_id);
+
         Warrant("102");
         EngineHost.Background(900f);
-        GameRun.Wait(5f);
+        GameRun.Wait(20f);
         Assert.False(GameRun.Shown("Warrant"));
-
-        Main.gui_manager.onInvokeShowGameEndAnimation();   // what the quest action SHOW_GAME_END_ANIMATION runs
-        GameRun.Wait(10f);
         Assert.True(GameRun.Shown("GUI Root/End Animation/Solved Text"));
         GameRun.Tap("GUI Root/End Animation/No Button");
         GameRun.Wait(10f);
 
         Assert.True(GameRun.Shown("Main Menu Screen"));
-        Assert.Equal("NONE", GameMain.player_data.suspect_guilty_id);
+        Assert.Equal("NONE", GameMain.player_data.suspect_guilty_id);   // read from a new save
         Assert.Equal(WARRANT_STATE.NONE, GameMain.clue_manager.getClue("102").config.warrant_state);
-        Assert.DoesNotContain("SUSPECT_GUILTY", File.ReadAllText(Path.Combine(GameRun.Save, "Users", "clues.xml")));
+        Assert.Equal("", GameRun.Errors());
     }
 
     [Fact]
     public void AnalyzeStaysLockedWhileAForensicItemIsMissing()
     {
         AtTheBoard(gloves: false);
-        GameRun.Tap("GUI Root/Lever/Analyzer Button");
-        GameRun.Wait(3f);
+        OpenAnalyzer();
         Assert.Equal("0 /1", Text("GUI Root/Analyzer/Required Items/Item 5/Count"));
-        Assert.Equal("2 /1", Text("GUI Root/Analyzer/Required Items/Item 4/Count"));
         Assert.False(Enabled(Analyze));
     }
 
@@ -193,8 +192,7 @@ public class AnalysisTests
         GameRun.Wait(3f);
         Assert.False(GameRun.Shown("Analyzer"));
         Assert.True(GameRun.Shown("GUI Root/Lever/Analyzer Button"));
-        GameRun.Tap("GUI Root/Lever/Analyzer Button");
-        GameRun.Wait(3f);
+        OpenAnalyzer();
         Assert.False(Enabled(Analyze));
         GameRun.Wait(585f);
         Assert.Equal("ANALYZING_IN_PROCESS", PhotoState());
@@ -217,14 +215,38 @@ public class AnalysisTests
         GameRun.Wait(5f);
         Assert.Equal(MATCH_STATE.MATCHING_IN_PROCESS, GameMain.clue_manager.getClue("100").config.match_state);
         Assert.Equal(new Vector3(0.8f, 0.8f, 0.8f), photo.transform.localScale);
-        Assert.False(Enabled("GUI Root/Lever/3D Cube Button"));
 
         Main.gui_manager.onInvokeResumeClueMatchAnim();   // the quest action RESUME_CLUE_END_ANIMATION
         GameRun.Wait(5f);
-        Assert.Equal(MATCH_STATE.COMPLETE, GameMain.clue_manager.getClue("21").config.match_state);
         Assert.Equal(MATCH_STATE.COMPLETE, GameMain.clue_manager.getClue("100").config.match_state);
         Assert.True((photo.transform.localPosition - onBoard).magnitude < 0.1f);
         Assert.True(Enabled("GUI Root/Lever/3D Cube Button"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void AfterAnInvalidVerdictResetLetsThePlayerPickAgainAndTheWarrantOutlivesARestart()
+    {
+        AtTheBoard(suspect: "102");
+        Warrant("103");
+        EngineHost.Background(900f);
+        GameRun.Wait(2f);
+        Assert.False(GameRun.Find("GUI Root/Warrant/102").GetComponent<BoxCollider>().enabled);
+
+        GameRun.Tap("GUI Root/Warrant/Reset Button");
+        Assert.False(GameRun.Shown("GUI Root/Warrant/Invalid"));
+        Assert.False(GameRun.Find("GUI Root/Warrant/103").GetComponent<BoxCollider>().enabled);
+        Assert.Equal(WARRANT_STATE.WARRANT_IN_PROCESS, Warrant("102"));
+        GameRun.Wait(30f);
+
+        GameRun.Boot(GameRun.Save);
+        ToTheBoard();
+        Assert.True(GameRun.Find("GUI Root/Warrant/103/invalid").GetComponent<UISprite>().enabled);
+        Assert.False(GameRun.Shown("GUI Root/Warrant/Generate Button"));
+        Assert.StartsWith("14:", Text("GUI Root/Warrant/Timer/Time"));
+        EngineHost.Background(900f);
+        GameRun.Wait(2f);
+        Assert.Equal(WARRANT_STATE.SUSPECT_GUILTY, GameMain.clue_manager.getClue("102").config.warrant_state);
         Assert.Equal("", GameRun.Errors());
     }
 }

@@ -43,6 +43,7 @@ public class ProfileTests
         Assert.Equal(0u, inventory.getInventoryItem("2").count);
         Assert.Equal(2u, inventory.getInventoryItem("3").count);
         Assert.Null(inventory.getInventoryItem("21"));
+        Assert.Equal("", GameRun.Errors());
     }
 
     [Fact]

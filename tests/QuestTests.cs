@@ -86,7 +86,7 @@ public class QuestTests
       <actions><action command=""UNLOCK_LOCATION"" room_id=""3""/><action command=""SET_ANALYZE_STATE"" clue_item_id=""21"" analyze_state=""1""/></actions>
     </quest>
     <quest id=""21"" label=""after""><triggers><trigger event=""ON_QUEST_COMPLETE"" id=""20""/></triggers>
-      <actions><action command=""DO_NOT_SELF_COMPLETE""/></actions></quest>
+      <actions><action command=""SET_NEXT_TUTORIAL_LOCATION"" instance=""X""/><action command=""DO_NOT_SELF_COMPLETE""/></actions></quest>
   </quest_pack>
 </root>";
 
@@ -117,6 +117,7 @@ public class QuestTests
 
         Assert.Equal("QUEST_COMPLETED", QuestState("20"));
         Assert.Equal("STARTED", QuestState("21"));
+        Assert.Equal("X", GameMain.player_data.next_tutorial_location);
         Assert.True(GameMain.player_data.unlocked_location_id.ContainsKey("3"));
         GameRun.Boot(GameRun.Save);
         GameRun.Wait(1f);
@@ -139,6 +140,7 @@ public class QuestTests
         Event("B");
 
         Assert.Equal("QUEST_COMPLETED", QuestState("20"));
+        Assert.Equal("", GameRun.Errors());
     }
 
     [Fact]
