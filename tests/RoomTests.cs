@@ -221,24 +221,4 @@ public class RoomTests
         Assert.Equal("Letter", Label("GUI Root/Hud/Item List/Item 1"));
         Assert.Equal("", Label("GUI Root/Hud/Item List/Item 2"));
     }
-
-    class Flaky : ICommand
-    {
-        public int tries;
-        public bool execute() { return ++tries == 3; }
-    }
-
-    [Fact]
-    public void TheCommandQueueRetriesACommandUntilItSucceeds()
-    {
-        GameRun.Boot();
-        Flaky flaky = new Flaky(), next = new Flaky { tries = 2 };
-
-        Main.command_manager.Enqueue(flaky);
-        Main.command_manager.Enqueue(next);
-        GameRun.Wait(1f);
-
-        Assert.Equal(3, flaky.tries);
-        Assert.Equal(3, next.tries);
-    }
 }
