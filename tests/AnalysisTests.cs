@@ -46,7 +46,6 @@ public class AnalysisTests
 
     static bool Enabled(string button) { return GameRun.Find(button).GetComponent<UIButton>().isEnabled; }
 
-    static string Text(string label) { return GameRun.Find(label).GetComponent<UILabel>().text; }
 
     static WARRANT_STATE Warrant(string suspect)
     {
@@ -62,7 +61,7 @@ public class AnalysisTests
         AtTheBoard();
         OpenAnalyzer();
         Assert.True(GameRun.Shown("Analyzer"));
-        Assert.Equal("Torn photo", Text("GUI Root/Analyzer/Clue Name"));
+        Assert.Equal("Torn photo", GameRun.Text("GUI Root/Analyzer/Clue Name"));
         Assert.True(Enabled(Analyze));
         Assert.False(Enabled(Print));
 
@@ -76,7 +75,7 @@ public class AnalysisTests
         GameRun.Wait(15f);
         Assert.Equal("CLUE_ANALYZED", PhotoState());
         Assert.True(Enabled(Print));
-        Assert.StartsWith("Part of a face", Text("GUI Root/Analyzer/Result Description"));
+        Assert.StartsWith("Part of a face", GameRun.Text("GUI Root/Analyzer/Result Description"));
         Assert.Equal("", GameRun.Errors());
     }
 
@@ -141,7 +140,7 @@ public class AnalysisTests
         EngineHost.Background(600f);
         GameRun.Wait(1f);
         Assert.Equal("ANALYZING_IN_PROCESS", PhotoState());
-        Assert.Matches("^0(5:00|4:5[0-9])$", Text("Timers/Timer 1/Time"));
+        Assert.Matches("^0(5:00|4:5[0-9])$", GameRun.Text("Timers/Timer 1/Time"));
 
         EngineHost.Background(300f);
         GameRun.Wait(1f);
@@ -178,7 +177,7 @@ public class AnalysisTests
     {
         AtTheBoard(gloves: false);
         OpenAnalyzer();
-        Assert.Equal("0 /1", Text("GUI Root/Analyzer/Required Items/Item 5/Count"));
+        Assert.Equal("0 /1", GameRun.Text("GUI Root/Analyzer/Required Items/Item 5/Count"));
         Assert.False(Enabled(Analyze));
     }
 
@@ -243,7 +242,7 @@ public class AnalysisTests
         ToTheBoard();
         Assert.True(GameRun.Find("GUI Root/Warrant/103/invalid").GetComponent<UISprite>().enabled);
         Assert.False(GameRun.Shown("GUI Root/Warrant/Generate Button"));
-        Assert.StartsWith("14:", Text("GUI Root/Warrant/Timer/Time"));
+        Assert.StartsWith("14:", GameRun.Text("GUI Root/Warrant/Timer/Time"));
         EngineHost.Background(900f);
         GameRun.Wait(2f);
         Assert.Equal(WARRANT_STATE.SUSPECT_GUILTY, GameMain.clue_manager.getClue("102").config.warrant_state);

@@ -7,7 +7,6 @@ using Xunit;
 
 public class BootTests
 {
-    static string Text(string path) { return GameRun.Find(path).GetComponent<UILabel>().text; }
 
     static string Profile() { return File.ReadAllText(Path.Combine(GameRun.Save, "Users", "user_profile.xml")); }
 
@@ -70,7 +69,7 @@ public class BootTests
         Tap("Login Button", 3f);
 
         Assert.True(GameRun.Shown("IntroScreen"));
-        Assert.Equal("A quiet street. A light left on all night.", Text("GUI Root/IntroScreen/Dialogue"));
+        Assert.Equal("A quiet street. A light left on all night.", GameRun.Text("GUI Root/IntroScreen/Dialogue"));
         Assert.Contains("name=\"Sam\"", Profile());
         Assert.Contains("has_logged_in=\"1\"", Profile());
         Assert.Equal("", GameRun.Errors());
@@ -82,7 +81,7 @@ public class BootTests
         GameRun.Boot();
         Login("Sam");
         BackStory(1);
-        Assert.Equal("In the morning a neighbour calls the police.", Text("GUI Root/IntroScreen/Dialogue"));
+        Assert.Equal("In the morning a neighbour calls the police.", GameRun.Text("GUI Root/IntroScreen/Dialogue"));
         BackStory(2);
         Assert.False(GameRun.Shown("IntroScreen"));
         Assert.True(GameRun.Shown("Loading Animation"));
@@ -101,15 +100,15 @@ public class BootTests
     {
         ToStation();
         Assert.True(GameRun.Shown("Tutorial"));
-        Assert.Equal("The station is quiet this early.", Text("GUI Root/Tutorial/Label"));
+        Assert.Equal("The station is quiet this early.", GameRun.Text("GUI Root/Tutorial/Label"));
         Assert.False(GameRun.Find("PL_CasePaper").GetComponent<Collider>().enabled);
 
         Next("Tutorial");
         Assert.True(GameRun.Shown("Doilogue Screen"));
-        Assert.Equal("Chief", Text("GUI Root/Doilogue Screen/Character Doilogue/Name"));
-        Assert.Equal("Welcome, [99ff00]Sam[-]. A woman was found dead at her home last night.", Text("GUI Root/Doilogue Screen/Character Doilogue/Text"));
+        Assert.Equal("Chief", GameRun.Text("GUI Root/Doilogue Screen/Character Doilogue/Name"));
+        Assert.Equal("Welcome, [99ff00]Sam[-]. A woman was found dead at her home last night.", GameRun.Text("GUI Root/Doilogue Screen/Character Doilogue/Text"));
         Next("Doilogue Screen");
-        Assert.Equal("The case file is on the table. Pick it up.", Text("GUI Root/Doilogue Screen/Character Doilogue/Text"));
+        Assert.Equal("The case file is on the table. Pick it up.", GameRun.Text("GUI Root/Doilogue Screen/Character Doilogue/Text"));
         Next("Doilogue Screen");
         Assert.False(GameRun.Shown("Doilogue Screen"));
 
@@ -127,7 +126,7 @@ public class BootTests
         Assert.False(GameRun.Shown("Case Paper"));
         Assert.True(GameRun.Shown("Notice Board"));
         Assert.True(GameRun.Shown("Lever"));
-        Assert.Equal("Your tablet keeps your clues and tools. Open it.", Text("GUI Root/Tutorial/Label"));
+        Assert.Equal("Your tablet keeps your clues and tools. Open it.", GameRun.Text("GUI Root/Tutorial/Label"));
         Assert.Equal("", GameRun.Errors());
     }
 
@@ -140,7 +139,7 @@ public class BootTests
 
         Tap("GUI Root/Hud/Tablet Button", 2f);
         Assert.True(GameRun.Shown("Inventory Screen"));
-        Assert.Equal("Maria's house is open on the map. Leave by the door and go there.", Text("GUI Root/Tutorial/Label"));
+        Assert.Equal("Maria's house is open on the map. Leave by the door and go there.", GameRun.Text("GUI Root/Tutorial/Label"));
         GameRun.Tap("Forensic Button");
         Assert.True(GameRun.Shown("Forensic Items") && !GameRun.Shown("Clue Inventory"));
         GameRun.Tap("Log Button");
@@ -201,7 +200,7 @@ public class BootTests
         GameRun.Boot(save);
 
         Assert.True(GameRun.Shown("Tutorial"));
-        Assert.Equal("The station is quiet this early.", Text("GUI Root/Tutorial/Label"));
+        Assert.Equal("The station is quiet this early.", GameRun.Text("GUI Root/Tutorial/Label"));
         Assert.DoesNotContain("quest_pack", File.ReadAllText(Path.Combine(save, "Users", "quests.xml")));
         Assert.Equal("", GameRun.Errors());
     }

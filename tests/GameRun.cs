@@ -37,6 +37,8 @@ static class GameRun
 
     public static bool Shown(string name) { return Find(name).activeInHierarchy; }
 
+    public static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
+
     public static string Errors() { return string.Join("\n", Log.FindAll(l => l.StartsWith("Error:"))); }
 
     static string FindRoot([CallerFilePath] string file = "")

@@ -13,7 +13,6 @@ public class PlayTests
         foreach (string step in steps) { GameRun.Tap(step); GameRun.Wait(wait); }
     }
 
-    static string Label(string path) { return GameRun.Find(path).GetComponent<UILabel>().text; }
 
     [Fact]
     public void AFreshPlayerSolvesTheCaseAndIsBackAtTheMainMenu()
@@ -31,18 +30,18 @@ public class PlayTests
         Play(6f, "MM_Entry", "MM_Cup(Clone)");
         Play(2f, Tools);
         Play(5f, "CL_Photo", Next, "CL_Letter", Next);
-        Assert.Equal("I found everything here. Time to leave.", Label("GUI Root/Tutorial/Label"));
+        Assert.Equal("I found everything here. Time to leave.", GameRun.Text("GUI Root/Tutorial/Label"));
         Play(5f, Next, "MM_Exit", Next);
-        Assert.Equal("I should have the photo analyzed at the station.", Label("GUI Root/Tutorial/Label"));
+        Assert.Equal("I should have the photo analyzed at the station.", GameRun.Text("GUI Root/Tutorial/Label"));
         Play(10f, Next, "Police Station Button", "PL_Board 1", "GUI Root/Lever/Analyzer Button");
-        Assert.Equal("3 /1", Label("GUI Root/Analyzer/Required Items/Item 5/Count"));
+        Assert.Equal("3 /1", GameRun.Text("GUI Root/Analyzer/Required Items/Item 5/Count"));
 
         Play(2f, "GUI Root/Analyzer/Analyze Button");
         EngineHost.Background(900f);
         Play(30f, "GUI Root/Analyzer/Print Button");
         Assert.True(GameRun.Shown("GUI Root/Notice Board/ma21"));
         Play(2f, "GUI Root/Notice Board/ma21", "GUI Root/Notice Board/ma21");
-        Assert.Equal("Good work. The photo tells us where to look next.", Label("GUI Root/Tutorial/Label"));
+        Assert.Equal("Good work. The photo tells us where to look next.", GameRun.Text("GUI Root/Tutorial/Label"));
         Play(10f, Next);
 
         EngineHost.Drag(GameRun.Find("GUI Root/Warrant/102"), GameRun.Find("GUI Root/Warrant/Selected Suspect"));

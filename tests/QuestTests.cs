@@ -9,7 +9,6 @@ using Xunit;
 
 public class QuestTests
 {
-    static string Text(string path) { return GameRun.Find(path).GetComponent<UILabel>().text; }
 
     static string QuestState(string id)
     {
@@ -30,7 +29,7 @@ public class QuestTests
     // The line showing in whichever dialogue box the game opened, and its Next button.
     internal static string Line()
     {
-        return GameRun.Shown("Doilogue Screen") ? Text("GUI Root/Doilogue Screen/Character Doilogue/Text") : Text("GUI Root/Tutorial/Label");
+        return GameRun.Shown("Doilogue Screen") ? GameRun.Text("GUI Root/Doilogue Screen/Character Doilogue/Text") : GameRun.Text("GUI Root/Tutorial/Label");
     }
 
     static void Next()

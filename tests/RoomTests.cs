@@ -40,7 +40,6 @@ public class RoomTests
         GameRun.Wait(6f);
     }
 
-    static string Label(string path) { return GameRun.Find(path).GetComponent<UILabel>().text; }
 
     static XmlNode RoomItem(string xpath)
     {
@@ -68,8 +67,8 @@ public class RoomTests
         Assert.Equal("marias_house", room.instance_name);
         Assert.NotNull(room.GetComponent<HiddenObjectGameLogic>());
         Assert.True(GameRun.Shown("GUI Root/Hud"));
-        Assert.Equal("Torn photo", Label("GUI Root/Hud/Item List/Item 1"));
-        Assert.Equal("Letter", Label("GUI Root/Hud/Item List/Item 2"));
+        Assert.Equal("Torn photo", GameRun.Text("GUI Root/Hud/Item List/Item 1"));
+        Assert.Equal("Letter", GameRun.Text("GUI Root/Hud/Item List/Item 2"));
         Assert.Equal("", GameRun.Errors());
     }
 
@@ -81,10 +80,10 @@ public class RoomTests
 
         FindClue("CL_Photo");
         Assert.False(GameRun.Shown("CL_Photo"));
-        Assert.Equal("", Label("GUI Root/Hud/Item List/Item 1"));
+        Assert.Equal("", GameRun.Text("GUI Root/Hud/Item List/Item 1"));
         GameRun.Tap("GUI Root/Hud/Tablet Button");
         GameRun.Tap("Clue Button");
-        Assert.Equal("Torn photo", Label("GUI Root/Inventory Screen/Clue Inventory/Slot 1/Label"));
+        Assert.Equal("Torn photo", GameRun.Text("GUI Root/Inventory Screen/Clue Inventory/Slot 1/Label"));
         Assert.Equal("1", RoomItem("scene/game[@instance='game_2_0']//game_obj[@instance='CL_Photo']/@found").Value);
     }
 
@@ -97,7 +96,7 @@ public class RoomTests
         FindClue("CL_Photo");
         FindClue("CL_Letter");
 
-        Assert.Equal("I found everything here. Time to leave.", Label("GUI Root/Tutorial/Label"));
+        Assert.Equal("I found everything here. Time to leave.", GameRun.Text("GUI Root/Tutorial/Label"));
         Assert.Equal("IDLE", RoomItem("scene/@state").Value);
         Assert.Equal(2, RoomItem("scene/game[@instance='game_2_0']").SelectNodes(".//game_obj[@found='1']").Count);
         Assert.True(GameMain.player_data.player_inventory.hasItem("22", ITEM_CATEGORY.CLUE));
@@ -115,7 +114,7 @@ public class RoomTests
 
         Assert.False(cup.GetComponent<Renderer>().enabled);
         Assert.Equal("1", RoomItem("scene/game[@instance='game_1_0']//game_obj[@instance='MM_Cup']/@found").Value);
-        Assert.Equal("Torn photo", Label("GUI Root/Hud/Item List/Item 1"));
+        Assert.Equal("Torn photo", GameRun.Text("GUI Root/Hud/Item List/Item 1"));
     }
 
     [Fact]
@@ -129,7 +128,7 @@ public class RoomTests
         string count = "GUI Root/Inventory Screen/Forensic Items/Forensic_" + (System.Array.IndexOf(Forensics, tool) + 1) + "/Sprite/count";
         GameRun.Tap("GUI Root/Hud/Tablet Button");
         GameRun.Tap("Forensic Button");
-        int before = int.Parse(Label(count));
+        int before = int.Parse(GameRun.Text(count));
         GameRun.Tap("Close Button");
 
         GameRun.Tap(far + "(Clone)");
@@ -138,7 +137,7 @@ public class RoomTests
         GameRun.Tap("GUI Root/Hud/Tablet Button");
         GameRun.Tap("Forensic Button");
 
-        Assert.Equal(before + 1, int.Parse(Label(count)));
+        Assert.Equal(before + 1, int.Parse(GameRun.Text(count)));
         Assert.False(GameRun.Find(tool + "(Clone)").GetComponent<Renderer>().enabled);
         Assert.Equal("1", RoomItem("scene/forensic_items/game_obj[@instance='" + tool + "']/@found").Value);
         Assert.Equal("0", RoomItem("scene/forensic_items/game_obj[@instance='" + far + "']/@found").Value);
@@ -196,7 +195,7 @@ public class RoomTests
 
         GameRun.Tap("MM_Exit");
         GameRun.Wait(2f);
-        Assert.Equal("Nothing more to do here for now.", Label("GUI Root/Tutorial/Label"));
+        Assert.Equal("Nothing more to do here for now.", GameRun.Text("GUI Root/Tutorial/Label"));
         GameRun.Tap(Dialog);
         GameRun.Wait(5f);
 
@@ -218,7 +217,7 @@ public class RoomTests
         EnterMaria(false);
 
         Assert.False(GameRun.Shown("CL_Photo"));
-        Assert.Equal("Letter", Label("GUI Root/Hud/Item List/Item 1"));
-        Assert.Equal("", Label("GUI Root/Hud/Item List/Item 2"));
+        Assert.Equal("Letter", GameRun.Text("GUI Root/Hud/Item List/Item 1"));
+        Assert.Equal("", GameRun.Text("GUI Root/Hud/Item List/Item 2"));
     }
 }

@@ -25,7 +25,6 @@ public class StoreTests
 
     const string P = "GUI Root/Purchase_Screen/";
 
-    static string Label(string path) { return GameRun.Find(path).GetComponent<UILabel>().text; }
 
     static bool Locked() { return GameMain.player_data.isPurchased != "1" && PlayerPrefs.GetInt("PURCHASED") == 0; }
 
@@ -34,7 +33,7 @@ public class StoreTests
     {
         MapWithElisesHouseUnlocking();
         Assert.True(GameRun.Shown("Purchase_Screen"));
-        Assert.Equal("$1.99", Label(P + "amount_text"));
+        Assert.Equal("$1.99", GameRun.Text(P + "amount_text"));
         Assert.Contains("AppsFlyer event: Upscale Initiated = yes", GameRun.Log);
         Assert.Contains("AppsFlyer event: Elise's House Button = Location Unlocked", GameRun.Log);
         GameRun.Tap(P + "Buy Button");
@@ -78,8 +77,8 @@ public class StoreTests
         GameRun.Find(P + "Coupon Input").GetComponent<UIInput>().value = "FREEGAME";
         GameRun.Tap(P + "Redeem Button");
         GameRun.Wait(1f);
-        Assert.Equal("*Coupon code error", Label(P + "coupon_result"));
-        Assert.Equal("$1.99", Label(P + "amount_text"));
+        Assert.Equal("*Coupon code error", GameRun.Text(P + "coupon_result"));
+        Assert.Equal("$1.99", GameRun.Text(P + "amount_text"));
         Assert.True(GameRun.Find(P + "Redeem Button").GetComponent<UIButton>().isEnabled);
         Assert.True(Locked());
     }
@@ -89,7 +88,7 @@ public class StoreTests
     {
         MapWithElisesHouseUnlocking();
         GameRun.Tap(P + "Later Button");
-        Assert.Equal("Elise's house is part of the full game. Watch a video or buy it.", Label("GUI Root/AdsBuyScreen/label_text"));
+        Assert.Equal("Elise's house is part of the full game. Watch a video or buy it.", GameRun.Text("GUI Root/AdsBuyScreen/label_text"));
         GameRun.Tap("GUI Root/AdsBuyScreen/Watch Button");
         GameRun.Wait(1f);
         Assert.False(GameRun.Shown("AdsBuyScreen"));
@@ -175,24 +174,24 @@ public class StoreTests
         GameRun.Wait(5f);
         GameRun.Tap("GUI Root/Hud/Tablet Button");
         GameRun.Wait(2f);
-        Assert.Equal("Maria", Label("GUI Root/Inventory Screen/Profiles/Name"));
+        Assert.Equal("Maria", GameRun.Text("GUI Root/Inventory Screen/Profiles/Name"));
         GameRun.Tap("Profile Next");
-        Assert.Equal("Dante", Label("GUI Root/Inventory Screen/Profiles/Name"));
-        Assert.Equal("45", Label("GUI Root/Inventory Screen/Profiles/Text/Age/Value"));
+        Assert.Equal("Dante", GameRun.Text("GUI Root/Inventory Screen/Profiles/Name"));
+        Assert.Equal("45", GameRun.Text("GUI Root/Inventory Screen/Profiles/Text/Age/Value"));
         Assert.True(GameRun.Shown("Tab Dante"));
         GameRun.Tap("Profile Next");
-        Assert.Equal("Dante", Label("GUI Root/Inventory Screen/Profiles/Name"));
+        Assert.Equal("Dante", GameRun.Text("GUI Root/Inventory Screen/Profiles/Name"));
         GameRun.Tap("Profile Previous");
-        Assert.Equal("Maria", Label("GUI Root/Inventory Screen/Profiles/Name"));
+        Assert.Equal("Maria", GameRun.Text("GUI Root/Inventory Screen/Profiles/Name"));
     }
 
     [Fact]
     public void UiTextFillsTheMenuAndLoginLabels()
     {
         GameRun.Boot();
-        Assert.Equal("Start", Label("GUI Root/Main Menu Screen/Start Button/Label"));
-        Assert.Equal("Credits", Label("GUI Root/Main Menu Screen/Credits Button/Label"));
-        Assert.Equal("Enter your name", Label("GUI Root/Profile Screen/Title"));
-        Assert.Equal("Analyze", Label("GUI Root/Analyzer/Analyze Button/Label"));
+        Assert.Equal("Start", GameRun.Text("GUI Root/Main Menu Screen/Start Button/Label"));
+        Assert.Equal("Credits", GameRun.Text("GUI Root/Main Menu Screen/Credits Button/Label"));
+        Assert.Equal("Enter your name", GameRun.Text("GUI Root/Profile Screen/Title"));
+        Assert.Equal("Analyze", GameRun.Text("GUI Root/Analyzer/Analyze Button/Label"));
     }
 }
