@@ -692,15 +692,31 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		}
 	}
 
+	/// <summary>
+	/// Adds one line to the Log Book tab's label.
+	/// </summary>
 	public void setLogBookList(string dialogue)
 	{
-		
+		UILabel label = _log_book.transform.Find("Label").GetComponent<UILabel>();
+		label.text = label.text == string.Empty ? dialogue : label.text + "\n" + dialogue;
 	}
 
 
+	/// <summary>
+	/// Refills the Log Book tab from the player's saved log list, in the order it was saved. The list
+	/// also holds the ids of cinematic dialogue lines (displayDoilogue), which are not log entries.
+	/// </summary>
 	public void setLogBookDictionary()
 	{
-		
+		Dictionary<string, LogConfig> log_cache = GameMain.game_resource_cache.log_cache;
+		_log_book.transform.Find("Label").GetComponent<UILabel>().text = string.Empty;
+		foreach(string id in GameMain.player_data.log_list)
+		{
+			if(log_cache.ContainsKey(id))
+			{
+				setLogBookList(log_cache[id].text);
+			}
+		}
 	}
 
 	public void GlowTabletForensicAnimation(bool show)

@@ -917,6 +917,8 @@ namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
             Hashtable eventInfo = new Hashtable ();
             BaseEvent e = new BaseEvent (ROOM_STATE.ENTERED_GAME.ToString (), eventInfo);
             _event_dispatcher.dispatchEvent (e);
+            // The Log Book tab is filled from the saved log list as the game is entered.
+            _case_files_gui.setLogBookDictionary ();
             
             CaseFilesGUI.instance.disableButtons (CaseFilesGUI.instance.activeScreen ());
             // The menu buttons are disabled and the cut-scene flag is set before the menu fades
@@ -1357,6 +1359,8 @@ namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
 
         public void onInvokeAddToLogBook(string log_id)
         {
+            GameMain.player_data.saveLogId (log_id);
+            _case_files_gui.setLogBookList (GameMain.game_resource_cache.log_cache [log_id].text);
         }
 
         public void onInvokeShowCluesMatchedUI(string clue_id_1, string analyzed_state_1, string clue_id_2, string analyzed_state_2)

@@ -35,6 +35,10 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Core
         {
             get { return new Dictionary<string, CharacterConfig>(_character_cache); }
         }
+        public Dictionary<string, LogConfig> log_cache
+        {
+            get { return new Dictionary<string, LogConfig>(_log_cache); }
+        }
                 
         /// <summary>
         /// The backing _item_cache is declared further down. It is created in Awake like the other
