@@ -26,6 +26,42 @@ public class ProfileTests
         Assert.Equal("", GameRun.Errors());
     }
 
+    static void Play(params string[] steps)
+    {
+        foreach (string step in steps) { GameRun.Tap(step); GameRun.Wait(5f); }
+    }
+
+    const string Log = "GUI Root/Inventory Screen/Log Book/Label";
+
+    // The case paper (quest 5) and Maria's house (quest 9) write their log entries; the station and the house
+    // are rendered directly rather than reached through the first-run screens and the map.
+    [Fact]
+    public void LogEntriesAddedInPlayAreListedInTheLogTabAndAfterARestart()
+    {
+        GameRun.Boot();
+        Main.game_data.RenderNewScene("police_station");
+        GameRun.Wait(3f);
+        Play("GUI Root/Tutorial/Button", "Next Button", "Next Button", "PL_CasePaper", "Investigate");
+        Main.game_data.RenderNewScene("marias_house");
+        GameRun.Wait(3f);
+        Play("GUI Root/Tutorial/Button", "MM_Entry", "CL_Photo", "GUI Root/Tutorial/Button", "CL_Letter", "GUI Root/Tutorial/Button");
+        Play("GUI Root/Hud/Tablet Button", "Log Button");
+        string entries = "A woman was found dead at her home. The case is yours.\nSearch Maria's house for clues.\n"
+            + "Maria's house searched: a torn photo and a letter without a name.";
+        Assert.True(GameRun.Shown(Log));
+        Assert.Equal(entries, GameRun.Text(Log));
+
+        GameRun.Boot(GameRun.Save);
+        Assert.Equal("", GameRun.Text(Log));
+        Play("Start Button");
+        Main.gui_manager.showUIScreen(Screens.Tablet, true, true);
+        GameRun.Wait(1f);
+        Play("Log Button");
+        Assert.True(GameRun.Shown(Log));
+        Assert.Equal(entries, GameRun.Text(Log));
+        Assert.Equal("", GameRun.Errors());
+    }
+
     [Fact]
     public void InventoryKeepsCountsUpToTheMaximumAndDropsEmptyClues()
     {
