@@ -2,7 +2,8 @@ using UnityEngine;
 
 // On "Doilogue Screen": the cinematic dialogue box. CaseFilesGUI hands it each line (speaker, text, portrait);
 // start shows the box and strips with the first line and fades the screen in, after which the Next button
-// works; end hides them, fades the screen out and then reports CaseFilesGUI.DialogCompleted.
+// works; end hides them, fades the screen out and then reports CaseFilesGUI.DialogCompleted. Like
+// GuiManager.showUIScreen(Screens.Dialogue), it holds the cut-scene flag while the lines show, so room taps wait.
 public class DialogueManager : MonoBehaviour
 {
 	public static DialogueManager instance;
@@ -46,6 +47,7 @@ public class DialogueManager : MonoBehaviour
 
 	public void OnDialogueStart()
 	{
+		Main.game_data.is_cut_scene_on = true;
 		showParts(true);
 		// displayDoilogue is CaseFilesGUI's own (private) way to show the line at its count, here line 0.
 		CaseFilesGUI.instance.SendMessage("displayDoilogue");
@@ -61,7 +63,13 @@ public class DialogueManager : MonoBehaviour
 	{
 		EnableNextButton(false);
 		showParts(false);
-		CaseFilesGUI.instance.fadeoutScreen(Screens.Dialogue, CaseFilesGUI.instance, "DialogCompleted", null);
+		CaseFilesGUI.instance.fadeoutScreen(Screens.Dialogue, this, "onDialogueHidden", null);
+	}
+
+	public void onDialogueHidden()
+	{
+		Main.game_data.is_cut_scene_on = false;
+		CaseFilesGUI.instance.DialogCompleted();
 	}
 
 	void showParts(bool show)

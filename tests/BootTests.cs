@@ -96,7 +96,7 @@ public class BootTests
     }
 
     [Fact]
-    public void StationIntroPausesForNarrationThenTheChiefSpeaksAndTheCasePaperOpens()
+    public void StationIntroPausesForNarrationThenTheChiefSpeaksAndTheCasePaperOpensEvenAfterAnEarlyTap()
     {
         ToStation();
         Assert.True(GameRun.Shown("Tutorial"));
@@ -107,6 +107,8 @@ public class BootTests
         Assert.True(GameRun.Shown("Doilogue Screen"));
         Assert.Equal("Chief", GameRun.Text("GUI Root/Doilogue Screen/Character Doilogue/Name"));
         Assert.Equal("Welcome, [99ff00]Sam[-]. A woman was found dead at her home last night.", GameRun.Text("GUI Root/Doilogue Screen/Character Doilogue/Text"));
+        Tap("PL_CasePaper", 3f); // while the chief speaks: ignored, not used up
+        Assert.False(GameRun.Shown("Case Paper"));
         Next("Doilogue Screen");
         Assert.Equal("The case file is on the table. Pick it up.", GameRun.Text("GUI Root/Doilogue Screen/Character Doilogue/Text"));
         Next("Doilogue Screen");
