@@ -28,7 +28,6 @@ public class Main : MonoBehaviour
         command_manager = gameObject.AddComponent<CommandManager>();
         scene_manager = gameObject.AddComponent<SceneManager>();
         gui_manager = gameObject.AddComponent<GuiManager>();
-        createSprite = gameObject.AddComponent<CreateSprite>();
         _asset_manager = gameObject.AddComponent<AssetManager>();
         _asset_manager.addEventListener(CUSTOM_EVENT.COMPLETE.ToString(), onGameDataLoaded);
         _asset_manager.loadGameData();
