@@ -129,9 +129,11 @@ public class StoreTests
     }
 
     [Fact]
-    public void SettingsSoundToggleAndVolumeSliderSetTheVolume()
+    public void SettingsSoundToggleAndVolumeSliderSetTheVolumeBothWays()
     {
         GameRun.Boot();
+        AudioSource music = Main.main_canvas.player.GetComponent<AudioSource>();
+        Assert.Equal("Crime Mystery and the Adventures Remix", music.clip.name);
         GameRun.Tap("Settings Button");
         GameRun.Wait(1f);
         Assert.True(GameRun.Shown("Settings Screen"));
@@ -139,9 +141,15 @@ public class StoreTests
         Assert.Equal(0f, GameMain.player_data.game_volume);
         GameRun.Tap("GUI Root/Settings Screen/Panel/Sound");
         Assert.Equal(1f, GameMain.player_data.game_volume);
-        EngineHost.Drag(GameRun.Find("GUI Root/Settings Screen/Panel/Volume Slider"), GameRun.Find("GUI Root/Settings Screen/Panel/Close Button"));
+        GameObject slider = GameRun.Find("GUI Root/Settings Screen/Panel/Volume Slider");
+        EngineHost.Drag(slider, GameRun.Find("GUI Root/Settings Screen/Panel/Close Button"));
         GameRun.Wait(0.5f);
-        Assert.Equal(0f, GameMain.player_data.game_volume);
+        Assert.Equal(1f, slider.GetComponent<UISlider>().value);
+        Assert.Equal(0f, music.volume);
+        EngineHost.Drag(slider, GameRun.Find("GUI Root/Hud/Tablet Button"));
+        GameRun.Wait(0.5f);
+        Assert.Equal(0f, slider.GetComponent<UISlider>().value);
+        Assert.Equal(1f, music.volume);
         GameRun.Tap("GUI Root/Settings Screen/Panel/Close Button");
         GameRun.Wait(2f);
         Assert.False(GameRun.Shown("Settings Screen"));
