@@ -78,8 +78,8 @@ namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
 
             _case_files_gui.addEventListener(GUI_EVENT.SWITCH_SCREENS.ToString(), onInvokeGotoMainMEnuScreen);
 
-            // The Facebook button event goes to the same handler as switching screens, and that
-            // handler reads a "from" argument.
+            // The Facebook button event goes to the same handler as switching screens; it carries
+            // no "from", so the handler leaves the screen as it is.
             _case_files_gui.addEventListener(GUI_EVENT.FACEBOOK_BUTTON.ToString(), onInvokeGotoMainMEnuScreen);
 
             _case_files_gui.addEventListener(GUI_EVENT.CLUE_MATCHED_STATE.ToString(),onInvokeGotoClueMatchComplete);
@@ -155,7 +155,7 @@ namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
 
         private void onInvokeGotoMainMEnuScreen(BaseEvent evt,Hashtable values)
         {
-            Screens from_screen = (Screens)evt.arguments ["from"];
+            Screens? from_screen = evt.arguments ["from"] as Screens?;
 
             if (from_screen == Screens.EndAnimation) 
             {
