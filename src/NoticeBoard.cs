@@ -242,6 +242,7 @@ public class NoticeBoard : MonoBehaviour
             makeClueVisible();
             CaseFilesGUI.instance.changeClueState(printClue.GetComponent<TypingScript>().clueID, string.Empty,
                 ClueObject.ANALYZE_STATE.CLUE_PRINTED, ClueObject.WARRANT_STATE.NONE);
+            ProgressBar();
             return 5f;
         }
         else

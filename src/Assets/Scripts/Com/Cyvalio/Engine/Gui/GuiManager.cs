@@ -679,6 +679,7 @@ namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
                     break;
                     
                 case Screens.NoticeBoard:
+                    _case_files_gui._notice_board.GetComponent<NoticeBoard>().ProgressBar();
                     _case_files_gui.fadeinScreen(screen_name,GetComponent<GuiManager>(),string.Empty, null);
                     break;
                     
