@@ -64,7 +64,7 @@ void Show()
         if (!screen.gameObject.activeInHierarchy) continue;
         Console.WriteLine("screen " + screen.name);
         foreach (UILabel label in screen.GetComponentsInChildren<UILabel>())
-            if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  label " + label.name + ": " + label.text);
+            if (label.enabled && !string.IsNullOrEmpty(label.text)) Console.WriteLine("  label " + label.name + ": " + label.text);
         foreach (UIButton button in screen.GetComponentsInChildren<UIButton>())
             Console.WriteLine("  button " + button.name + (button.isEnabled ? "" : " (disabled)"));
     }

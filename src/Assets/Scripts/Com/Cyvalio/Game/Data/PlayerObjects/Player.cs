@@ -852,6 +852,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 					{
 						this._unlocked_location_id.Add(room_id, "LOCKED");
 					}
+					addLocationInorder(int.Parse(room_id));
 					Hashtable hashtable = new Hashtable();
 					hashtable["room_id"] = room_id;
 					// The profile is saved before listeners hear about the unlock, so a handler
