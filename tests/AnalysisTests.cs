@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // The police station's analyzer, notice board and warrant. Each test starts as a player back from Maria's house
-// (torn photo and forensic items in hand, station in ANALYZE, the photo's quest running: set through the game's
-// own calls), then Start, the map's police station and a tap on the board.
+// (torn photo, letter and forensic items in hand, station in ANALYZE, the photo's quest running: set through the
+// game's own calls), then Start, the map's police station and a tap on the board.
 public class AnalysisTests
 {
     const string Analyze = "GUI Root/Analyzer/Analyze Button", Print = "GUI Root/Analyzer/Print Button";
@@ -15,10 +15,11 @@ public class AnalysisTests
     static void AtTheBoard(string suspect = "NONE", bool gloves = true)
     {
         GameRun.Boot();
+        GameRun.Wait(2f);   // the quests go live one a frame
         Player p = GameMain.player_data;
         p.saveloginComplete("1"); p.saveBackStoryComplete("1"); p.saveLoadingComplete("1");
         p.unlockLocationOnMap("2"); p.addLocationInorder(2);
-        p.player_inventory.addItemToUserInventory("21");
+        p.player_inventory.addItemToUserInventory("21"); p.player_inventory.addItemToUserInventory("22");
         if (!gloves) p.player_inventory.removeItemFromInventory("5", 2);   // a new profile holds two of each
         SceneConfig station = GameMain.game_resource_cache.room_scene_cache["1"];
         station.state = "ANALYZE";
@@ -148,12 +149,68 @@ public class AnalysisTests
         Assert.Equal("", GameRun.Errors());
     }
 
+    static void PrintTheLetter()
+    {
+        PrintThePhoto();
+        GameRun.Tap("GUI Root/Tutorial/Button");   // the chief's word on the photo
+        OpenAnalyzer();
+        GameRun.Tap("GUI Root/Analyzer/Left Panel/2");
+        GameRun.Tap(Analyze);
+        EngineHost.Background(30f);
+        GameRun.Wait(2f);
+        GameRun.Tap(Print);
+        GameRun.Wait(30f);
+    }
+
     [Fact]
-    public void ThePinnedPhotoLeadsToTheWarrantAndTheJailedSuspectEndsTheGame()
+    public void TheLetterIsAnalyzedWithItsToolsNamedAndPrinted()
     {
         AtTheBoard();
         PrintThePhoto();
-        GameRun.Tap("GUI Root/Tutorial/Button");   // the chief's word on the photo; its quest issues the warrant
+        GameRun.Tap("GUI Root/Tutorial/Button");
+        OpenAnalyzer();
+        GameRun.Tap("GUI Root/Analyzer/Left Panel/2");
+        Assert.Equal("Letter", GameRun.Text("GUI Root/Analyzer/Clue Name"));
+        Assert.True(Enabled(Analyze));
+        UILabel tool = GameRun.Find("GUI Root/Analyzer/Required Items/Item 3/Label").GetComponent<UILabel>();
+        Assert.False(tool.enabled);
+        GameRun.Tap("GUI Root/Analyzer/Required Items/Item 3");
+        Assert.True(tool.enabled);
+        Assert.Equal("Beaker", tool.text);
+
+        GameRun.Tap(Analyze);
+        EngineHost.Background(30f);
+        GameRun.Wait(2f);
+        Assert.True(Enabled(Print));
+        GameRun.Tap(Print);
+        GameRun.Wait(30f);
+        Assert.Equal(ANALYZE_STATE.CLUE_PRINTED, GameMain.clue_manager.getClue("22").config.state);
+        Assert.True(GameRun.Shown("GUI Root/Notice Board/ma22"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void ThePrintedPhotoAndLetterAreMatchedOnTheBoardInTheirOwnSlots()
+    {
+        AtTheBoard();
+        PrintTheLetter();
+
+        Assert.Equal(MATCH_STATE.COMPLETE, GameMain.clue_manager.getClue("21").config.match_state);
+        Assert.Equal(MATCH_STATE.COMPLETE, GameMain.clue_manager.getClue("22").config.match_state);
+        Assert.True((GameRun.Find("GUI Root/Notice Board/ma21").transform.localPosition - new Vector3(-672, -216, 0)).magnitude < 0.1f);   // ma_ph_1
+        Assert.True((GameRun.Find("GUI Root/Notice Board/ma22").transform.localPosition - new Vector3(-384, -216, 0)).magnitude < 0.1f);   // ma_ph_2
+        Assert.Equal("100%", GameRun.Text("GUI Root/Notice Board/Progress Text"));
+        Assert.Contains(GameRun.Find("GUI Root/Notice Board").GetComponentsInChildren<UILabel>(), l => l.text == "Maria's House");
+        Assert.Equal("The photo and the letter point to the same man.", GameRun.Text("GUI Root/Tutorial/Label"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void TheMatchedCluesLeadToTheWarrantAndTheJailedSuspectEndsTheGame()
+    {
+        AtTheBoard();
+        PrintTheLetter();
+        GameRun.Tap("GUI Root/Tutorial/Button");   // the chief's word on the match; its quest issues the warrant
         GameRun.Wait(10f);
         Assert.True(GameRun.Shown("Warrant"));
         Assert.Equal("102", GameMain.player_data.suspect_guilty_id);

@@ -42,6 +42,10 @@ public class PlayTests
         Assert.True(GameRun.Shown("GUI Root/Notice Board/ma21"));
         Play(2f, "GUI Root/Notice Board/ma21", "GUI Root/Notice Board/ma21");
         Assert.Equal("Good work. The photo tells us where to look next.", GameRun.Text("GUI Root/Tutorial/Label"));
+        Play(3f, Next, "GUI Root/Lever/Analyzer Button", "GUI Root/Analyzer/Left Panel/2", "GUI Root/Analyzer/Analyze Button");
+        EngineHost.Background(30f);
+        Play(30f, "GUI Root/Analyzer/Print Button");
+        Assert.Equal("The photo and the letter point to the same man.", GameRun.Text("GUI Root/Tutorial/Label"));
         Play(10f, Next);
 
         EngineHost.Drag(GameRun.Find("GUI Root/Warrant/102"), GameRun.Find("GUI Root/Warrant/Selected Suspect"));
