@@ -82,6 +82,7 @@ public class PoliceSceneLogic : Attachable
 			{ 
 				
 				Main.main_canvas.enablePlayerController( false, true, true, false );
+				Main.gui_manager.showUIScreen( Screens.HUD, true, true );
 			}
 
 			Main.gui_manager.addEventListener( GUI_EVENT.DIALOGUE_COMPLETE.ToString(), onInvokeDialogueComplete );

@@ -12,10 +12,9 @@ public class AnalysisTests
 {
     const string Analyze = "GUI Root/Analyzer/Analyze Button", Print = "GUI Root/Analyzer/Print Button";
 
-    static void AtTheBoard(string suspect = "NONE", bool gloves = true)
+    static void AtTheBoard(string suspect = "NONE", bool gloves = true, string questDone = "9")
     {
         GameRun.Boot();
-        GameRun.Wait(2f);   // the quests go live one a frame
         Player p = GameMain.player_data;
         p.saveloginComplete("1"); p.saveBackStoryComplete("1"); p.saveLoadingComplete("1");
         p.unlockLocationOnMap("2"); p.addLocationInorder(2);
@@ -25,7 +24,7 @@ public class AnalysisTests
         station.state = "ANALYZE";
         Main.scene_manager.setSceneStatusInXml(station);
         p.suspect_guilty_id = suspect;
-        GameMain.quest_manager.findQuestId("9").setState(QUEST_STATE.QUEST_COMPLETED);
+        GameMain.quest_manager.findQuestId(questDone).setState(QUEST_STATE.QUEST_COMPLETED);
         ToTheBoard();
     }
 
@@ -201,17 +200,15 @@ public class AnalysisTests
         Assert.True((GameRun.Find("GUI Root/Notice Board/ma22").transform.localPosition - new Vector3(-384, -216, 0)).magnitude < 0.1f);   // ma_ph_2
         Assert.Equal("100%", GameRun.Text("GUI Root/Notice Board/Progress Text"));
         Assert.Contains(GameRun.Find("GUI Root/Notice Board").GetComponentsInChildren<UILabel>(), l => l.text == "Maria's House");
-        Assert.Equal("The photo and the letter point to the same man.", GameRun.Text("GUI Root/Tutorial/Label"));
+        Assert.Equal("The photo and the letter point to the same man. Dante's shop is open on the map.", GameRun.Text("GUI Root/Tutorial/Label"));
         Assert.Equal("", GameRun.Errors());
     }
 
+    // Back at the station after the school (quest 21 done), the board's zoom issues the warrant.
     [Fact]
-    public void TheMatchedCluesLeadToTheWarrantAndTheJailedSuspectEndsTheGame()
+    public void BackAtTheBoardAfterTheLastLocationTheWarrantIsIssuedAndTheJailedSuspectEndsTheGame()
     {
-        AtTheBoard();
-        PrintTheLetter();
-        GameRun.Tap("GUI Root/Tutorial/Button");   // the chief's word on the match; its quest issues the warrant
-        GameRun.Wait(10f);
+        AtTheBoard(questDone: "21");
         Assert.True(GameRun.Shown("Warrant"));
         Assert.Equal("102", GameMain.player_data.suspect_guilty_id);
 

@@ -23,7 +23,7 @@ static class GameRun
         PromoServer.Install();
         EngineHost.Init(Path.Combine(Root, "src", "Resources"), Path.Combine(Root, "src", "Scenes"), Save, 1600, 900);
         EngineHost.LoadScene("GameScene");
-        Wait(1f);
+        Wait(4f);   // the quests are built and made live one a frame
     }
 
     public static void Wait(float seconds) { EngineHost.Wait(seconds, Frame); }

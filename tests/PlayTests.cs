@@ -1,8 +1,10 @@
+using Assets.Scripts.Com.Cyvalio.Game.Data;
 using UnityEngine;
 using Xunit;
 
 // The whole case as a player plays it: from a fresh save through the station, Maria's house, the analyzer and
-// the warrant to the end animation and back to the main menu.
+// the match, Dante's shop, Elise's locked house, the hospital and the school, then the warrant back at the
+// station, to the end animation and back to the main menu.
 public class PlayTests
 {
     const string Next = "GUI Root/Tutorial/Button";
@@ -45,8 +47,19 @@ public class PlayTests
         Play(3f, Next, "GUI Root/Lever/Analyzer Button", "GUI Root/Analyzer/Left Panel/2", "GUI Root/Analyzer/Analyze Button");
         EngineHost.Background(30f);
         Play(30f, "GUI Root/Analyzer/Print Button");
-        Assert.Equal("The photo and the letter point to the same man.", GameRun.Text("GUI Root/Tutorial/Label"));
-        Play(10f, Next);
+        Assert.Equal("The photo and the letter point to the same man. Dante's shop is open on the map.", GameRun.Text("GUI Root/Tutorial/Label"));
+        Play(5f, Next, "GUI Root/Lever/3D Cube Button", "PL_Exit", "Dante's Shop Button");
+        Play(6f, "DD_Entry", "DD_Exit", Next);
+
+        // Elise's house unlocks on the map: the ad-or-buy popup and the purchase screen; nothing is bought.
+        Assert.True(GameRun.Shown("AdsBuyScreen") && GameRun.Shown("Purchase_Screen"));
+        Play(2f, "GUI Root/Purchase_Screen/Buy Button", "GUI Root/Purchase_Screen/Later Button", "GUI Root/AdsBuyScreen/Watch Button", "Elise's House Button");
+        Assert.True(GameRun.Shown("Purchase_Screen"));
+        Play(2f, "GUI Root/Purchase_Screen/Later Button");
+        Assert.Equal("0", GameMain.player_data.isPurchased);
+
+        Play(6f, "Hospital Button", "HH_Entry", "HH_Exit", Next, "School Button", Next, "SS_Entry", "SS_Exit", Next);
+        Play(10f, "Police Station Button", "PL_Board 1");
 
         EngineHost.Drag(GameRun.Find("GUI Root/Warrant/102"), GameRun.Find("GUI Root/Warrant/Selected Suspect"));
         GameRun.Wait(1f);

@@ -3,10 +3,11 @@ using Xunit;
 
 public class ScreenTests
 {
-    // A saved player past the first run, the station saved in ANALYZE: started again, the notice board opens
-    // only from the board in the room, and the cube closes it without the case-solved quest of a later step.
+    // A saved player past the first run, the station saved in ANALYZE: started again, the station shows the HUD,
+    // the notice board opens only from the board in the room, and the cube closes it without the case-solved
+    // quest of a later step.
     [Fact]
-    public void AfterARestartTheNoticeBoardOpensAndClosesWithoutEndingTheCase()
+    public void AfterARestartTheStationShowsTheHudAndTheNoticeBoardOpensAndClosesWithoutEndingTheCase()
     {
         GameRun.Boot();
         GameRun.Wait(3f);
@@ -18,6 +19,7 @@ public class ScreenTests
         GameRun.Wait(4f);
         GameRun.Tap("Police Station Button");
         GameRun.Wait(8f);
+        Assert.True(GameRun.Shown("Hud"));
         Assert.False(GameRun.Shown("Notice Board"));
 
         GameRun.Tap("PL_Board 1");
