@@ -325,6 +325,7 @@ namespace UnityEngine
 				Each("LateUpdate");
 				Visibility();
 				Each("OnGUI");
+				GUI.EndFrame();
 				Resume(2);
 				while (pendingDestroy.Count > 0) DestroyNow(pendingDestroy[0]);
 			}
