@@ -170,6 +170,7 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 
     public void setClueitems(XmlNode game_node)
     {
+        this.loadGameNode(game_node, this._scene_config);
     }
 
     public void loadGameNode(XmlNode game_node, SceneConfig config)
@@ -187,7 +188,7 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         XmlNodeList items;
         int items_count = 0;
         // Clue items are parsed only in FIND_CLUE_ITEMS; in any other state the clue cache stays
-        // empty and _total_items_to_find keeps the value it had before.
+        // empty. FIND_HO_ITEMS counts and lists the normal items instead.
         if (this._current_room_state == ROOM_STATE.FIND_CLUE_ITEMS)
         {
             string instance_name = game_node.Attributes["instance"].Value;
@@ -202,6 +203,12 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         // The normal hidden-object list and the forensic list are read in every room state, after
         // the clue list, so the click handlers can find their configs whatever the state.
         this.setNormalHoList();
+        if (this._current_room_state == ROOM_STATE.FIND_HO_ITEMS)
+        {
+            this._total_items_to_find = this._hidden_object_cache.Count;
+            this.showHoItemsListOnGUI(this._hidden_object_cache);
+        }
+
         this.setForensicList();
         if (this._current_room_state == ROOM_STATE.IDLE)
         { }
@@ -365,15 +372,15 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         // The clue count is taken after parsing, so it counts only items not yet found. For
         // example, 6 clue nodes with 2 already marked "1" give 4 to find.
         this._total_items_to_find = this._clue_inventory_object_cache.Count;
-        this.showHoItemsListOnGUI();
+        this.showHoItemsListOnGUI(this._clue_inventory_object_cache);
     }
 
-    private void showHoItemsListOnGUI()
+    private void showHoItemsListOnGUI(Dictionary<string, HiddenObjectItemsConfig> item_cache)
     {
         this.ho_list = new Dictionary<string, string>();
         // ho_list maps instance name to label. A duplicate instance name throws, but the cache
         // keys already rule that out.
-        foreach (KeyValuePair<string, HiddenObjectItemsConfig> pair in this._clue_inventory_object_cache)
+        foreach (KeyValuePair<string, HiddenObjectItemsConfig> pair in item_cache)
         {
             this.ho_list.Add(pair.Value.instance_name, pair.Value.label);
         }
@@ -911,8 +918,13 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
             ho_item.playAnim();
             normal_ho_item.checkDialogProbability(true);
             ho_item.playSound();
-            // This does not decrement _total_items_to_find, so a normal find completes the game
-            // only when nothing is left to count.
+            // Normal finds count only in FIND_HO_ITEMS, where the HUD lists them.
+            if (this._current_room_state == ROOM_STATE.FIND_HO_ITEMS)
+            {
+                this._total_items_to_find--;
+                Main.gui_manager.onInvokeFoundHiddenObject(ho_instance_name);
+            }
+
             this.checkGameStatus();
         }
     }
@@ -1016,9 +1028,9 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
     }
 
     /// <summary>
-    /// The game is won when the clue count reaches zero or less. Because normal and forensic finds
-    /// never change the count, any of them can trigger the win in a state where the count is
-    /// already 0.
+    /// The game is won when the count of items to find (normal items in FIND_HO_ITEMS, clues in
+    /// FIND_CLUE_ITEMS) reaches zero or less. Forensic finds never change the count, so they can
+    /// trigger the win in a state where the count is already 0.
     /// </summary>
     private void checkGameStatus()
     {

@@ -73,7 +73,7 @@ public interface IEventDisptacher {
 public class Scene: MonoBehaviour, IEventDisptacher {
 
 	#region Scene Item Limit
-	private const int MAX_HO_ITEMS_PER_GAME = 1;
+	private const int MAX_HO_ITEMS_PER_GAME = 2;
 	private const int MAX_CLUE_ITEMS_PER_GAME = 3;
 	private const int MAX_FORENSIC_ITEMS_PER_GAME = 8;
 	#endregion
@@ -546,6 +546,7 @@ public class Scene: MonoBehaviour, IEventDisptacher {
 		_hidden_object_game_logic = this.gameObject.GetComponent<HiddenObjectGameLogic>();
 		if(_hidden_object_game_logic != null) {
 			if(_current_room_state == ROOM_STATE.FIND_CLUE_ITEMS) {
+				parseGameData();
 				_hidden_object_game_logic.setClueitems(_current_game_node_to_parse);
 			}
 		}

@@ -15,6 +15,7 @@ public class AnalysisTests
     static void AtTheBoard(string suspect = "NONE", bool gloves = true)
     {
         GameRun.Boot();
+        GameRun.Wait(1f);   // the quest pack goes live one quest a frame; quest 12 must hear quest 9 complete
         Player p = GameMain.player_data;
         p.saveloginComplete("1"); p.saveBackStoryComplete("1"); p.saveLoadingComplete("1");
         p.unlockLocationOnMap("2"); p.addLocationInorder(2);

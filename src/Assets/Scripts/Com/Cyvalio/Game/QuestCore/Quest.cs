@@ -1086,13 +1086,19 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 				commandAttributes = attribute_list["game_id"];
 				string game_id = commandAttributes.value;
 				// Rooms missing from the cache are skipped silently. A cached room gets its new
-				// state both in the cache and in the scene XML.
+				// state both in the cache and in the scene XML, and the room being played takes
+				// it up at once.
 				if(room_scene.ContainsKey(room_id))
 				{
 					room_scene[room_id].state = room_state;
 					room_scene[room_id].current_game = game_id;
 					GameMain.game_resource_cache.room_scene_cache[room_id] = room_scene[room_id];
 					Main.scene_manager.setSceneStatusInXml(room_scene[room_id]);
+					if(Main.scene_manager.current_scene != null && Main.scene_manager.current_scene.id.ToString() == room_id)
+					{
+						Main.scene_manager.current_scene.current_room_state = (ROOM_STATE)Enum.Parse(typeof(ROOM_STATE), room_state);
+						Main.scene_manager.current_scene.setCurrentHiddenObjectActive();
+					}
 				}
 				break;
 				#endregion

@@ -1,0 +1,75 @@
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Assets.Scripts.Com.Cyvalio.Game.Data;
+using Assets.Scripts.Com.Cyvalio.Game.Data.InventoryObject;
+using Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects;
+using UnityEngine;
+using Xunit;
+
+// Dante's shop in one visit: its hidden objects, the "HO to Clue" transition, then its clues.
+public class HiddenObjectTests
+{
+    const string Dialog = "GUI Root/Tutorial/Button";
+    const string Items = "GUI Root/Hud/Item List/Item ";
+
+    [Fact]
+    public void TheHiddenObjectsThenTheTransitionThenTheCluesEndTheShop()
+    {
+        GameRun.Boot();
+        Player p = GameMain.player_data;
+        p.saveloginComplete("1"); p.saveBackStoryComplete("1"); p.saveLoadingComplete("1");
+        p.unlockLocationOnMap("3");
+        GameRun.Tap("Start Button");
+        GameRun.Wait(4f);
+        GameRun.Tap("Dante's Shop Button");
+        GameRun.Wait(4f);
+        GameRun.Tap("DD_Entry");
+        GameRun.Wait(6f);
+
+        // Two of the three objects are listed, picked at random.
+        string[] listed = { GameRun.Text(Items + "1"), GameRun.Text(Items + "2") };
+        string unlisted = new[] { "Cup", "Clock", "Scissors" }.Single(l => !listed.Contains(l));
+        Assert.DoesNotContain("", listed);
+        GameRun.Tap("DD_" + listed[0] + "(Clone)");
+        GameRun.Wait(2f);
+        Assert.Equal("", GameRun.Text(Items + "1"));
+        Assert.Equal(listed[1], GameRun.Text(Items + "2"));
+
+        GameRun.Tap("DD_" + unlisted + "(Clone)");
+        Assert.Contains(GameRun.Log, l => l == "GUI label: Nothing useful here." || l == "GUI label: Just an ordinary thing.");
+        GameRun.Wait(2f);
+        Assert.True(GameRun.Find("DD_" + unlisted + "(Clone)").GetComponent<Renderer>().enabled);
+        Assert.Equal(listed[1], GameRun.Text(Items + "2"));
+        Assert.False(GameRun.Shown("GUI Root/HO to Clue"));
+
+        GameRun.Tap("DD_" + listed[1] + "(Clone)");
+        GameRun.Wait(2f);
+        Assert.True(GameRun.Shown("GUI Root/HO to Clue"));
+        GameRun.Tap("GUI Root/HO to Clue/Panel");
+        GameRun.Wait(3f);
+        Assert.True(GameRun.Shown("GUI Root/Hud"));
+        Assert.Equal("Receipt", GameRun.Text(Items + "1"));
+        Assert.Equal("Key", GameRun.Text(Items + "2"));
+
+        foreach (string clue in new[] { "CL_Receipt", "CL_Key" })
+        {
+            GameRun.Tap(clue);
+            GameRun.Wait(5f);
+            GameRun.Tap(Dialog);
+            GameRun.Wait(5f);
+        }
+        Assert.Equal("Nothing else in Dante's shop. Time to go.", GameRun.Text("GUI Root/Tutorial/Label"));
+        XmlDocument room = new XmlDocument();
+        room.Load(Path.Combine(GameRun.Save, "Users", "dantes_shop.xml"));
+        Assert.Equal("IDLE", room.SelectSingleNode("scene/@state").Value);
+        Assert.True(p.player_inventory.hasItem("42", ITEM_CATEGORY.CLUE));
+
+        GameRun.Tap(Dialog);
+        GameRun.Tap("GUI Root/Hud/Tablet Button");
+        GameRun.Tap("Clue Button");
+        Assert.Equal("Receipt", GameRun.Text("GUI Root/Inventory Screen/Clue Inventory/Slot 1/Label"));
+        Assert.Equal("Key", GameRun.Text("GUI Root/Inventory Screen/Clue Inventory/Slot 2/Label"));
+        Assert.Equal("", GameRun.Errors());
+    }
+}
