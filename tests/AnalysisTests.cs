@@ -198,7 +198,7 @@ public class AnalysisTests
         Assert.Equal(MATCH_STATE.COMPLETE, GameMain.clue_manager.getClue("22").config.match_state);
         Assert.True((GameRun.Find("GUI Root/Notice Board/ma21").transform.localPosition - new Vector3(-672, -216, 0)).magnitude < 0.1f);   // ma_ph_1
         Assert.True((GameRun.Find("GUI Root/Notice Board/ma22").transform.localPosition - new Vector3(-384, -216, 0)).magnitude < 0.1f);   // ma_ph_2
-        Assert.Equal("100%", GameRun.Text("GUI Root/Notice Board/Progress Text"));
+        Assert.Equal("50%", GameRun.Text("GUI Root/Notice Board/Progress Text"));   // two of the four Maria and Dante clues printed
         Assert.Contains(GameRun.Find("GUI Root/Notice Board").GetComponentsInChildren<UILabel>(), l => l.text == "Maria's House");
         Assert.Equal("The photo and the letter point to the same man. Dante's shop is open on the map.", GameRun.Text("GUI Root/Tutorial/Label"));
         Assert.Equal("", GameRun.Errors());
