@@ -1,5 +1,6 @@
 using System.IO;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
+using Assets.Scripts.Com.Cyvalio.Game.QuestCore;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
@@ -20,8 +21,14 @@ public class StoreTests
 
     static void StartAgain() { GameRun.Boot(GameRun.Save); GameRun.Tap("Start Button"); GameRun.Wait(4f); }
 
-    // Elise's house (room 4) is pending as LOCKED, so this map visit unlocks it.
-    static void MapWithElisesHouseUnlocking() { MapWith("1|UNLOCKED,4|LOCKED"); }
+    // In play: the quest that closes Dante's shop (42) is done, so quest 18 unlocks Elise's house (room 4) and the
+    // hospital; the next map visit opens their locks.
+    static void MapWithElisesHouseUnlocking()
+    {
+        MapWith("1|UNLOCKED");
+        GameMain.quest_manager.findQuestId("42").setState(QUEST_STATE.QUEST_COMPLETED);
+        StartAgain();
+    }
 
     const string P = "GUI Root/Purchase_Screen/";
 
@@ -29,10 +36,11 @@ public class StoreTests
     static bool Locked() { return GameMain.player_data.isPurchased != "1" && PlayerPrefs.GetInt("PURCHASED") == 0; }
 
     [Fact]
-    public void ElisesHouseOffersThePurchaseAndBuyLeavesTheGameLocked()
+    public void InPlayElisesHouseUnlocksWithThePopupAndThePurchaseScreenAndBuyLeavesItLocked()
     {
         MapWithElisesHouseUnlocking();
-        Assert.True(GameRun.Shown("Purchase_Screen"));
+        Assert.True(GameRun.Shown("Purchase_Screen") && GameRun.Shown("AdsBuyScreen"));
+        Assert.True(GameRun.Find("Hospital Button").GetComponent<UIButton>().isEnabled);
         Assert.Equal("$1.99", GameRun.Text(P + "amount_text"));
         Assert.Contains("AppsFlyer event: Upscale Initiated = yes", GameRun.Log);
         Assert.Contains("AppsFlyer event: Elise's House Button = Location Unlocked", GameRun.Log);
