@@ -73,7 +73,7 @@ public interface IEventDisptacher {
 public class Scene: MonoBehaviour, IEventDisptacher {
 
 	#region Scene Item Limit
-	private const int MAX_HO_ITEMS_PER_GAME = 2;
+	private const int MAX_HO_ITEMS_PER_GAME = 1;
 	private const int MAX_CLUE_ITEMS_PER_GAME = 3;
 	private const int MAX_FORENSIC_ITEMS_PER_GAME = 8;
 	#endregion

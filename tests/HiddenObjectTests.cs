@@ -27,23 +27,20 @@ public class HiddenObjectTests
         GameRun.Tap("DD_Entry");
         GameRun.Wait(6f);
 
-        // Two of the three objects are listed, picked at random.
-        string[] listed = { GameRun.Text(Items + "1"), GameRun.Text(Items + "2") };
-        string unlisted = new[] { "Cup", "Clock", "Scissors" }.Single(l => !listed.Contains(l));
-        Assert.DoesNotContain("", listed);
-        GameRun.Tap("DD_" + listed[0] + "(Clone)");
-        GameRun.Wait(2f);
-        Assert.Equal("", GameRun.Text(Items + "1"));
-        Assert.Equal(listed[1], GameRun.Text(Items + "2"));
+        // One of the three objects is listed, picked at random; tapping another gives a remark.
+        string listed = GameRun.Text(Items + "1");
+        string unlisted = new[] { "Cup", "Clock", "Scissors" }.First(l => l != listed);
+        Assert.Contains(listed, new[] { "Cup", "Clock", "Scissors" });
+        Assert.Equal("", GameRun.Text(Items + "2"));
 
         GameRun.Tap("DD_" + unlisted + "(Clone)");
         Assert.Contains(GameRun.Log, l => l == "GUI label: Nothing useful here." || l == "GUI label: Just an ordinary thing.");
         GameRun.Wait(2f);
         Assert.True(GameRun.Find("DD_" + unlisted + "(Clone)").GetComponent<Renderer>().enabled);
-        Assert.Equal(listed[1], GameRun.Text(Items + "2"));
+        Assert.Equal(listed, GameRun.Text(Items + "1"));
         Assert.False(GameRun.Shown("GUI Root/HO to Clue"));
 
-        GameRun.Tap("DD_" + listed[1] + "(Clone)");
+        GameRun.Tap("DD_" + listed + "(Clone)");
         GameRun.Wait(2f);
         Assert.True(GameRun.Shown("GUI Root/HO to Clue"));
         GameRun.Tap("GUI Root/HO to Clue/Panel");

@@ -49,7 +49,7 @@ public class PlayTests
         Play(30f, "GUI Root/Analyzer/Print Button");
         Assert.Equal("The photo and the letter point to the same man. Dante's shop is open on the map.", GameRun.Text("GUI Root/Tutorial/Label"));
         Play(5f, Next, "GUI Root/Lever/3D Cube Button", "PL_Exit", "Dante's Shop Button", "DD_Entry");
-        Play(2f, "DD_" + GameRun.Text("GUI Root/Hud/Item List/Item 1") + "(Clone)", "DD_" + GameRun.Text("GUI Root/Hud/Item List/Item 2") + "(Clone)");
+        Play(2f, "DD_" + GameRun.Text("GUI Root/Hud/Item List/Item 1") + "(Clone)");
         Play(5f, "GUI Root/HO to Clue/Panel", "CL_Receipt", Next, "CL_Key", Next);
         Assert.Equal("Nothing else in Dante's shop. Time to go.", GameRun.Text("GUI Root/Tutorial/Label"));
         Play(6f, Next, "DD_Exit", Next);

@@ -34,7 +34,7 @@ public class ProfileTests
     const string Log = "GUI Root/Inventory Screen/Log Book/Label";
 
     // The case paper (quest 5) and Maria's house (quest 9) write their log entries; the station and the house
-    // are rendered directly rather than reached through the first-run screens and the map.
+    // are rendered directly rather than reached through the first-run screens and the map; the restart lands on the map.
     [Fact]
     public void LogEntriesAddedInPlayAreListedInTheLogTabAndAfterARestart()
     {
@@ -51,14 +51,15 @@ public class ProfileTests
         Assert.True(GameRun.Shown(Log));
         Assert.Equal(entries, GameRun.Text(Log));
 
+        Player p = GameMain.player_data;
+        p.saveloginComplete("1"); p.saveBackStoryComplete("1"); p.saveLoadingComplete("1");
         GameRun.Boot(GameRun.Save);
         Assert.Equal("", GameRun.Text(Log));
-        Play("Start Button");
-        Main.gui_manager.showUIScreen(Screens.Tablet, true, true);
-        GameRun.Wait(1f);
-        Play("Log Button");
+        Play("Start Button", "GUI Root/Map Screen/Tablet Button", "Log Button");
         Assert.True(GameRun.Shown(Log));
         Assert.Equal(entries, GameRun.Text(Log));
+        Play("GUI Root/Inventory Screen/Close Button");
+        Assert.False(GameRun.Shown("Inventory Screen"));
         Assert.Equal("", GameRun.Errors());
     }
 

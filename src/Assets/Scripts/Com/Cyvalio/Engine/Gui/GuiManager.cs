@@ -304,6 +304,7 @@ namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
             setUiButtonDelegate (Buttons.Lever_Analyzer);
             setUiButtonDelegate (Buttons.Lever_NoticeBoard);
             setUiButtonDelegate (Buttons.Hud_Tablet);
+            setUiButtonDelegate (Buttons.Map_Tablet);
             setUiButtonDelegate (Buttons.Tablet_close);
             setUiButtonDelegate (Buttons.Hud_Settings);
             setUiButtonDelegate (Buttons.Hud_Settings_close);
@@ -879,6 +880,7 @@ namespace Assets.Scripts.Com.Cyvalio.Engine.Gui
                     _case_files_gui.setButtonDelegate (button_name, GetComponent<GuiManager> (), "onInvokeCloseMenu");
                     break;
 
+                case Buttons.Map_Tablet:
                 case Buttons.Hud_Tablet:
                     _case_files_gui.setButtonDelegate (button_name, GetComponent<GuiManager> (), "onInvokeOpenTablet");
                     break;
