@@ -28,9 +28,10 @@ public class HiddenObjectTests
         GameRun.Wait(6f);
 
         // One of the three objects is listed, picked at random; tapping another gives a remark.
+        string[] objects = { "Cup", "Clock", "Scissors" };
         string listed = GameRun.Text(Items + "1");
-        string unlisted = new[] { "Cup", "Clock", "Scissors" }.First(l => l != listed);
-        Assert.Contains(listed, new[] { "Cup", "Clock", "Scissors" });
+        string unlisted = objects.First(l => l != listed);
+        Assert.Contains(listed, objects);
         Assert.Equal("", GameRun.Text(Items + "2"));
 
         GameRun.Tap("DD_" + unlisted + "(Clone)");

@@ -34,7 +34,8 @@ public class ProfileTests
     const string Log = "GUI Root/Inventory Screen/Log Book/Label";
 
     // The case paper (quest 5) and Maria's house (quest 9) write their log entries; the station and the house
-    // are rendered directly rather than reached through the first-run screens and the map; the restart lands on the map.
+    // are rendered directly rather than reached through the first-run screens and the map, and the restart
+    // lands on the map.
     [Fact]
     public void LogEntriesAddedInPlayAreListedInTheLogTabAndAfterARestart()
     {
