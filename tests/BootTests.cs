@@ -208,6 +208,27 @@ public class BootTests
     }
 
     [Fact]
+    public void ACommentInTheMapDataIsSkipped()
+    {
+        string from = Path.Combine(GameRun.Root, "src", "Resources");
+        string resources = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"), "Resources");
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(resources, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        string map = Path.Combine(resources, "map.xml");
+        File.WriteAllText(map, File.ReadAllText(map).Replace("<rooms>", "<rooms><!-- the rooms on the map -->"));
+
+        GameRun.Boot(null, resources);
+
+        Assert.True(GameRun.Shown("Main Menu Screen"));
+        Assert.Equal(9, GameMain.game_resource_cache.map_cache.Count);
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
     public void EscapeAsksToQuitNoResumesAndYesQuits()
     {
         GameRun.Boot();

@@ -324,16 +324,14 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Core
         }
         
 
-        /// <summary>
-        /// Unlike the other readers, this one does not skip comment nodes. A comment inside
-        /// /root/rooms would throw on Attributes.
-        /// </summary>
         private void processMapXml(XmlDocument map_xml)
         {
             XmlNode map_root_node = map_xml.SelectSingleNode("/root/rooms");
             XmlNodeList map_nodes = map_root_node.ChildNodes;
             foreach (XmlNode node in map_nodes)
             {
+                if (node.NodeType != XmlNodeType.Comment)
+                {
                     String id = node.Attributes["id"].Value;
                     string label = node.Attributes["label"].Value;
                     string instance = node.Attributes["instance"].Value;
@@ -346,6 +344,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Core
                     {
                         throw new InvalidOperationException("Duplicate values found in map.xml for the room:" + id + ".");
                     }
+                }
             }
         }
         
