@@ -1,5 +1,9 @@
+using System.Globalization;
+using System.IO;
+using Assets.Scripts.Com.Cyvalio.Game.Core;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects;
+using Assets.Scripts.Com.Game.Data.InventoryObject;
 using Xunit;
 
 public class ProfileTests
@@ -24,6 +28,40 @@ public class ProfileTests
         GameRun.Wait(1f);
         Assert.StartsWith("Welcome, [99ff00]Bob[-].", QuestTests.Line());
         Assert.Equal("", GameRun.Errors());
+    }
+
+    static string Users(string file) { return Path.Combine(GameRun.Save, "Users", file); }
+
+    [Fact]
+    public void AProfileSavedInOneRegionLoadsInAnother()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+            GameRun.Boot();
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            GameRun.Boot(GameRun.Save);
+            Assert.True(GameRun.Shown("Main Menu Screen"));
+            Assert.Equal("", GameRun.Errors());
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
+    public void ARoomMissingFromTheSavedProfileIsAddedWhenEntered()
+    {
+        GameRun.Boot();
+        string profile = File.ReadAllText(Users("user_profile.xml"));
+        File.WriteAllText(Users("user_profile.xml"), profile.Replace("<location_state id=\"2\" state=\"LOCKED\" instance=\"marias_house\" />", ""));
+        GameRun.Boot(GameRun.Save);
+        Main.game_data.RenderNewScene("marias_house");
+        GameRun.Wait(3f);
+        GameMain.player_data.saveUserName("Bob");
+        Assert.Equal("", GameRun.Errors());
+
+        GameRun.Boot(GameRun.Save);
+        Assert.Equal("ENTERED_ROOM", GameMain.player_data.location_cache["marias_house"].state);
     }
 
     static void Play(params string[] steps)
@@ -65,15 +103,19 @@ public class ProfileTests
     }
 
     [Fact]
-    public void InventoryKeepsCountsUpToTheMaximumAndDropsEmptyClues()
+    public void InventoryKeepsCountsUpToTheMaximumAndDropsEmptyCluesAndUnknownItems()
     {
         GameRun.Boot();
         PlayerInventory inventory = GameMain.player_data.player_inventory;
         Assert.True(inventory.addItemToUserInventory("1", 99));
         Assert.False(inventory.addItemToUserInventory("1"));
         Assert.True(inventory.addItemToUserInventory("21"));
+        InventoryItem clue = inventory.getInventoryItem("21");
         Assert.True(inventory.removeItemFromInventory("21", 1));
+        Assert.False(clue.decreaseCount());
         Assert.True(inventory.removeItemFromInventory("2", 5));
+        string saved = File.ReadAllText(Users("user_inventory.xml"));
+        File.WriteAllText(Users("user_inventory.xml"), saved.Replace("</item_category>", "<item count=\"1\" id=\"999\" /></item_category>"));
 
         GameRun.Boot(GameRun.Save);
         inventory = GameMain.player_data.player_inventory;

@@ -96,8 +96,8 @@ namespace Assets.Scripts.Com.Game.Data.InventoryObject
                 onStateChanged();
             }
 
-            //a clue item whose count reached zero is done
-			if (_count == 0 && item.item_category == ITEM_CATEGORY.CLUE)
+            //a clue item whose count reached zero is done, once
+			if (_count == 0 && !_is_empty && item.item_category == ITEM_CATEGORY.CLUE)
             {
                 //if this is called we are done with this item so destroy this one
                 inventoryIsEmpty();
@@ -120,8 +120,8 @@ namespace Assets.Scripts.Com.Game.Data.InventoryObject
         {
             _is_empty = true;
             onItemEmpty();
-            // After this the dispatcher is null, so any later add, remove or dispatch on this
-            // instance throws a NullReferenceException.
+            // After this the dispatcher is null, so a later add on this instance throws a
+            // NullReferenceException; a later remove leaves the count at 0 and dispatches nothing.
             destroy();
         }
 

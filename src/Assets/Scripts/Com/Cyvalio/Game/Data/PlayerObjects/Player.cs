@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 using Assets.Scripts.Com.Cyvalio.Game.Core;
@@ -472,10 +473,9 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 				xmlNode6.InnerText = this.getCurrentTimeString();
 				inputText = xmlNode6.InnerText;
 			}
-			// The time is written with DateTime.Now.ToString() and parsed with DateTime.Parse,
-			// both in the current culture. The stored text only round-trips while the culture
-			// stays the same.
-			DateTime dateTime = DateTime.Parse(inputText);
+			// The time is written in the invariant round-trip form, so it reads back whatever the
+			// culture is now.
+			DateTime dateTime = this.parseTime(inputText);
 			DateTime now = DateTime.Now;
 			TimeSpan timeSpan = now - dateTime;
 			// A stamp in the future, for example after a clock change, gives a negative span.
@@ -737,7 +737,19 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 		private string getCurrentTimeString()
 		{
 			DateTime now = DateTime.Now;
-			return now.ToString();
+			return now.ToString("o", CultureInfo.InvariantCulture);
+		}
+
+		private DateTime parseTime(string text)
+		{
+			// Profiles saved before the round-trip form hold the time in the culture they were
+			// saved in, which is read as the current one.
+			DateTime time;
+			if (DateTime.TryParseExact(text, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out time))
+			{
+				return time;
+			}
+			return DateTime.Parse(text);
 		}
 
 		/// <summary>
@@ -777,12 +789,18 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			xmlNode8.InnerText = this._is_location_tutorial_on;
 			foreach (KeyValuePair<string, LocationConfig> keyValuePair in this._location_cache)
 			{
-				// Every cached location must already have a location_state element with a matching
-				// instance attribute. Otherwise SelectSingleNode returns null and the next line
-				// throws. Entries added by saveLocationState after the profile was built get no
-				// element, so they would fail here.
+				// A location added by saveLocationState after the profile was built has no
+				// location_state element yet, so one is made for it here.
 				string xpath = "root/player/location_state [@instance='" + keyValuePair.Value.instance_name + "']";
 				XmlNode xmlNode9 = this._player_profile_xml.SelectSingleNode(xpath);
+				if (xmlNode9 == null)
+				{
+					XmlElement xmlElement = this._player_profile_xml.CreateElement("location_state");
+					xmlElement.SetAttribute("id", string.Empty);
+					xmlElement.SetAttribute("state", string.Empty);
+					xmlElement.SetAttribute("instance", string.Empty);
+					xmlNode9 = xmlNode.AppendChild(xmlElement);
+				}
 				xmlNode9.Attributes["id"].Value = keyValuePair.Value.id;
 				xmlNode9.Attributes["instance"].Value = keyValuePair.Value.instance_name;
 				xmlNode9.Attributes["state"].Value = keyValuePair.Value.state;
@@ -798,7 +816,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			// The stored time is parsed before the "0" check. The "0" written by
 			// generateDefaultPlayerData must be replaced by processUserProfileXml before any save,
 			// or this parse throws.
-			DateTime dateTime = DateTime.Parse(inputText);
+			DateTime dateTime = this.parseTime(inputText);
 			DateTime now = DateTime.Now;
 			if (inputText != "0")
 			{

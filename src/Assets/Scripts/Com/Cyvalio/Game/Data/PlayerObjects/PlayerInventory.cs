@@ -130,8 +130,12 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
             CustomDebug.Log(item_id+" item_id :: count:" + count, true);
             Item item = GameMain.game_resource_cache.getItemById(item_id);
 
+            // An id the game data no longer knows is dropped, and the next save leaves it out.
+            if (item == null)
+            {
+                return;
+            }
 
-            
             // Creates the category on first use, so a saved item whose category is new still gets
             // a place.
             InventoryCategory item_category = updateCategory(item.item_category);
