@@ -25,7 +25,7 @@ public class CommandManager : MonoBehaviour
     /// <summary>
     /// Path in persistent data; the requirements themselves are read from Resources.
     /// </summary>
-    private string _command_requirement_list_path = Path.Combine(Application.persistentDataPath, "commandsRequirements.xml");
+    private string _command_requirement_list_path;
 
     private Dictionary<COMMAND, List<COMMAND_REQUIREMENT>> _command_requirement_cache;
 
@@ -43,6 +43,8 @@ public class CommandManager : MonoBehaviour
         _command_requirement_cache = new Dictionary<COMMAND, List<COMMAND_REQUIREMENT>>();
 
         _chewing_commands = false;
+
+        _command_requirement_list_path = Path.Combine(Application.persistentDataPath, "commandsRequirements.xml");
 	}
 
     // Use this for initialization

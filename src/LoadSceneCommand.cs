@@ -29,11 +29,8 @@ public class LoadSceneCommand:AbstractCommand, ICommand
         return true;
     }
 
-    /// <summary>
-    /// Returns an empty list even though SCENE_NAME was added to _requirements.
-    /// </summary>
     public override List<COMMAND_REQUIREMENT> getRequirements()
     {
-        return new List<COMMAND_REQUIREMENT>();
+        return new List<COMMAND_REQUIREMENT>(_requirements);
     }
 }

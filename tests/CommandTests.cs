@@ -26,4 +26,19 @@ public class CommandTests
     {
         Assert.Throws<ArgumentNullException>(() => CommandFactory.generateCommand(COMMAND.ADD_SCRIPT, "PoliceSceneLogic"));
     }
+
+    [Fact]
+    public void AddScriptOfAnUnknownScriptEndsWithoutSuccess()
+    {
+        GameRun.Boot();
+        Main.game_data.RenderNewScene("police_station");
+        GameRun.Wait(3f);
+        AbstractCommand command = CommandFactory.generateCommand(COMMAND.ADD_SCRIPT, "NoSuchSceneLogic", Main.scene_manager.current_scene);
+        Main.command_manager.Enqueue(command);
+        GameRun.Wait(1f);
+
+        Assert.True(command.is_executed);
+        Assert.False(command.success);
+        Assert.Equal("", GameRun.Errors());
+    }
 }

@@ -5,7 +5,8 @@ namespace Assets.Scripts.Cyvalio.Engine.Core.System.Command
 {
     /// <summary>
     /// Base for queued commands: execute returns false until the work succeeds, and the manager
-    /// requeues a command each time it gets false.
+    /// requeues a command each time it gets false. Work that can never succeed returns true with
+    /// success left false.
     /// </summary>
     public abstract class AbstractCommand : ICommand
     {

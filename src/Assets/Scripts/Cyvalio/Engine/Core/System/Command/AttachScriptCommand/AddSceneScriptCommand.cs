@@ -36,8 +36,13 @@ namespace Assets.Scripts.Cyvalio.Engine.Core.System.Command.AttachScriptCommand
             if (!_executed)
             {
                 // The name must resolve through Type.GetType; a type that cannot be found gives
-                // null here.
+                // null here, and the command ends without success as no retry can find it.
                 Type my_type = Type.GetType(_script_name);
+                if (my_type == null)
+                {
+                    _executed = true;
+                    return true;
+                }
 
                 Component added_component = _target_scene.gameObject.AddComponent(my_type);
                 // On a null result the command returns false and is requeued for another try.
