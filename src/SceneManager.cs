@@ -317,6 +317,7 @@ public class SceneManager : MonoBehaviour, IEventDisptacher
         scene.removeEventListener(SCENE_EVENT.SCENE_ITEM_CLICKED.ToString(), onSceneItemClicked);
 
         Hashtable ht = new Hashtable();
+        ht["instance_name"] = evt.arguments["instance_name"];
         BaseEvent customEvt = new BaseEvent(SCENE_EVENT.SCENE_ITEM_CLICKED.ToString(), ht);
         _event_dispatcher.dispatchEvent(customEvt);
     }

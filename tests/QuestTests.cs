@@ -89,11 +89,12 @@ public class QuestTests
   </quest_pack>
 </root>";
 
-    static void BootWith(string quests)
+    static void BootWith(string quests, string clues = null)
     {
         string save = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(save, "Users"));
         File.WriteAllText(Path.Combine(save, "Users", "quests.xml"), quests);
+        if (clues != null) File.WriteAllText(Path.Combine(save, "Users", "clues.xml"), clues);
         GameRun.Boot(save);
         GameRun.Wait(1f);
     }
@@ -139,6 +140,64 @@ public class QuestTests
         Event("B");
 
         Assert.Equal("QUEST_COMPLETED", QuestState("20"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    static string Quests(string quests)
+    {
+        return "<root><quest_entry id=\"1\" label=\"entry\"><actions><action command=\"START_QUEST_PACK\" id=\"1\"/></actions></quest_entry><quest_pack id=\"1\">" + quests + "</quest_pack></root>";
+    }
+
+    static string Quest(string id, string trigger, string tasks, string actions = "")
+    {
+        return "<quest id=\"" + id + "\" label=\"q\"><triggers>" + trigger + "</triggers><tasks>" + tasks + "</tasks><actions>" + actions + "</actions></quest>";
+    }
+
+    static string On(string instance, string kind = "trigger") { return "<" + kind + " event=\"ON_EVENT_COMPLETE\" instance=\"" + instance + "\"/>"; }
+
+    [Fact]
+    public void AnAcceptedQuestIgnoresItsOtherTriggerAndCountsOnlyOpenTasks()
+    {
+        BootWith(Quests(Quest("20", On("GO") + @"<trigger event=""ON_QUEST_COMPLETE"" id=""22""/>", On("A", "task") + On("B", "task"))
+            + Quest("22", On("C"), "")));
+        Quest quest = GameMain.quest_manager.findQuestId("20");
+        Event("GO");
+        Event("A");
+        System.Collections.Generic.List<object> states = new System.Collections.Generic.List<object>();
+        quest.addEventListener(QUEST_EVENT.STATE_CHANGED.ToString(), (e, v) => states.Add(e.arguments["state"]));
+        Event("C");
+        Assert.Empty(states);
+
+        quest.recheckTasks();
+        Event("B");
+        Assert.Equal("QUEST_COMPLETED", QuestState("20"));
+    }
+
+    [Fact]
+    public void UnlockedLocationsStartTheQuestAndCompleteItsTask()
+    {
+        BootWith(Quests(Quest("20", @"<trigger event=""ON_LOCATION_UNLOCKED"" room_id=""4""/>", @"<task event=""ON_LOCATION_UNLOCKED"" room_id=""5""/>")));
+        GameMain.player_data.unlockLocationOnMap("4");
+        Assert.Equal("IN_PROGRESS", QuestState("20"));
+        GameMain.player_data.unlockLocationOnMap("5");
+        Assert.Equal("QUEST_COMPLETED", QuestState("20"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void ClickAndRoomTasksHeedTheirOwnItemAndRoom()
+    {
+        string quests = File.ReadAllText(Path.Combine(GameRun.Root, "src", "Resources", "quests.xml"));
+        string clues = File.ReadAllText(Path.Combine(GameRun.Root, "src", "Resources", "clues.xml"));
+        BootWith(quests.Replace(@"<task event=""ON_CLICK"" instance=""PL_CasePaper""/>", @"<task event=""ON_CLICK"" instance=""PL_Exit""/>")
+                .Replace("</quest_pack>", Quest("99", "", @"<task event=""ENTERED_ROOM"" room_id=""2""/>") + "</quest_pack>"),
+            clues.Replace(@"char_100"" category=""SUSPECT_AND_VICTIM"" state=""CLUE_PRINTED", @"char_100"" category=""SUSPECT_AND_VICTIM"" state=""NONE"));
+        Main.game_data.RenderNewScene("police_station");
+        GameRun.Wait(3f);
+        Assert.Equal(ANALYZE_STATE.NONE, GameMain.clue_manager.getClue("100").config.state);
+
+        PickUpCaseFile();
+        Assert.Equal("IN_PROGRESS", QuestState("4"));
         Assert.Equal("", GameRun.Errors());
     }
 

@@ -37,8 +37,8 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 		private bool _do_not_complete;
 		private string _quest_state_for_do_no_complete;
 		/// <summary>
-		/// Number of tasks still open. hookTasks sets it to the task count and onTaskComplete
-		/// lowers it by one. Reaching zero moves the quest to TASKS_COMPLETED.
+		/// Number of tasks still open. hookTasks sets it to the count of tasks not completed and
+		/// onTaskComplete lowers it by one. Reaching zero moves the quest to TASKS_COMPLETED.
 		/// </summary>
 		private int _task_total;
 		private DialogueScene dialog_scene;
@@ -147,7 +147,8 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 
 		/// <summary>
 		/// Reaching IN_PROGRESS hooks the tasks. If the quest is still below the waiting state,
-		/// gotoState climbs through the lower states first.
+		/// gotoState climbs through the lower states first. A quest already in progress or beyond
+		/// is left as it is.
 		/// </summary>
 		public void acceptQuest()
 		{
@@ -217,7 +218,10 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 				triggerActivated();
 				break;
 			case QUEST_STATE.IN_PROGRESS:
-				hookTasks();
+				if(_quest_state < QUEST_STATE.IN_PROGRESS)
+				{
+					hookTasks();
+				}
 				break;
 			case QUEST_STATE.TASKS_COMPLETED:
 				onTasksCompleted();
@@ -238,7 +242,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 			QUEST_STATE state = QUEST_STATE.STARTED;
 			setState(state);
 			// Every trigger in the table is subscribed. Any one of them that fires accepts the
-			// quest, and it removes only its own listener.
+			// quest, and it removes only its own listener; a later one finds the quest accepted.
 			if (_config.trigger_command_table.Count > 0)
 			{
 				foreach (KeyValuePair<TRIGGER_EVENTS,Dictionary<string,string>> entry in _config.trigger_command_table) {
@@ -255,8 +259,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 
 		/// <summary>
 		/// Throws KeyNotFoundException if the configured trigger lacks the parameter key its case
-		/// reads. ON_ENTER_ROOM and ON_LOCATION_UNLOCKED subscribe nothing here, so those triggers
-		/// never fire.
+		/// reads. ON_ENTER_ROOM subscribes nothing here, so that trigger never fires.
 		/// </summary>
 		private void workOpenTask(TRIGGER_EVENTS command, Dictionary<string, string> param)
 		{
@@ -290,6 +293,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 				string room = param["room_id"];
 				Hashtable roomData = new Hashtable();
 				roomData["room_id"] = room;
+				GameMain.player_data.addEventListener(ROOM_STATE.ROOM_UNLOCKED.ToString(), onRoomUnlockedTriggerHandler, roomData);
 				break;
 			default:
 				break;
@@ -359,13 +363,23 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 			}
 		}
 
+		private void onRoomUnlockedTaskHandler(BaseEvent evt, Hashtable values)
+		{
+			string room_id = (string)values["room_id"];
+			TaskEventData task = (TaskEventData)values["task"];
+			if(GameMain.player_data.unlocked_location_id.ContainsKey(room_id))
+			{
+				onTaskComplete(task);
+			}
+		}
+
 		/// <summary>
-		/// The counter is reset to the full task count on every call. With zero tasks the quest
-		/// goes to TASKS_COMPLETED before the loop, which then has nothing to do.
+		/// The counter is set to the number of tasks not yet completed on every call. With none
+		/// open the quest goes to TASKS_COMPLETED before the loop.
 		/// </summary>
 		private void hookTasks(bool recheck = false)
 		{
-			_task_total = _config.task_command_table.Count;
+			_task_total = _config.task_command_table.FindAll(t => t.task_state != TASK_STATE.COMPLETED).Count;
 			if(_task_total == 0)
 			{
 				gotoTasksCompletedState();
@@ -473,13 +487,12 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 				#endregion
 				#region "ON_LOCATION_UNLOCKED"
 				case TASK_EVENT.ON_LOCATION_UNLOCKED:
-				// The handler's data carries an empty room id, not the configured one.
 				string room_id = parameter["room_id"].value;
-				string room = string.Empty;
 				Hashtable room_data = new Hashtable();
-				room_data["room_id"] = room;
-				storeEvent(ROOM_STATE.ROOM_UNLOCKED.ToString(), onRoomUnlockedTriggerHandler, GameMain.player_data);
-				GameMain.player_data.addEventListener(ROOM_STATE.ROOM_UNLOCKED.ToString(), onRoomUnlockedTriggerHandler, room_data);
+				room_data["room_id"] = room_id;
+				room_data["task"] = task;
+				storeEvent(ROOM_STATE.ROOM_UNLOCKED.ToString(), onRoomUnlockedTaskHandler, GameMain.player_data);
+				GameMain.player_data.addEventListener(ROOM_STATE.ROOM_UNLOCKED.ToString(), onRoomUnlockedTaskHandler, room_data);
 				break;
 				#endregion
 				///ALL GAME TASK
@@ -843,21 +856,24 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 		}
 
 		/// <summary>
-		/// Completes on any clicked-item event, without comparing the event to the configured
-		/// instance. For "PL_CasePaper" it also turns the cut scene flag on and hides the named
-		/// camera object. GameObject.Find returns null when that object is missing or inactive.
+		/// Completes only when the clicked item is the configured instance. For "PL_CasePaper" it
+		/// also turns the cut scene flag on and hides the named camera object. GameObject.Find
+		/// returns null when that object is missing or inactive.
 		/// </summary>
 		private void onSceneItemClicked(BaseEvent evt, Hashtable values)
 		{
 			string _command_instance = (string)values["instance"];
 			TaskEventData task = (TaskEventData)values["task"];
-			if (_command_instance=="PL_CasePaper")
+			if((string)evt.arguments["instance_name"] == _command_instance)
 			{
-				Main.game_data.is_cut_scene_on = true;
-				GameObject PL_CasePaper = GameObject.Find("Cut_Sc-Police_Cam");
-				PL_CasePaper.SetActive(false);
+				if (_command_instance=="PL_CasePaper")
+				{
+					Main.game_data.is_cut_scene_on = true;
+					GameObject PL_CasePaper = GameObject.Find("Cut_Sc-Police_Cam");
+					PL_CasePaper.SetActive(false);
+				}
+				onTaskComplete(task);
 			}
-			onTaskComplete(task);
 		}
 
 		private void onGameWinTaskHandler(BaseEvent evt, Hashtable values)
@@ -875,8 +891,8 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 		}
 
 		/// <summary>
-		/// Marks clue "100" as printed and saves it on every entered-room event, before the room is
-		/// checked. The "2" branch picks the same id.
+		/// Marks clue "100" as printed and saves it when the entered room is the task's room (or
+		/// the task takes "ANY"). The "2" branch picks the same id.
 		/// </summary>
 		private void onEnteredRoomTaskHandler(BaseEvent evt, Hashtable values)
 		{
@@ -887,9 +903,12 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 			{
 				id = "100";
 			}
-			Clue clue = GameMain.clue_manager.getClue(id);
-			clue.config.state = ANALYZE_STATE.CLUE_PRINTED;
-			clue.saveUserData();
+			if(Main.scene_manager.current_scene != null && (room_id == "ANY" || Int32.Parse(room_id) == Main.scene_manager.current_scene.id))
+			{
+				Clue clue = GameMain.clue_manager.getClue(id);
+				clue.config.state = ANALYZE_STATE.CLUE_PRINTED;
+				clue.saveUserData();
+			}
 			// Nothing completes while no scene is loaded. "ANY" matches every room, and any other
 			// value must be numeric for Int32.Parse.
 			if(Main.scene_manager.current_scene != null)
