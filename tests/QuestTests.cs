@@ -174,6 +174,24 @@ public class QuestTests
     }
 
     [Fact]
+    public void AFreedSlotGoesToAWaitingQuestAndALeftLockDoesNotFreezeTheGame()
+    {
+        string quests = Quest("38", On("GO2"), On("D", "task"));
+        for (int i = 0; i < 6; i++) quests += Quest("3" + i, On("GO"), On("T" + i, "task"));
+        BootWith(Quests(quests + Quest("37", @"<trigger event=""ON_QUEST_COMPLETE"" id=""31""/>", "", @"<action command=""SET_NEXT_TUTORIAL_LOCATION""/>")));
+        for (int i = 1; i < 5; i++) GameMain.quest_manager.findQuestId("3" + i).config.index = i;
+        Event("GO");
+        Event("T0");
+        Assert.Same(GameMain.quest_manager.findQuestId("35"), GameMain.quest_manager.findQuest("35"));
+
+        // Quest 37's action lacks its instance and throws while quest 31 completes.
+        Assert.ThrowsAny<System.Exception>(() => Main.gui_manager.onLoadGuiInstance("T1"));
+        Assert.True(System.Threading.Tasks.Task.Run(() => Event("GO2")).Wait(10000));
+        Event("D");
+        Assert.Equal("QUEST_COMPLETED", QuestState("38"));
+    }
+
+    [Fact]
     public void UnlockedLocationsStartTheQuestAndCompleteItsTask()
     {
         BootWith(Quests(Quest("20", @"<trigger event=""ON_LOCATION_UNLOCKED"" room_id=""4""/>", @"<task event=""ON_LOCATION_UNLOCKED"" room_id=""5""/>")));

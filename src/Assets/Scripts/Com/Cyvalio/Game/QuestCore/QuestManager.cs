@@ -386,7 +386,8 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
     if (_update_delegates != null)
     {
 
-      while (_update_delegates.Count > 0)
+      // A lock left set by an update that threw cannot clear inside this loop, so it stops.
+      while (_update_delegates.Count > 0 && _gui_thread_locked == false)
       {
         if (_gui_thread_locked == false)
         {
@@ -878,10 +879,17 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
       setQuestCompleteInXml(quest.config.id);
     }
 
+    _gui_quests_potentials.Remove(quest);
     // Negative or out-of-range indexes never held a slot, so there is nothing to clear.
     if (quest.config.index >= 0 && quest.config.index < 5)
     {
       _gui_quest_array[quest.config.index]=null;
+      // The freed slot goes to the quest that has waited longest for one.
+      if (_gui_quests_potentials.Count > 0)
+      {
+        proxyUpdateQuestOnGui(_gui_quests_potentials[0],true);
+        _gui_quests_potentials.RemoveAt(0);
+      }
     }
    
     _live_quests.Remove(quest);
