@@ -30,7 +30,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore{
 
 		/// <summary>
 		/// Triggers are grouped by event type; a repeated key under the same event makes Add throw,
-		/// and since the inner dictionary was already removed, that event's triggers are lost.
+		/// and the event's triggers added before it stay in the table.
 		/// </summary>
 		public void addTriggers(TRIGGER_EVENTS triggers, string key, string value){
 
@@ -40,11 +40,10 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore{
 			if (_trigger_command_table.ContainsKey (triggers)) {
 			
 				trig_command = _trigger_command_table [triggers];
-				_trigger_command_table.Remove (triggers);
 			
 			}
 			trig_command.Add (key, value);
-			_trigger_command_table.Add (triggers, trig_command);
+			_trigger_command_table [triggers] = trig_command;
 
 		}
 
