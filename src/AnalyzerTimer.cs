@@ -62,8 +62,8 @@ public class AnalyzerTimer : MonoBehaviour {
 
 	private void UpdateTimerImage() {
 		// Maps elapsed time onto 30 sprite frames starting at 1. Example: totalTime 60 and 30 left
-		// gives frameRatio 0.5 and frame 0.5*30+1 = 16.
-		currentFrame = frameRatio * (totalTime - timeRequired) +1;
+		// gives frameRatio 0.5 and frame 0.5*30+1 = 16. No time left stays on the last frame, 30.
+		currentFrame = System.Math.Min(frameRatio * (totalTime - timeRequired) +1, 30f);
 		// Sprite names carry two-digit frame numbers, so frames below 10 get a leading zero, such
 		// as "_05".
 		if ((int)currentFrame < 10) {
@@ -204,6 +204,10 @@ public class AnalyzerTimer : MonoBehaviour {
 
     void Start(){
         Main.gui_manager.addEventListener(GUI_EVENT.APP_FOREGROUND.ToString(), onAppInForegroundHandler);
+    }
+
+    void OnDestroy(){
+        Main.gui_manager.removeEventListener(GUI_EVENT.APP_FOREGROUND.ToString(), onAppInForegroundHandler);
     }
 
 	//HANDLER FOR APP IN FOREGROUND
