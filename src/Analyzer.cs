@@ -929,7 +929,7 @@ public class Analyzer : MonoBehaviour {
 			// A ring is restored only for a clue that has a running countdown and is not yet
 			// analyzed.
 			if(int.Parse (CaseFilesGUI.instance.GetElapsedTime(_clue_id)) > 0 && Analyzed(_clue_id) == false) {
-				SetTimer(_time_required,_clue_id,"1",float.Parse(rd[next_req_id].time_required),isDone);
+				SetTimer(_time_required,_clue_id,next_req_id,float.Parse(rd[next_req_id].time_required),isDone);
 			}
 			
 			foreach(AnalyzeData items in rd[next_req_id].analyze_data)

@@ -386,23 +386,21 @@ public class AnalyzerLeftPanel : MonoBehaviour
                         clueButtons[clueCount].GetComponent<UIButton>().disabledSprite = inv_item.Value.item.id + "_inactive";
                         clueButtons[clueCount].GetComponent<UIButton>().hoverSprite = inv_item.Value.item.id + "_active";
                         clueButtons[clueCount].GetComponent<UIButton>().pressedSprite = inv_item.Value.item.id + "_active";
-                        clueCount++;
-                    }
 
-                    // Reads clueButtons[clueCount] after the increment, so there must be one more
-                    // button than the number of matching clues.
-                    foreach (Transform child in clueButtons[clueCount].transform)
-                    {
-                        foreach (Transform grandChild in child)
+                        foreach (Transform child in clueButtons[clueCount].transform)
                         {
-                            if (grandChild.gameObject.name == "Completed")
+                            foreach (Transform grandChild in child)
                             {
-                                foreach (var sprite in grandChild)
+                                if (grandChild.gameObject.name == "Completed")
                                 {
-                                    ((Transform)sprite).GetComponent<UILabel>().text = "Completed";
+                                    foreach (var sprite in grandChild)
+                                    {
+                                        ((Transform)sprite).GetComponent<UILabel>().text = "Completed";
+                                    }
                                 }
                             }
                         }
+                        clueCount++;
                     }
 
                     itemCount++;

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Text.RegularExpressions;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 using Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects;
@@ -12,9 +14,9 @@ public class AnalysisTests
 {
     const string Analyze = "GUI Root/Analyzer/Analyze Button", Print = "GUI Root/Analyzer/Print Button";
 
-    static void AtTheBoard(string suspect = "NONE", bool gloves = true, string questDone = "9")
+    static void AtTheBoard(string suspect = "NONE", bool gloves = true, string questDone = "9", string save = null)
     {
-        GameRun.Boot();
+        GameRun.Boot(save);
         Player p = GameMain.player_data;
         p.saveloginComplete("1"); p.saveBackStoryComplete("1"); p.saveLoadingComplete("1");
         p.unlockLocationOnMap("2"); p.addLocationInorder(2);
@@ -300,6 +302,46 @@ public class AnalysisTests
         EngineHost.Background(900f);
         GameRun.Wait(2f);
         Assert.Equal(WARRANT_STATE.SUSPECT_GUILTY, GameMain.clue_manager.getClue("102").config.warrant_state);
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    // A save whose clue data differs from the shipped file in one clue: the first boot writes the profile, then the
+    // first `from` after that clue's tag is changed.
+    static string SaveWithClue(string id, string from, string to)
+    {
+        GameRun.Boot();
+        string file = Directory.GetFiles(GameRun.Save, "clues.xml", SearchOption.AllDirectories)[0];
+        string xml = File.ReadAllText(file);
+        int at = xml.IndexOf("<clue id=\"" + id + "\"");
+        File.WriteAllText(file, xml.Substring(0, at) + new Regex(Regex.Escape(from)).Replace(xml.Substring(at), to, 1));
+        return GameRun.Save;
+    }
+
+    [Fact]
+    public void ARingRestoredOnReopeningFinishesTheRequirementItWasStartedFor()
+    {
+        AtTheBoard(save: SaveWithClue("21", "required_items_to_analyze id=\"1\"", "required_items_to_analyze id=\"2\""));
+        StartAnalysis();
+        GameRun.Wait(10f);
+        GameRun.Tap("GUI Root/Analyzer/Left Panel/1");   // the photo drawn again restores its ring
+        EngineHost.Background(900f);
+        GameRun.Wait(2f);
+        Assert.Equal("CLUE_ANALYZED", GameMain.clue_manager.getClue("21").config.required_items_to_analyze["2"].clue_state);
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void SteppingToDantesShopLeavesNoCompletedLabelOnAnUnusedClueButton()
+    {
+        AtTheBoard();
+        Player p = GameMain.player_data;
+        p.unlockLocationOnMap("3"); p.addLocationInorder(3);
+        p.player_inventory.addItemToUserInventory("41"); p.player_inventory.addItemToUserInventory("42");
+        OpenAnalyzer();
+        GameRun.Tap("GUI Root/Analyzer/Left Panel/location/Right");
+        Assert.Equal("Dante's Shop", GameRun.Text("GUI Root/Analyzer/Left Panel/location"));
+        Assert.Equal("Receipt", GameRun.Text("GUI Root/Analyzer/Clue Name"));
+        Assert.Equal("", GameRun.Text("GUI Root/Analyzer/Left Panel/3/Frame/Completed/Text"));
         Assert.Equal("", GameRun.Errors());
     }
 }
