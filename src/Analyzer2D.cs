@@ -111,8 +111,8 @@ public class Analyzer2D : MonoBehaviour
 		PrintButton.GetComponent<UISprite>().spriteName = "print_locked";
 
 		// Set Button Delegates
-		CaseFilesGUI.instance.setButtonDelegate(Buttons.Analyze , GetComponent<Analyzer>(), "changeClueState", null);
-		CaseFilesGUI.instance.setButtonDelegate(Buttons.Print , GetComponent<Analyzer>(), "startPrintingClue", null);
+		CaseFilesGUI.instance.setButtonDelegate(Buttons.Analyze , this, "changeClueState", null);
+		CaseFilesGUI.instance.setButtonDelegate(Buttons.Print , this, "startPrintingClue", null);
 		
 		// The first clue is drawn on the next Update, once all objects are enabled.
 		if (firstClue.activeSelf)
@@ -650,13 +650,13 @@ public class Analyzer2D : MonoBehaviour
 				if (inventory.TryGetValue (item.item_id, out tempInv)) {
 					
 					// A slot shows the plain icon only when the stock covers the required count.
-					// The "_lock" icon is used for a zero count or an item missing from the
+					// The "_lock" icon is used for a stock short of it or an item missing from the
 					// inventory.
 					if (int.Parse (inventory [item.item_id].count.ToString ()) >= int.Parse (item.count)) {
 						foundItems++;
 						requiredItemsDisplay[counter].GetComponent<UISprite>().spriteName = GameMain.game_resource_cache.item_cache[item.item_id].instance_name ;
 					}
-					if (inventory [item.item_id].count == 0) {
+					if (inventory [item.item_id].count < int.Parse (item.count)) {
 						requiredItemsDisplay[counter].GetComponent<UISprite>().spriteName = GameMain.game_resource_cache.item_cache[item.item_id].instance_name + "_lock";
 
 						foreach (Transform child in requiredItemsDisplay[counter].transform) {

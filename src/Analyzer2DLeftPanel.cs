@@ -107,11 +107,12 @@ public class Analyzer2DLeftPanel : MonoBehaviour
         // name never point at a location the player has not visited.
         sceneNumber--;
 
-        // Scene 4 is the first page, so the left arrow is switched off there. Any other scene
-        // re-enables both arrows.
+        // Scene 4 is the first page, so the left arrow is switched off there and the right one
+        // on. Any other scene re-enables both arrows.
         if (sceneNumber == 4)
         {
             left.enabled = false;
+            right.enabled = true;
         }
         else
         {
@@ -172,9 +173,8 @@ public class Analyzer2DLeftPanel : MonoBehaviour
                 }
             }
         }
-        // Tells the 3D Analyzer to refresh. This requires a GameObject named "Analyzer" to exist
-        // in the scene.
-        GameObject.Find("Analyzer").GetComponent<Analyzer>().init = true;
+        // Tells the Analyzer2D found on "Analyzer2D169" to refresh.
+        GameObject.Find("Analyzer2D169").GetComponent<Analyzer2D>().init = true;
     }
 
     /// <summary>
@@ -257,7 +257,7 @@ public class Analyzer2DLeftPanel : MonoBehaviour
                 }
             }
         }
-        // Unlike the backward step, this refreshes the Analyzer2D found on "Analyzer2D169".
+        // Like the backward step, this refreshes the Analyzer2D found on "Analyzer2D169".
         GameObject.Find("Analyzer2D169").GetComponent<Analyzer2D>().init = true;
     }
 

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
+using Assets.Scripts.Com.Cyvalio.Game.Core;
 using Assets.Scripts.Com.Cyvalio.Game.Data;
 using Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject;
 using Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects;
@@ -342,6 +344,114 @@ public class AnalysisTests
         Assert.Equal("Dante's Shop", GameRun.Text("GUI Root/Analyzer/Left Panel/location"));
         Assert.Equal("Receipt", GameRun.Text("GUI Root/Analyzer/Clue Name"));
         Assert.Equal("", GameRun.Text("GUI Root/Analyzer/Left Panel/3/Frame/Completed/Text"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    // The 2D lab is in no view: it is put together here as its inspector joins it, with six clue thumbs shared by
+    // the screen and its left panel, five supply slots, the scene's rings, and the Analyzer screen's Analyze and
+    // Print buttons (those CaseFilesGUI binds).
+    static Analyzer2D Lab2D(params string[] entered)
+    {
+        foreach (string loc in entered) GameMain.player_data.saveLocationState(loc, new LocationConfig("0", "ENTERED_ROOM", loc));
+        GameObject screen = new GameObject("Analyzer2D169");
+        screen.SetActive(false);
+        screen.transform.parent = GameRun.Find("GUI Root").transform;
+        Analyzer2D lab = screen.AddComponent<Analyzer2D>();
+        lab.AnalyzeButton = GameRun.Find(Analyze); lab.PrintButton = GameRun.Find(Print);
+        lab.Result = Part(screen, "Result").AddComponent<UISprite>();
+        lab.ResultAnimation = Part(screen, "Scan");
+        lab.ResultAnimation.AddComponent<UISprite>(); lab.ResultAnimation.AddComponent<UISpriteAnimation>();
+        lab.ClueNameTitle = Part(screen, "Clue Name").AddComponent<UILabel>();
+        lab.allTimers = GameRun.Find("Timers");
+        lab.timers = new List<GameObject>(); lab.requiredItemsDisplay = new List<GameObject>(); lab.clues = new List<GameObject>();
+        for (int i = 1; i <= 5; i++)
+        {
+            GameObject slot = Part(screen, "Slot " + i);
+            slot.AddComponent<UISprite>(); slot.AddComponent<TweenRotation>();
+            Part(slot, "Count").AddComponent<UILabel>(); Part(slot, "Label").AddComponent<UILabel>();
+            lab.requiredItemsDisplay.Add(slot);
+        }
+        GameObject panel = Part(screen, "Left Panel 2D");
+        Analyzer2DLeftPanel side = panel.AddComponent<Analyzer2DLeftPanel>();
+        side.sceneName = Part(panel, "location").AddComponent<UILabel>();
+        side.left = Part(panel, "Left").AddComponent<UIButton>(); side.right = Part(panel, "Right").AddComponent<UIButton>();
+        side.tabs = Part(panel, "Tabs");
+        for (int i = 1; i <= 5; i++) Part(side.tabs, "Tab " + i);
+        side.clueButtons = lab.clues;
+        for (int i = 1; i <= 6; i++)
+        {
+            GameObject thumb = Part(panel, "clue_item_thumb_" + i);
+            thumb.AddComponent<UISprite>(); thumb.AddComponent<UIButton>().normalSprite = "0_inactive";
+            Part(thumb, "Completed").AddComponent<UISprite>();
+            lab.clues.Add(thumb);
+        }
+        lab.firstClue = lab.clues[0];
+        screen.SetActive(true);
+        GameRun.Wait(0.2f);
+        return lab;
+    }
+
+    static GameObject Part(GameObject parent, string name)
+    {
+        GameObject part = new GameObject(name);
+        part.transform.parent = parent.transform;
+        return part;
+    }
+
+    static string Sprite(GameObject go) { return go.GetComponent<UISprite>().spriteName; }
+
+    [Fact]
+    public void The2DLabShowsASupplyShortOfItsCountLockedAfterAClueThatHadEnough()
+    {
+        AtTheBoard(save: SaveWithClue("21", "<item id=\"5\" count=\"1\"/>", "<item id=\"5\" count=\"3\"/>"));   // two gloves in hand
+        Analyzer2D lab = Lab2D("marias_house");
+        lab.GenerateRequiredItems(lab.clues[1]);
+        Assert.Equal("FR_Glows", Sprite(lab.requiredItemsDisplay[4]));
+        lab.GenerateRequiredItems(lab.clues[0]);
+        Assert.Equal("2", GameRun.Text("GUI Root/Analyzer2D169/Slot 5/Count"));
+        Assert.Equal("FR_Glows_lock", Sprite(lab.requiredItemsDisplay[4]));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void AnalyzeOnThe2DLabStartsTheAnalysisOfItsClue()
+    {
+        AtTheBoard();
+        OpenAnalyzer();
+        Analyzer2D lab = Lab2D("marias_house");
+        Assert.Equal("Torn photo", lab.ClueNameTitle.text);
+        Assert.True(Enabled(Analyze));
+        GameRun.Tap(Analyze);
+        Assert.Contains("Notification in 900s: Clue Analyzed - Torn photo has been analyzed", GameRun.Log);
+        Assert.Equal("ANALYZING_IN_PROCESS", PhotoState());
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void The2DPanelPagesScenesBothWaysTheLabFollowsAndReopeningCanPageOnAgain()
+    {
+        AtTheBoard();
+        GameMain.player_data.player_inventory.addItemToUserInventory("41");
+        Analyzer2D lab = Lab2D("marias_house", "dantes_shop", "elises_house", "hospital", "school");
+        Analyzer2DLeftPanel side = lab.GetComponentInChildren<Analyzer2DLeftPanel>();
+        Assert.Equal("Maria's house", side.sceneName.text);
+        Assert.Equal("Torn photo", lab.ClueNameTitle.text);
+        side.PopulateNextClues();
+        GameRun.Wait(0.2f);
+        Assert.Equal("Receipt", lab.ClueNameTitle.text);
+        side.PopulatePreviousClues();
+        GameRun.Wait(0.2f);
+        Assert.Equal("Maria's house", side.sceneName.text);
+        Assert.Equal("Torn photo", lab.ClueNameTitle.text);
+
+        for (int i = 0; i < 4; i++) side.PopulateNextClues();
+        Assert.Equal("School", side.sceneName.text);
+        Assert.False(side.right.enabled);
+        lab.gameObject.SetActive(false);
+        lab.gameObject.SetActive(true);
+        GameRun.Wait(0.2f);
+        Assert.Equal("Maria's house", side.sceneName.text);
+        Assert.True(side.right.enabled);
         Assert.Equal("", GameRun.Errors());
     }
 }
