@@ -22,29 +22,37 @@ public class ExitScreen : MonoBehaviour {
 	 */
 	UIButton _noButton;
 
+	EventDelegate ED1, ED2;
+
 	public string yes = "yes";
 	public string no = "no";
 
 	/**
 	 * Called when the object is enabled
 	 * Assign _yesButton and _noButton 
-	 * This also handles events associated with the buttons
+	 * This also handles events associated with the buttons; they are removed again on disable
 	 */
 	void OnEnable ()
 	{
 
 		_yesButton = YesButton.GetComponent<UIButton> ();
 		_noButton = NoButton.GetComponent<UIButton> ();
-		EventDelegate ED1 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
+		ED1 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
 		// The button passes this string to ExitButtonClicked as its single argument.
 		EventDelegate.Parameter para1 = new EventDelegate.Parameter (this, yes);
 		ED1.parameters [0] = para1;
 		_yesButton.onClick.Add (ED1);
 
-		EventDelegate ED2 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
+		ED2 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
 		EventDelegate.Parameter para2 = new EventDelegate.Parameter (this, no);
 		ED2.parameters [0] = para2;
 		_noButton.onClick.Add (ED2);
+	}
+
+	void OnDisable ()
+	{
+		_yesButton.onClick.Remove (ED1);
+		_noButton.onClick.Remove (ED2);
 	}
 
 

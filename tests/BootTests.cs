@@ -211,6 +211,8 @@ public class BootTests
     public void EscapeAsksToQuitNoResumesAndYesQuits()
     {
         GameRun.Boot();
+        string answers = "";
+        CaseFilesGUI.instance.addEventListener(GUI_EVENT.QUIT_GAME_STATUS.ToString(), (BaseEvent e, Hashtable v) => answers += e.arguments["quit_game_status"] + " ");
         EngineHost.Key(KeyCode.Escape);
         GameRun.Wait(0.2f);
         Assert.True(GameRun.Shown("ExitScreen"));
@@ -225,6 +227,7 @@ public class BootTests
         GameRun.Wait(0.2f);
         GameRun.Tap("Yes Button");
         Assert.True(EngineHost.QuitRequested);
+        Assert.Equal("no yes ", answers); // the popup shown a second time answers each tap once
         Assert.Equal("", GameRun.Errors());
         GameMain.pauseGame(false); // the pause is static; a real quit would end the process with it
     }
