@@ -183,7 +183,7 @@ public class MainCanvas : MonoBehaviour
 
     public void lookUPStraight()
     {
-        Quaternion i_rot = new Quaternion(0.0f,0.0f,0.0f,0.0f);
+        Quaternion i_rot = new Quaternion(0.0f,0.0f,0.0f,1.0f);
         _camera.transform.rotation = i_rot;
     }
 

@@ -162,6 +162,15 @@ public class RoomTests
         Assert.False(lamp.enabled);
     }
 
+    // An auto-hide dialogue outside the station turns the camera to look straight ahead: a unit rotation, not all zeros.
+    [Fact]
+    public void LookingUpStraightFacesTheCameraStraightAhead()
+    {
+        GameRun.Boot();
+        Main.main_canvas.lookUPStraight();
+        Assert.Equal(Quaternion.identity, GameObject.FindGameObjectWithTag("Canvas_Camera").transform.rotation);
+    }
+
     [Fact]
     public void ADragOnTheRightHalfTurnsThePlayerAndOnTheLeftHalfMovesIt()
     {
