@@ -379,6 +379,7 @@ public class MainCanvas : MonoBehaviour
     // get location object from a specific list
     public GameObject getLocationObject(string name)
     {
+        temp_go = null;
         if(_location_list_pool.ContainsKey(name))
         {
             temp_go = this._location_list_pool[name].location_go;
