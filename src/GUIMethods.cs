@@ -24,7 +24,7 @@ public class GUIMethods : MonoBehaviour
 		{
 			warningText.gameObject.SetActive(true);
 		}
-		else if (LoginName.text == "Enter your Name")
+		else
 		{
 			warningText.gameObject.SetActive(false);
 		}
