@@ -53,6 +53,7 @@ public class UItext : MonoBehaviour {
 		STARTBUTTON_TEXT.GetComponent<UILabel>().text = UItextDictionary["STARTBUTTON_TEXT"];
 		CREDITS_TEXT.GetComponent<UILabel>().text = UItextDictionary["CREDITS_TEXT"];
 		ANALYSE_TEXT.GetComponent<UILabel>().text = UItextDictionary["ANALYSE_TEXT"];
+		PRINT_TEXT.GetComponent<UILabel>().text = UItextDictionary["PRINT_TEXT"];
 		RESULT_TEXT.GetComponent<UILabel>().text = UItextDictionary["RESULT_TEXT"];
 		
 	}
