@@ -134,7 +134,9 @@ public class ProfileTab : MonoBehaviour {
 
 	public void PreviousCharacter(){
 		if(characterIndex>0){
-			bool isDiscovered = false;
+			// The first person is shown on enable whatever their state, so going back to them is
+			// always allowed.
+			bool isDiscovered = characterIndex == 1;
 			// check if the character is discovered or not. If not, it should not show.
 			Dictionary<string, LocationConfig> cache = GameMain.player_data.location_cache;
 			foreach(KeyValuePair<string,LocationConfig> temp in cache){
