@@ -183,7 +183,7 @@ public class MainCanvas : MonoBehaviour
 
     public void lookUPStraight()
     {
-        Quaternion i_rot = new Quaternion(0.0f,0.0f,0.0f,0.0f);
+        Quaternion i_rot = new Quaternion(0.0f,0.0f,0.0f,1.0f);
         _camera.transform.rotation = i_rot;
     }
 
@@ -379,6 +379,7 @@ public class MainCanvas : MonoBehaviour
     // get location object from a specific list
     public GameObject getLocationObject(string name)
     {
+        temp_go = null;
         if(_location_list_pool.ContainsKey(name))
         {
             temp_go = this._location_list_pool[name].location_go;
