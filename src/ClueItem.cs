@@ -86,6 +86,7 @@ public class ClueItem : MonoBehaviour ,IEventDisptacher ,IClickableItem
             {
                 _temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
+                _game_object_on_pressed = null;
                 if (Physics.Raycast(_temp_ray, out hit))
                 {
                     _game_object_on_pressed = hit.collider.gameObject;
@@ -96,13 +97,14 @@ public class ClueItem : MonoBehaviour ,IEventDisptacher ,IClickableItem
             {
                 _temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
+                _game_object_on_released = null;
                 if (Physics.Raycast(_temp_ray, out hit))
                 {
                     _game_object_on_released = hit.collider.gameObject;
                     _point_on_released = hit.point;
                 }
-                // A tap must press and release on this same object. The last hit is kept when a
-                // raycast misses, so it can be stale.
+                // A tap must press and release on this same object. A raycast that misses clears
+                // its object, so an earlier tap cannot match again.
                 if (_game_object_on_pressed == _game_object_on_released && _game_object_on_pressed == gameObject)
                 {
                     float distance_points = Vector3.Distance(_point_on_pressed, _point_on_released);

@@ -45,6 +45,7 @@ public class EntryItem : UnityEngine.MonoBehaviour, IEventDisptacher, IClickable
 			_temp_ray = Main.main_canvas.camera.ScreenPointToRay(UnityEngine.Input.mousePosition);
 
 			UnityEngine.RaycastHit ray_hit;
+			_game_object_on_pressed = null;
 			if(UnityEngine.Physics.Raycast(_temp_ray, out ray_hit)) {
 				_game_object_on_pressed = ray_hit.collider.gameObject;
 				_point_on_pressed = ray_hit.point;
@@ -55,13 +56,14 @@ public class EntryItem : UnityEngine.MonoBehaviour, IEventDisptacher, IClickable
 			_temp_ray = Main.main_canvas.camera.ScreenPointToRay(UnityEngine.Input.mousePosition);
 
 			UnityEngine.RaycastHit ray_hit;
+			_game_object_on_released = null;
 			if(UnityEngine.Physics.Raycast(_temp_ray, out ray_hit)) {
 				_game_object_on_released = ray_hit.collider.gameObject;
 				_point_on_released = ray_hit.point;
 			}
 
-			// The pressed and released hits are kept from earlier clicks, so a press or release
-			// that hits nothing leaves the old object and point in place for this comparison.
+			// A press or release that hits nothing clears its object, so an earlier click on this
+			// object cannot match again.
 			if(_game_object_on_pressed==_game_object_on_released) {
 				if(_game_object_on_pressed == this.gameObject) {
 					float dist = UnityEngine.Vector3.Distance(_point_on_pressed, _point_on_released);

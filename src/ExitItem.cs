@@ -47,6 +47,7 @@ public class ExitItem : MonoBehaviour, IEventDisptacher, IClickableItem
             {
                 _temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
+                _game_object_on_pressed = null;
                 if(Physics.Raycast(_temp_ray,out hit))
                 {
                     _game_object_on_pressed = hit.collider.gameObject;
@@ -58,8 +59,9 @@ public class ExitItem : MonoBehaviour, IEventDisptacher, IClickableItem
             {
                 _temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
-                // A release that hits nothing keeps the previous release object and point, which
-                // can still match an earlier press.
+                // A press or release that hits nothing clears its object, so an earlier click on
+                // this door cannot match again.
+                _game_object_on_released = null;
                 if(Physics.Raycast(_temp_ray,out hit))
                 {
                     _game_object_on_released = hit.collider.gameObject;

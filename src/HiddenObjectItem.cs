@@ -106,6 +106,7 @@ public class HiddenObjectItem : MonoBehaviour, IEventDisptacher, IClickableItem 
 			{
 				_temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit _temp_hit;
+				_game_object_on_pressed = null;
 				if (Physics.Raycast(_temp_ray, out _temp_hit))
 				{
 					_game_object_on_pressed = _temp_hit.collider.gameObject;
@@ -116,6 +117,7 @@ public class HiddenObjectItem : MonoBehaviour, IEventDisptacher, IClickableItem 
 			{
 				_temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit _temp_hit;
+				_game_object_on_released = null;
 				if (Physics.Raycast(_temp_ray, out _temp_hit))
 				{
 					_game_object_on_released = _temp_hit.collider.gameObject;

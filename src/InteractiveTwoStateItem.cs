@@ -251,7 +251,9 @@ public class InteractiveTwoStateItem : MonoBehaviour, IEventDisptacher,IClickabl
             _temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
 
             RaycastHit hit;
-            // If the release ray hits nothing, the previous release target is kept.
+            // If the release ray hits nothing, the release target is cleared, so an earlier click
+            // cannot match again.
+            _game_object_on_released = null;
             if (Physics.Raycast(_temp_ray, out hit))
             {
                 _game_object_on_released = hit.collider.gameObject;

@@ -49,6 +49,7 @@ public class MouseClickManager : MonoBehaviour, IEventDisptacher
                 // The raycast is repeated so the hit point is stored for the drag check on
                 // release.
                 RaycastHit hit = new RaycastHit();
+                _game_object_on_pressed = null;
                 if (Physics.Raycast(_temp_ray, out hit))
                 {
                     _game_object_on_pressed = hit.collider.gameObject;
@@ -69,6 +70,7 @@ public class MouseClickManager : MonoBehaviour, IEventDisptacher
 
                 RaycastHit hit;
 
+                _game_object_on_released = null;
                 if (Physics.Raycast(_temp_ray, out hit))
                 {
                     _game_object_on_released = hit.collider.gameObject;

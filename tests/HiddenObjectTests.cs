@@ -40,6 +40,11 @@ public class HiddenObjectTests
         Assert.True(GameRun.Find("DD_" + unlisted + "(Clone)").GetComponent<Renderer>().enabled);
         Assert.Equal(listed, GameRun.Text(Items + "1"));
         Assert.False(GameRun.Shown("GUI Root/HO to Clue"));
+        // A tap on empty space afterwards is no second tap on that object: no remark again.
+        int remarks = GameRun.Log.Count(l => l.StartsWith("GUI label:"));
+        EngineHost.Tap(new GameObject("Empty space"));
+        GameRun.Wait(2f);
+        Assert.Equal(remarks, GameRun.Log.Count(l => l.StartsWith("GUI label:")));
 
         GameRun.Tap("DD_" + listed + "(Clone)");
         GameRun.Wait(2f);

@@ -193,8 +193,13 @@ public class RoomTests
         GameRun.Tap("MM_Entry");
         GameRun.Wait(6f);
 
+        // A tap on empty space after the click on the exit is no second click on it.
+        int clicks = 0;
+        GameRun.Find("MM_Exit").GetComponent<ExitItem>().addEventListener(INTERFACE_EVENT.CLICK.ToString(), (e, v) => clicks++);
         GameRun.Tap("MM_Exit");
+        EngineHost.Tap(new GameObject("Empty space"));
         GameRun.Wait(2f);
+        Assert.Equal(1, clicks);
         Assert.Equal("Nothing more to do here for now.", GameRun.Text("GUI Root/Tutorial/Label"));
         GameRun.Tap(Dialog);
         GameRun.Wait(5f);
