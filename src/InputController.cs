@@ -10,7 +10,7 @@ public class InputController : MonoBehaviour
 
 	public bool draw;
 
-	private int _locked_finger_id;
+	private int _locked_finger_id = -1;
 
 	[System.NonSerialized] public const float MAX_PIXELS_TO_MOVE_CHARACTER = 80f;
 
@@ -232,7 +232,8 @@ public class InputController : MonoBehaviour
 															movementVector *= this.characterSpeed;
 													
 													}		
-											if (this.touch.phase == TouchPhase.Ended || this.touch.phase == TouchPhase.Canceled) {	
+											// Another finger lifting while one still holds the joystick leaves it shown.
+											if ((this.touch.phase == TouchPhase.Ended || this.touch.phase == TouchPhase.Canceled) && !_touch_locked) {	
 													this.playStepsOnce = false;
 													this.draw = false;	
 													_joystickHoldPhaseStart = -1;										

@@ -6,7 +6,7 @@ using UnityEngine;
 public class MouseLook : MonoBehaviour {
 	public bool _touch_locked;
 	public bool draw;
-	private int _locked_finger_id;
+	private int _locked_finger_id = -1;
 
 	private Vector2 _anchor_position;
 	private float _buttonDownPhaseStart=0f;
@@ -76,11 +76,11 @@ public class MouseLook : MonoBehaviour {
 								for (int i =0; i<Input.touchCount; i++) {
 										this.touch = Input.GetTouch (i);
 										if (this.touch.phase == TouchPhase.Ended || this.touch.phase == TouchPhase.Canceled) {
-												// This hides the joystick when any touch ends, not
-												// only the locked one.
-												this.draw = false;	
-												_joystickHoldPhaseStart=-1;
+												// Only the locked finger hides the joystick when it
+												// ends; another finger lifting leaves it shown.
 												if(_touch_locked&&_locked_finger_id==this.touch.fingerId){
+														this.draw = false;	
+														_joystickHoldPhaseStart=-1;
 														_touch_locked=false;
 														_locked_finger_id=-1;
 												}
@@ -95,6 +95,8 @@ public class MouseLook : MonoBehaviour {
 														// frame and not the total drag.
 														this.joystick_icon_pos = this.touchBeganCenter = this._anchor_position = this.touch.position;
 														this.joystick_icon_y = this.joystick_bg_y = Screen.height - this.touchBeganCenter.y;
+														// The icon is drawn as an offset from the centre: zero at first.
+														OnTouchDown (this.touch.position);
 														_joystickHoldPhaseStart=Time.time;
 												}
 						
@@ -108,10 +110,11 @@ public class MouseLook : MonoBehaviour {
 														// Read the mouse input axis
 														switch (axes) {
 														case RotationAxes.MouseXAndY:
-																// The pitch in this mode is not clamped and is not
-																// scaled by sensitivityX.
+																// The pitch is kept between minimumY and maximumY
+																// and the yaw is scaled by sensitivityX.
 																this._rotationX += this.diff.y * this.sensitivityY;//Remember rotations in Euler angles just add them when you want to rotate a piece of geometry
-																var rotationY = transform.localEulerAngles.y + this.diff.x;
+																this._rotationX = Mathf.Clamp (this._rotationX, this.minimumY, this.maximumY);
+																var rotationY = transform.localEulerAngles.y + this.diff.x * this.sensitivityX;
 																this.transform.localEulerAngles = new Vector3 (-this._rotationX, rotationY, 0);
 																break;
 														case RotationAxes.MouseX:

@@ -12,7 +12,7 @@ public class SimpleControls : MonoBehaviour
     private float _sensitivity_x = 8.0F;
     
     private bool _touch_locked;
-    private int _locked_finger_id;
+    private int _locked_finger_id = -1;
     private Vector2 _anchor_position;
 
     // Use this for initialization
@@ -68,14 +68,13 @@ public class SimpleControls : MonoBehaviour
                         _locked_finger_id = touch.fingerId;
                         _anchor_position = touch.position;
                     }
-                    if (touch.phase == TouchPhase.Moved && _locked_finger_id == touch.fingerId)
+                    if ((touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary) && _locked_finger_id == touch.fingerId)
                     {
                         // Only the direction from the anchor counts, not the drag length. With the
-                        // 2.0 speed, a drag straight up gives z = forward.z * 2.
+                        // 2.0 speed, a drag straight up moves along the camera's forward * 2.
                         Vector3 direction = (touch.position - _anchor_position);
                         direction.Normalize();
-                        moveDirection.z = _player_camera.transform.forward.z * direction.y * _speed;
-                        moveDirection.x = _player_camera.transform.right.x * direction.x * _speed;
+                        moveDirection = (_player_camera.transform.forward * direction.y + _player_camera.transform.right * direction.x) * _speed;
                         moveDirection.y = 1;
                     }
                 }

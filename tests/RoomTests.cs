@@ -180,6 +180,39 @@ public class RoomTests
         Assert.NotEqual(position, player.position);
     }
 
+    // Touch look and touch walking driven straight: no view uses the two-axis look or SimpleControls.
+    [Fact]
+    public void TouchLookKeepsItsPitchAndTouchWalkingFollowsTheCameraWhileTheFingerIsHeld()
+    {
+        GameRun.Boot();
+        Transform pad = new GameObject("Touch pad").AddComponent<Camera>().transform;
+        GameObject At(float x, float y)
+        {
+            GameObject point = new GameObject("Point");
+            point.transform.parent = pad;
+            point.transform.position = new Vector3(x, y, 10f);   // x > 0 is the right half of the screen
+            return point;
+        }
+        MouseLook both = new GameObject("Look").AddComponent<MouseLook>(), yaw = new GameObject("Yaw").AddComponent<MouseLook>();
+        yaw.axes = MouseLook.RotationAxes.MouseX;
+
+        EngineHost.Drag(At(2f, 0f), At(9f, 0f));
+        GameRun.Wait(0.5f);
+        Assert.Equal(yaw.transform.eulerAngles.y, both.transform.eulerAngles.y, 2);
+        EngineHost.Drag(At(5f, -5f), At(5f, 5f));
+        GameRun.Wait(0.5f);
+        Assert.True((both.transform.rotation * Vector3.up).y > 0f);
+
+        GameObject walker = new GameObject("Walker");
+        walker.AddComponent<CharacterController>();
+        walker.AddComponent<SimpleControls>();
+        Main.main_canvas.camera.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        EngineHost.Drag(At(-5f, -2f), At(-5f, 3f), 30);
+        GameRun.Wait(2f);
+        Assert.True(walker.transform.position.x > 1f);
+        Assert.Equal(0f, walker.transform.position.z, 2);
+    }
+
     [Fact]
     public void TheExitWorksOnlyAfterEnteringAndLeadsBackToTheMap()
     {

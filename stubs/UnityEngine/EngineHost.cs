@@ -46,7 +46,7 @@ namespace UnityEngine
 			Input.steps.Enqueue(() => Input.Press(target));
 			Input.steps.Enqueue(() => Input.Release(target));
 		}
-		public static void Drag(GameObject from, GameObject onto)
+		public static void Drag(GameObject from, GameObject onto, int heldFrames = 0)
 		{
 			Input.steps.Enqueue(() => Input.Press(from));
 			for (int i = 1; i <= 4; i++)
@@ -54,6 +54,7 @@ namespace UnityEngine
 				float k = i / 4f;
 				Input.steps.Enqueue(() => Input.Move(k <= 0.5f ? from : onto, Vector3.Lerp(ScreenPoint(from), ScreenPoint(onto), k)));
 			}
+			for (int i = 0; i < heldFrames; i++) Input.steps.Enqueue(() => { });   // the finger stays still on onto
 			Input.steps.Enqueue(() => Input.Release(onto));
 		}
 		public static void Key(KeyCode key)
