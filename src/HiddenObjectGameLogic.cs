@@ -182,6 +182,7 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         // ROOM_STATE comes from the scene config's state string; Enum.Parse throws if that string
         // names no ROOM_STATE member, so the config and the enum must stay in step.
         this._current_room_state = (ROOM_STATE) (Enum.Parse(typeof(ROOM_STATE), this._scene_config.state));
+        this._game_complete = false;
         this.ho_list = new Dictionary<string, string>();
         Main.gui_manager.onInvokeSetHoItemList(this.ho_list);
         this._current_game_node = game_node;
@@ -943,15 +944,15 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 
     public void removeAllHO()
     {
-        // When the state is FIND_HO_ITEMS this marks every remaining normal item found. The
-        // default flags mean it saves into the clue game node, _current_game_node. The cache is
-        // not cleared, and checkGameStatus runs after each item.
+        // When the state is FIND_HO_ITEMS this marks every remaining normal item found, saving it
+        // into the normal game node as a find by tap does. The cache is not cleared, and
+        // checkGameStatus runs after each item, but the game is won only once.
         foreach (KeyValuePair<string, HiddenObjectItemsConfig> pair in this._hidden_object_cache)
         {
             if (this._current_room_state == ROOM_STATE.FIND_HO_ITEMS)
             {
                 this._total_items_to_find--;
-                this.saveItemStateinXml(this._hidden_object_cache[pair.Key]);
+                this.saveItemStateinXml(this._hidden_object_cache[pair.Key], false, false);
                 Main.gui_manager.onInvokeFoundHiddenObject(pair.Key);
                 this._ho_items_list[pair.Key].setActiveState(false);
                 this.checkGameStatus();
@@ -1029,12 +1030,14 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 
     /// <summary>
     /// The game is won when the count of items to find (normal items in FIND_HO_ITEMS, clues in
-    /// FIND_CLUE_ITEMS) reaches zero or less. Forensic finds never change the count, so they can
-    /// trigger the win in a state where the count is already 0.
+    /// FIND_CLUE_ITEMS) reaches zero or less. Other states count nothing and are never won, and a
+    /// game is won only once until loadGameNode loads the next one.
     /// </summary>
     private void checkGameStatus()
     {
-        if (this._total_items_to_find <= 0)
+        if (!this._game_complete && this._total_items_to_find <= 0 &&
+            (this._current_room_state == ROOM_STATE.FIND_HO_ITEMS ||
+             this._current_room_state == ROOM_STATE.FIND_CLUE_ITEMS))
         {
             this._game_complete = true;
             this.gameWin();

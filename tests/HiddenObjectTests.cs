@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -69,5 +70,55 @@ public class HiddenObjectTests
         Assert.Equal("Receipt", GameRun.Text("GUI Root/Inventory Screen/Clue Inventory/Slot 1/Label"));
         Assert.Equal("Key", GameRun.Text("GUI Root/Inventory Screen/Clue Inventory/Slot 2/Label"));
         Assert.Equal("", GameRun.Errors());
+    }
+
+    // Boots with the tutorials done and the room unlocked, counts the rooms won, and walks in through the entry door.
+    static List<string> Enter(string room, string button, string entry, System.Action before = null)
+    {
+        GameRun.Boot();
+        before?.Invoke();
+        Player p = GameMain.player_data;
+        p.saveloginComplete("1"); p.saveBackStoryComplete("1"); p.saveLoadingComplete("1");
+        p.unlockLocationOnMap(room);
+        List<string> wins = new List<string>();
+        Main.scene_manager.addEventListener(ROOM_STATE.GAME_COMPLETE.ToString(), (e, v) => wins.Add((string)e.arguments["game_id"]));
+        GameRun.Tap("Start Button");
+        GameRun.Wait(4f);
+        GameRun.Tap(button);
+        GameRun.Wait(4f);
+        GameRun.Tap(entry);
+        GameRun.Wait(6f);
+        return wins;
+    }
+
+    [Fact]
+    public void AShopIsWonOnceAndARoomWithNothingToSearchIsNotWonAtAll()
+    {
+        List<string> wins = Enter("3", "Dante's Shop Button", "DD_Entry");
+        GameRun.Tap("DD_" + GameRun.Text(Items + "1") + "(Clone)");
+        GameRun.Wait(3f);
+        Assert.Equal(new[] { "game_1_0" }, wins);
+
+        wins = Enter("5", "Hospital Button", "HH_Entry");
+        GameRun.Tap("HH_Cup(Clone)");
+        GameRun.Wait(3f);
+        Assert.Empty(wins);
+    }
+
+    [Fact]
+    public void FindAllMarksTheListedObjectInTheHiddenObjectGameAndWinsOnce()
+    {
+        // The hidden-object search runs while the room's current game is another node than game_1_0.
+        List<string> wins = Enter("3", "Dante's Shop Button", "DD_Entry", () => GameMain.game_resource_cache.room_scene_cache["3"].current_game = "game_2_0");
+        string listed = GameRun.Text(Items + "1");
+        HiddenObjectGameLogic game = Main.scene_manager.current_scene.GetComponent<HiddenObjectGameLogic>();
+
+        game.removeAllHO();
+        game.removeAllHO();
+
+        XmlDocument room = new XmlDocument();
+        room.Load(Path.Combine(GameRun.Save, "Users", "dantes_shop.xml"));
+        Assert.Equal("1", room.SelectSingleNode("scene/game[@instance='game_1_0']//game_obj[@label='" + listed + "']/@found").Value);
+        Assert.Single(wins);
     }
 }
