@@ -259,17 +259,13 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         XmlNodeList items;
         int items_count = 0;
         items = forensic_node.SelectNodes("game_obj");
-        // The loop count is fixed at 5 and is not taken from items.Count. XmlNodeList.Item returns
-        // null past the end, so with fewer than 5 game_obj nodes, parseForensicItemNode gets null
-        // and throws on its first attribute read.
-        items_count = 5;
+        items_count = items.Count;
         this.saveForensicList(items, items_count);
     }
 
     private void saveForensicList(XmlNodeList items, int count)
     {
-        // A count that is larger than the list hands null nodes to parseForensicItemNode, as noted
-        // in setForensicList.
+        // A count that is larger than the list hands null nodes to parseForensicItemNode.
         for (int i = 0; i < count; i++)
         {
             XmlNode item_node = items.Item(i);

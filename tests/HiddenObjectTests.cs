@@ -121,4 +121,22 @@ public class HiddenObjectTests
         Assert.Equal("1", room.SelectSingleNode("scene/game[@instance='game_1_0']//game_obj[@label='" + listed + "']/@found").Value);
         Assert.Single(wins);
     }
+
+    [Fact]
+    public void ARoomWithFewerForensicSlotsStillLoads()
+    {
+        Enter("5", "Hospital Button", "HH_Entry", () =>
+        {
+            string file = Path.Combine(GameRun.Save, "Users", "hospital.xml");
+            XmlDocument room = new XmlDocument();
+            room.Load(file);
+            XmlNode slots = room.SelectSingleNode("scene/forensic_items");
+            slots.RemoveChild(slots.LastChild);
+            slots.RemoveChild(slots.LastChild);
+            room.Save(file);
+        });
+
+        Assert.True(Main.game_data.is_scene_loaded);
+        Assert.Equal("", GameRun.Errors());
+    }
 }
