@@ -586,9 +586,10 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
                 component3.addEventListener(CUSTOM_EVENT.TRANSITION_COMPLETE.ToString(), this.onAnimationComplete);
                 component3.addEventListener(GUI_EVENT.CHANGE_CLUE_ANIM_STATE.ToString(),
                     this.onAnimationOnStayComplete);
-                // Hides clue items in IDLE. _current_room_state is still at its default here,
-                // because loadGameNode sets it later in Start.
-                if (this._current_room_state == ROOM_STATE.IDLE)
+                // Hides clue items in IDLE. _current_room_state is set only later in Start, by
+                // loadGameNode, so the state is read from the scene config here.
+                if ((ROOM_STATE) (Enum.Parse(typeof(ROOM_STATE), Main.scene_manager.current_scene.scene_config.state)) ==
+                    ROOM_STATE.IDLE)
                 {
                     component3.GetComponent<Renderer>().enabled = false;
                 }
