@@ -175,6 +175,7 @@ public class InteractiveTwoStateItem : MonoBehaviour, IEventDisptacher,IClickabl
                 is_hover_attached = false;
                 if(transf.GetComponent<MeshRenderer>()!= null)
                 {
+                    is_same = false;
                     switch(transf.tag)
                     {
                     case "Ho_Item":
@@ -187,8 +188,8 @@ public class InteractiveTwoStateItem : MonoBehaviour, IEventDisptacher,IClickabl
                         is_same = transf.CompareTag("Forensic_Item");
                         break;
                     case "Door_Item":
-                        // is_same keeps its value from the previous child here, so a Door_Item
-                        // child is treated like the child before it.
+                        // is_same stays false, so a Door_Item child forwards its clicks like an
+                        // untagged one.
                         break;
                     }
 
@@ -204,7 +205,7 @@ public class InteractiveTwoStateItem : MonoBehaviour, IEventDisptacher,IClickabl
                     }
                 }
             }
-            // is_same holds only the last tagged child's result, which decides whether the parent
+            // is_same holds only the last mesh child's result, which decides whether the parent
             // itself gets a collider.
             if(is_same)
             {

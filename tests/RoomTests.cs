@@ -220,4 +220,24 @@ public class RoomTests
         Assert.Equal("Letter", GameRun.Text("GUI Root/Hud/Item List/Item 1"));
         Assert.Equal("", GameRun.Text("GUI Root/Hud/Item List/Item 2"));
     }
+
+    [Fact]
+    public void AnInteractiveItemsPlainAndDoorPartsForwardClicksAfterAClueOne()
+    {
+        GameRun.Boot();
+        GameObject cabinet = new GameObject("Cabinet");
+        foreach (string tag in new[] { "Clue_Item", "Untagged", "Door_Item" })
+        {
+            GameObject part = new GameObject(tag);
+            part.AddComponent<MeshRenderer>();
+            part.tag = tag;
+            part.transform.parent = cabinet.transform;
+        }
+        cabinet.AddComponent<InteractiveTwoStateItem>();
+        GameRun.Wait(0.1f);
+
+        Assert.Null(GameRun.Find("Cabinet/Clue_Item").GetComponent<AtomMouseClick>());
+        Assert.NotNull(GameRun.Find("Cabinet/Untagged").GetComponent<AtomMouseClick>());
+        Assert.NotNull(GameRun.Find("Cabinet/Door_Item").GetComponent<AtomMouseClick>());
+    }
 }
