@@ -9,8 +9,8 @@ using Assets.Scripts.Com.Game.Manager;
 
 
 /// <summary>
-/// Once a second, checks distances from the player to each object in IGO_List and raises one
-/// PROXIMITY_SENSOR event.
+/// Once a second, checks distances from the player to each object in IGO_List and raises a
+/// PROXIMITY_SENSOR event for each.
 /// </summary>
 public class ProximityManager : MonoBehaviour, IEventDisptacher
 {
@@ -39,12 +39,11 @@ public class ProximityManager : MonoBehaviour, IEventDisptacher
     {
         float distance;
 
-        // A single table is reused for all objects in the loop, so after the loop it holds only
-        // the last object's IS_CLOSE and ITEM_GO.
-        Hashtable values = new Hashtable();
-
         for (int i = 0; i < IGO_List.Count; i++)
         {
+            // Each object gets its own table and event, so every object's IS_CLOSE and ITEM_GO
+            // is reported.
+            Hashtable values = new Hashtable();
             item_position = IGO_List[i].transform.position;
 
 
@@ -58,11 +57,9 @@ public class ProximityManager : MonoBehaviour, IEventDisptacher
             }
             else { values["IS_CLOSE"] = false; }
             values["ITEM_GO"] = IGO_List[i];
+            BaseEvent evt = new BaseEvent("PROXIMITY_SENSOR", values);
+            _event_dispatcher.dispatchEvent(evt);
         }
-
-        // Raised even when IGO_List is empty, in which case the event's table is empty.
-        BaseEvent evt = new BaseEvent("PROXIMITY_SENSOR", values);
-        _event_dispatcher.dispatchEvent(evt);
     }
     void Update()
     {

@@ -240,4 +240,23 @@ public class RoomTests
         Assert.NotNull(GameRun.Find("Cabinet/Untagged").GetComponent<AtomMouseClick>());
         Assert.NotNull(GameRun.Find("Cabinet/Door_Item").GetComponent<AtomMouseClick>());
     }
+
+    [Fact]
+    public void TheProximityCheckReportsEachObjectsOwnCloseness()
+    {
+        GameRun.Boot();
+        Vector3 player = Main.main_canvas.getPlayerCurrentPostion();
+        GameObject near = new GameObject("Near"), far = new GameObject("Far");
+        near.transform.position = player;
+        far.transform.position = new Vector3(player.x + 100f, player.y, player.z);
+        ProximityManager sensor = new GameObject("Sensor").AddComponent<ProximityManager>();
+        sensor.IGO_List.Add(near);
+        sensor.IGO_List.Add(far);
+        var reports = new System.Collections.Generic.List<string>();
+        sensor.addEventListener("PROXIMITY_SENSOR", (e, v) => reports.Add(((GameObject)e.arguments["ITEM_GO"]).name + " " + e.arguments["IS_CLOSE"]));
+
+        GameRun.Wait(1.5f);
+
+        Assert.Equal(new[] { "Near True", "Far False" }, reports);
+    }
 }
