@@ -854,12 +854,11 @@ public class Scene: MonoBehaviour, IEventDisptacher {
 	#endregion
 	
 	/// <summary>
-	/// A new `System.Random` is made on every call; `max` is exclusive, and `min` must not exceed
-	/// `max`.
+	/// Uses the engine's one shared generator, so picks made within one tick do not all start
+	/// from the same seed; `max` is exclusive, and `min` must not exceed `max`.
 	/// </summary>
 	int RandomNumber(int min, int max) {
-		System.Random random = new System.Random();
-		return random.Next(min, max);
+		return UnityEngine.Random.Range(min, max);
 	}
 	
 	/// <summary>
