@@ -122,21 +122,36 @@ public class HiddenObjectTests
         Assert.Single(wins);
     }
 
+    // The hospital's saved room data with the given nodes removed.
+    static void Remove(params string[] xpaths)
+    {
+        string file = Path.Combine(GameRun.Save, "Users", "hospital.xml");
+        XmlDocument room = new XmlDocument();
+        room.Load(file);
+        foreach (string xpath in xpaths)
+        {
+            XmlNode node = room.SelectSingleNode(xpath);
+            node.ParentNode.RemoveChild(node);
+        }
+        room.Save(file);
+    }
+
     [Fact]
     public void ARoomWithFewerForensicSlotsStillLoads()
     {
-        Enter("5", "Hospital Button", "HH_Entry", () =>
-        {
-            string file = Path.Combine(GameRun.Save, "Users", "hospital.xml");
-            XmlDocument room = new XmlDocument();
-            room.Load(file);
-            XmlNode slots = room.SelectSingleNode("scene/forensic_items");
-            slots.RemoveChild(slots.LastChild);
-            slots.RemoveChild(slots.LastChild);
-            room.Save(file);
-        });
+        Enter("5", "Hospital Button", "HH_Entry", () => Remove("scene/forensic_items/game_obj[5]", "scene/forensic_items/game_obj[4]"));
 
         Assert.True(Main.game_data.is_scene_loaded);
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void ARoomWithoutACutSceneIsSetUpAndShown()
+    {
+        Enter("5", "Hospital Button", "HH_Entry", () => Remove("scene/cut_scene"));
+
+        Assert.NotNull(Main.scene_manager.current_scene.GetComponent<HiddenObjectGameLogic>());
+        Assert.True(GameRun.Shown("GUI Root/Hud"));
         Assert.Equal("", GameRun.Errors());
     }
 }
