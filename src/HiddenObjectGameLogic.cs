@@ -182,6 +182,7 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         // ROOM_STATE comes from the scene config's state string; Enum.Parse throws if that string
         // names no ROOM_STATE member, so the config and the enum must stay in step.
         this._current_room_state = (ROOM_STATE) (Enum.Parse(typeof(ROOM_STATE), this._scene_config.state));
+        this._game_complete = false;
         this.ho_list = new Dictionary<string, string>();
         Main.gui_manager.onInvokeSetHoItemList(this.ho_list);
         this._current_game_node = game_node;
@@ -258,17 +259,13 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         XmlNodeList items;
         int items_count = 0;
         items = forensic_node.SelectNodes("game_obj");
-        // The loop count is fixed at 5 and is not taken from items.Count. XmlNodeList.Item returns
-        // null past the end, so with fewer than 5 game_obj nodes, parseForensicItemNode gets null
-        // and throws on its first attribute read.
-        items_count = 5;
+        items_count = items.Count;
         this.saveForensicList(items, items_count);
     }
 
     private void saveForensicList(XmlNodeList items, int count)
     {
-        // A count that is larger than the list hands null nodes to parseForensicItemNode, as noted
-        // in setForensicList.
+        // A count that is larger than the list hands null nodes to parseForensicItemNode.
         for (int i = 0; i < count; i++)
         {
             XmlNode item_node = items.Item(i);
@@ -589,9 +586,10 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
                 component3.addEventListener(CUSTOM_EVENT.TRANSITION_COMPLETE.ToString(), this.onAnimationComplete);
                 component3.addEventListener(GUI_EVENT.CHANGE_CLUE_ANIM_STATE.ToString(),
                     this.onAnimationOnStayComplete);
-                // Hides clue items in IDLE. _current_room_state is still at its default here,
-                // because loadGameNode sets it later in Start.
-                if (this._current_room_state == ROOM_STATE.IDLE)
+                // Hides clue items in IDLE. _current_room_state is set only later in Start, by
+                // loadGameNode, so the state is read from the scene config here.
+                if ((ROOM_STATE) (Enum.Parse(typeof(ROOM_STATE), Main.scene_manager.current_scene.scene_config.state)) ==
+                    ROOM_STATE.IDLE)
                 {
                     component3.GetComponent<Renderer>().enabled = false;
                 }
@@ -943,15 +941,15 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 
     public void removeAllHO()
     {
-        // When the state is FIND_HO_ITEMS this marks every remaining normal item found. The
-        // default flags mean it saves into the clue game node, _current_game_node. The cache is
-        // not cleared, and checkGameStatus runs after each item.
+        // When the state is FIND_HO_ITEMS this marks every remaining normal item found, saving it
+        // into the normal game node as a find by tap does. The cache is not cleared, and
+        // checkGameStatus runs after each item, but the game is won only once.
         foreach (KeyValuePair<string, HiddenObjectItemsConfig> pair in this._hidden_object_cache)
         {
             if (this._current_room_state == ROOM_STATE.FIND_HO_ITEMS)
             {
                 this._total_items_to_find--;
-                this.saveItemStateinXml(this._hidden_object_cache[pair.Key]);
+                this.saveItemStateinXml(this._hidden_object_cache[pair.Key], false, false);
                 Main.gui_manager.onInvokeFoundHiddenObject(pair.Key);
                 this._ho_items_list[pair.Key].setActiveState(false);
                 this.checkGameStatus();
@@ -1029,12 +1027,14 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 
     /// <summary>
     /// The game is won when the count of items to find (normal items in FIND_HO_ITEMS, clues in
-    /// FIND_CLUE_ITEMS) reaches zero or less. Forensic finds never change the count, so they can
-    /// trigger the win in a state where the count is already 0.
+    /// FIND_CLUE_ITEMS) reaches zero or less. Other states count nothing and are never won, and a
+    /// game is won only once until loadGameNode loads the next one.
     /// </summary>
     private void checkGameStatus()
     {
-        if (this._total_items_to_find <= 0)
+        if (!this._game_complete && this._total_items_to_find <= 0 &&
+            (this._current_room_state == ROOM_STATE.FIND_HO_ITEMS ||
+             this._current_room_state == ROOM_STATE.FIND_CLUE_ITEMS))
         {
             this._game_complete = true;
             this.gameWin();

@@ -267,4 +267,43 @@ public class RoomTests
         Assert.Equal("Letter", GameRun.Text("GUI Root/Hud/Item List/Item 1"));
         Assert.Equal("", GameRun.Text("GUI Root/Hud/Item List/Item 2"));
     }
+
+    [Fact]
+    public void AnInteractiveItemsPlainAndDoorPartsForwardClicksAfterAClueOne()
+    {
+        GameRun.Boot();
+        GameObject cabinet = new GameObject("Cabinet");
+        foreach (string tag in new[] { "Clue_Item", "Untagged", "Door_Item" })
+        {
+            GameObject part = new GameObject(tag);
+            part.AddComponent<MeshRenderer>();
+            part.tag = tag;
+            part.transform.parent = cabinet.transform;
+        }
+        cabinet.AddComponent<InteractiveTwoStateItem>();
+        GameRun.Wait(0.1f);
+
+        Assert.Null(GameRun.Find("Cabinet/Clue_Item").GetComponent<AtomMouseClick>());
+        Assert.NotNull(GameRun.Find("Cabinet/Untagged").GetComponent<AtomMouseClick>());
+        Assert.NotNull(GameRun.Find("Cabinet/Door_Item").GetComponent<AtomMouseClick>());
+    }
+
+    [Fact]
+    public void TheProximityCheckReportsEachObjectsOwnCloseness()
+    {
+        GameRun.Boot();
+        Vector3 player = Main.main_canvas.getPlayerCurrentPostion();
+        GameObject near = new GameObject("Near"), far = new GameObject("Far");
+        near.transform.position = player;
+        far.transform.position = new Vector3(player.x + 100f, player.y, player.z);
+        ProximityManager sensor = new GameObject("Sensor").AddComponent<ProximityManager>();
+        sensor.IGO_List.Add(near);
+        sensor.IGO_List.Add(far);
+        var reports = new System.Collections.Generic.List<string>();
+        sensor.addEventListener("PROXIMITY_SENSOR", (e, v) => reports.Add(((GameObject)e.arguments["ITEM_GO"]).name + " " + e.arguments["IS_CLOSE"]));
+
+        GameRun.Wait(1.5f);
+
+        Assert.Equal(new[] { "Near True", "Far False" }, reports);
+    }
 }
