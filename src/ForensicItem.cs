@@ -74,8 +74,9 @@ public class ForensicItem : MonoBehaviour , IEventDisptacher, IClickableItem
 			{
 				_temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit _temp_hit;
-				// A press that hits nothing keeps the previous pressed object, so a stale press
-				// can still pair with a later release.
+				// A press that hits nothing clears the pressed object, so an earlier press cannot
+				// pair with a later release.
+				_game_object_on_pressed = null;
 				if (Physics.Raycast(_temp_ray, out _temp_hit))
 				{
 					_game_object_on_pressed = _temp_hit.collider.gameObject;
@@ -86,6 +87,7 @@ public class ForensicItem : MonoBehaviour , IEventDisptacher, IClickableItem
 			{
 				_temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit _temp_hit;
+				_game_object_on_released = null;
 				if (Physics.Raycast(_temp_ray, out _temp_hit))
 				{
 					_game_object_on_released = _temp_hit.collider.gameObject;

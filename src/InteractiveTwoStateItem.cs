@@ -240,6 +240,7 @@ public class InteractiveTwoStateItem : MonoBehaviour, IEventDisptacher,IClickabl
                 _temp_ray = Main.main_canvas.camera.ScreenPointToRay(Input.mousePosition);
 
                 RaycastHit hit;
+                _game_object_on_pressed = null;
                 if (Physics.Raycast(_temp_ray, out hit))
                 {
                     _game_object_on_pressed = hit.collider.gameObject;
