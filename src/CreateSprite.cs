@@ -198,7 +198,11 @@ public class CreateSprite : MonoBehaviour
 		spriteObj.transform.localPosition = Vector3.zero;
 		
 		Vector3 rotation = new Vector3 (0, 0, 0);
-		Vector3 tempCordinates = Obj.transform.localPosition;
+		// The object's screen point through the scene camera is taken back through the UI camera,
+		// at the distance of the GUI Root plane, so the arrow sits over the object on screen.
+		Camera uiCamera = GameObject.FindGameObjectWithTag("UICamera").GetComponent<Camera>();
+		spriteObj.transform.position = uiCamera.ScreenToWorldPoint(ScreenToUI(Obj.transform.position, uiCamera.WorldToScreenPoint(spriteObj.transform.position).z));
+		Vector3 tempCordinates = spriteObj.transform.localPosition;
 		
 		// Because threeD is true, CreateSpotLight returns at once and no spotlight is drawn for
 		// this overload.

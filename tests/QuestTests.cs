@@ -63,6 +63,19 @@ public class QuestTests
     }
 
     [Fact]
+    public void TheArrowPointsAtTheCaseFileOnScreen()
+    {
+        EnterStation();
+        for (int i = 0; i < 3; i++) Next();
+
+        // The case file's arrow sits 400 to its left (Scene.getGameObjectPosition), bouncing 20 to the right.
+        Vector3 paper = Main.main_canvas.camera.WorldToScreenPoint(GameRun.Find("PL_CasePaper").transform.position);
+        Vector3 arrow = GameRun.Find("GUI Root/Camera").GetComponent<Camera>().WorldToScreenPoint(GameRun.Find("TutorialArrow").transform.position);
+        Assert.InRange(arrow.x - (paper.x - 400), -1f, 21f);
+        Assert.InRange(arrow.y - paper.y, -1f, 1f);
+    }
+
+    [Fact]
     public void CompletedQuestsStayCompletedAfterARestart()
     {
         EnterStation();
