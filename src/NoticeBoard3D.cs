@@ -8,8 +8,8 @@ using Assets.Scripts.Com.Game.Data.InventoryObject;
 
 /// <summary>
 /// Pins discovered clues to the 3D board; each clue photo is named
-/// "&lt;category&gt;_ph_&lt;n&gt;3D" and the board's own children are what numbering and duplicate
-/// checks count.
+/// "&lt;category&gt;_ph_&lt;n&gt;3D", numbered by the clues of its category placed before it, and a
+/// photo of that name already in the scene is not placed again.
 /// </summary>
 public class NoticeBoard3D : MonoBehaviour {
 
@@ -109,6 +109,9 @@ public class NoticeBoard3D : MonoBehaviour {
     {
         InventoryCategory temp = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
         Dictionary<string, InventoryItem> inv = new Dictionary<string, InventoryItem>();
+        // Slots are numbered by the clues of each category placed in this pass, so photos already
+        // on the board from an earlier pass keep their slots instead of pushing clues into new ones.
+        List<ITEM_SUB_CATEGORY> placed = new List<ITEM_SUB_CATEGORY>();
         if (Main.game_data.case_paper_investigated)
         {
             for (int i = 0; i < GameMain.clue_manager.clue_list.Count; i++)
@@ -135,7 +138,7 @@ public class NoticeBoard3D : MonoBehaviour {
                     }
 
 
-                    string num = ClueNumber(item_category);
+                    string num = (placed.FindAll(c => c == item_category).Count + 1).ToString();
                     // AddClue reads this field to pick the clue texture, so it must be set before
                     // each AddClue call.
                     currentClueID = temp2.config.id;
@@ -146,6 +149,7 @@ public class NoticeBoard3D : MonoBehaviour {
                     }
                     if (conditionFlag || state_level>1 || temp2.config.state == ANALYZE_STATE.CLUE_PRINTED)
                     {
+                        placed.Add(item_category);
                         // State "0" has no result text, so an empty note is passed instead of
                         // looking up clue_result.
                         if(temp2.config.analyzed_state != "0")
@@ -274,7 +278,7 @@ public class NoticeBoard3D : MonoBehaviour {
                     {
                         if(GameMain.clue_manager.clue_list[i].config.id == currentClueID)
                         {
-                            GameObject temp2 = new GameObject();
+                            GameObject temp2 = null;
                             foreach (Transform child in temp.transform)
                             {
                                 // The last child of the prefab receives the texture.

@@ -31,8 +31,7 @@ public class NoticeBoardScaling : MonoBehaviour {
 		temp.transform.localPosition = Vector3.zero;
 		temp.transform.localScale = Vector3.one;
 		
-		// Removes an empty object named "New Game Object", such as the one AddClue creates with
-		// new GameObject().
+		// Removes an empty object named "New Game Object", if there is one.
 		Destroy(GameObject.Find("New Game Object"));
 	}
 	// Update is called once per frame

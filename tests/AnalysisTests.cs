@@ -111,6 +111,9 @@ public class AnalysisTests
         GameRun.Wait(5f);
         Assert.False(GameRun.Shown("Notice Board"));
         Assert.True(GameRun.Shown("ma_ph_13D"));
+        GameRun.Find("NoticeBoard3D").GetComponent<NoticeBoard3D>().ShowClues();   // shown again: each clue keeps its one photo
+        Assert.Null(EngineHost.FindAny("ma_ph_23D"));
+        Assert.Null(EngineHost.FindAny("char_ph_23D"));
         Assert.Equal("", GameRun.Errors());
     }
 
