@@ -15,12 +15,13 @@ public class CreditsScrolling : MonoBehaviour {
 		
 		
 		credits_text = GetComponent<UILabel>();
+		credits_text.text = string.Empty;
 		var comDetail = credit.SelectNodes("root/company");
 		foreach (XmlElement t in comDetail)
 		{
 			
-			// Each company element overwrites the text, so only the last company's credits remain.
-			credits_text.text = t.GetAttribute("name");
+			// Each company's credits follow the previous company's after a blank line.
+			credits_text.text += (credits_text.text.Length > 0 ? "\n\n" : string.Empty) + t.GetAttribute("name");
 			var titleList = t.SelectNodes("title");
 			
 			foreach (XmlElement x in titleList)

@@ -15,13 +15,13 @@ static class GameRun
     public static string Save;
     public static List<string> Log = new List<string>();
 
-    public static void Boot(string save = null)
+    public static void Boot(string save = null, string resources = null)
     {
         Save = save ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Log.Clear();
         EngineHost.Log = Log.Add;
         PromoServer.Install();
-        EngineHost.Init(Path.Combine(Root, "src", "Resources"), Path.Combine(Root, "src", "Scenes"), Save, 1600, 900);
+        EngineHost.Init(resources ?? Path.Combine(Root, "src", "Resources"), Path.Combine(Root, "src", "Scenes"), Save, 1600, 900);
         EngineHost.LoadScene("GameScene");
         Wait(4f);   // the quests are built and made live one a frame
     }

@@ -181,6 +181,24 @@ public class StoreTests
     }
 
     [Fact]
+    public void CreditsShowEveryCompanyInTheCreditsFile()
+    {
+        string resources = Path.Combine(Path.GetTempPath(), "game-res-" + System.Guid.NewGuid().ToString("N"));
+        foreach (string f in Directory.GetFiles(Path.Combine(GameRun.Root, "src", "Resources"), "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(resources, Path.GetRelativePath(Path.Combine(GameRun.Root, "src", "Resources"), f));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(f, to);
+        }
+        File.WriteAllText(Path.Combine(resources, "credits.xml"), "<root><company name=\"Studio\"><title name=\"Art\"><group><employee name=\"Ann\"/></group></title></company>"
+            + "<company name=\"Publisher\"><title name=\"Sales\"><group><employee name=\"Bo\"/></group></title></company></root>");
+        GameRun.Boot(resources: resources);
+        GameRun.Tap("Credits Button");
+        GameRun.Wait(1f);
+        Assert.Equal("Studio\n\nArt\nAnn\n\nPublisher\n\nSales\nBo", GameRun.Text("Credits Text"));
+    }
+
+    [Fact]
     public void ProfilesBrowseDiscoveredCharactersOnly()
     {
         MapWith("1|UNLOCKED,2|UNLOCKED", "id=\"3\" state=\"LOCKED\"", "id=\"3\" state=\"ENTERED_ROOM\"");
