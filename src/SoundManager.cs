@@ -46,10 +46,10 @@ public class SoundManager: MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The whole loop runs inside a single call, and Time.deltaTime stays fixed within one frame,
-	/// so the volume ends at the final value in the same frame rather than fading over time.
+	/// Run as a coroutine (StartCoroutine): the volume takes one step a frame, so it fades over
+	/// timer seconds of game time.
 	/// </summary>
-	public void FadeAudio(float timer , Fade fadeType , AudioSource src)
+	public IEnumerator FadeAudio(float timer , Fade fadeType , AudioSource src)
 	{
 		float start = fadeType == Fade.In ? 0.0f : 1.0f;
 		float end = fadeType == Fade.In ? 1.0f : 0.0f;
@@ -58,13 +58,14 @@ public class SoundManager: MonoBehaviour {
 		// second. A timer of zero makes the step infinite, so the loop runs only once.
 		float step = 1.0f / timer;
 		
-		// If Time.deltaTime is 0 (for example, while paused), i never grows and this loop never
-		// ends.
+		// While Time.deltaTime is 0 (for example, while paused), i does not grow and the fade
+		// waits, a frame at a time, until the game runs again.
 		while (i <= 1.0f){
 			i += step * Time.deltaTime;
 			if (src != null) {
 				src.volume = Mathf.Lerp(start, end, i);
 			}
+			yield return null;
 		}		
 	}
 

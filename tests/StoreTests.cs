@@ -165,6 +165,23 @@ public class StoreTests
     }
 
     [Fact]
+    public void MusicFadesOutOverTheFadeTimeAndWaitsWhilePaused()
+    {
+        GameRun.Boot();
+        AudioSource music = Main.main_canvas.player.GetComponent<AudioSource>();
+        SoundManager sound = Main.main_canvas.player.GetComponent<SoundManager>();
+        Time.timeScale = 0;
+        sound.StartCoroutine(sound.FadeAudio(2f, Fade.Out, music));
+        GameRun.Wait(1f);
+        Assert.InRange(music.volume, 0.99f, 1f);
+        Time.timeScale = 1;
+        GameRun.Wait(1f);
+        Assert.InRange(music.volume, 0.4f, 0.6f);
+        GameRun.Wait(1.1f);
+        Assert.Equal(0f, music.volume);
+    }
+
+    [Fact]
     public void CreditsShowTheCreditsTextScrollingAndClose()
     {
         GameRun.Boot();
