@@ -28,9 +28,8 @@ public class Lines : MonoBehaviour {
 		{
 			for (int x = 0; x < tex.width; x++)
 			{
-				// The index depends only on y, so each row writes just its first pixel, width
-				// times over.
-				idx = y* tex.width;
+				// Pixels are stored row by row, so pixel (x, y) is at y * width + x.
+				idx = y* tex.width + x;
 				Debug.Log(pix[idx].r);
 				pix[idx].r = 1.0f / (1.0f * 2);
 				pix[idx].a =0;

@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class ScreenTests
@@ -31,5 +32,17 @@ public class ScreenTests
         Assert.False(GameRun.Shown("Notice Board"));
         Assert.False(GameRun.Shown("End Animation"));
         Assert.Equal("", GameRun.Errors());
+    }
+
+    // The scan-lines effect tints every pixel of its object's texture when it starts.
+    [Fact]
+    public void LinesTintsEveryPixelOfItsTexture()
+    {
+        GameRun.Boot();
+        GameObject lines = new GameObject("Scan Lines");
+        lines.AddComponent<MeshRenderer>().material.mainTexture = Resources.Load("small_container") as Texture2D;
+        lines.AddComponent<Lines>();
+        GameRun.Wait(0.1f);
+        Assert.All(((Texture2D)lines.GetComponent<Renderer>().material.mainTexture).GetPixels(), p => Assert.Equal(new Color(0.5f, p.g, p.b, 0), p));
     }
 }
