@@ -128,7 +128,7 @@ public class NoticeBoard : MonoBehaviour
 
                     foreach (Transform grandChild in child)
                     {
-                        if (grandChild.gameObject.GetComponent<UISprite>() != null)
+                        if (grandChild.gameObject.GetComponent<UISprite>() != null && grandChild.gameObject.name != "Sprite")
                         {
                             grandChild.gameObject.GetComponent<UISprite>().depth = grandChild.gameObject.GetComponent<UISprite>().depth - 4;
                         }
