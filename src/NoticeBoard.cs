@@ -1177,15 +1177,15 @@ public class NoticeBoard : MonoBehaviour
 
         // If this clue is already on the board, nothing is instantiated. CheckAnalyzedState
         // returns true when the label for analyzedState already has text, and then there is
-        // nothing new to show.
+        // nothing new to show, unless this is a print, which must still take its queue entry.
         if (UnityEngine.GameObject.Find(tempName))
         {
-            if (CheckAnalyzedState(UnityEngine.GameObject.Find(tempName), analyzedState))
+            if (!printAnimation && CheckAnalyzedState(UnityEngine.GameObject.Find(tempName), analyzedState))
             {
                 return;
             }
-            // This branch fills in newer result lines on a clue that is already pinned, and sends
-            // the print animation to its existing position. It also removes the head of
+            // This branch fills in the result lines up to analyzedState on a clue that is already
+            // pinned, and sends the print animation to its existing position. It also removes the head of
             // printQueue, so every print request consumes exactly one queue entry.
             if (printAnimation)
             {

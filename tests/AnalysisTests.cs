@@ -117,6 +117,27 @@ public class AnalysisTests
         Assert.Equal("", GameRun.Errors());
     }
 
+    [Fact]
+    public void LeavingForTheAnalyzerAsAPrintStartsPrintsTheClueOnceOnReturn()
+    {
+        AtTheBoard();
+        StartAnalysis();
+        GameRun.Wait(905f);
+        GameRun.Tap(Print);
+        GameRun.Wait(1.5f);
+        GameRun.Tap("GUI Root/Lever/Analyzer Button");
+        GameRun.Wait(1.2f);
+        GameRun.Tap("GUI Root/Lever/Notice Board Button");
+        GameRun.Wait(30f);
+        int prints = GameRun.Log.FindAll(l => l.Contains("ON PrintClueFromQueue DISABLING")).Count;
+        GameRun.Wait(30f);
+
+        Assert.Equal(prints, GameRun.Log.FindAll(l => l.Contains("ON PrintClueFromQueue DISABLING")).Count);
+        Assert.Equal(ANALYZE_STATE.CLUE_PRINTED, GameMain.clue_manager.getClue("21").config.state);
+        Assert.False(GameRun.Find("GUI Root/Notice Board").GetComponent<NoticeBoard>().blackBG.activeSelf);
+        Assert.Equal("", GameRun.Errors());
+    }
+
     [Theory]
     [InlineData("102", WARRANT_STATE.SUSPECT_GUILTY, "GUI Root/Warrant/Guilty")]
     [InlineData("103", WARRANT_STATE.SUSPECT_INVALID, "GUI Root/Warrant/Invalid")]
