@@ -259,8 +259,8 @@ public class NoticeBoard3D : MonoBehaviour {
 		foreach (XmlElement level in levelsList){
 			string objname = level.GetAttribute("objPath");
 			
-			// Names of five characters or fewer, which includes "heading_N", are skipped, so
-			// headings are never placed.
+			// Names of five characters or fewer are skipped; every photo, note and "heading_N"
+			// key is longer, so all of them are placed.
 			if(objname.Length>5){
 				if(objname == source){
 					Vector3 temp_pos = new Vector3 (0.0f, 0.0f, 0.0f);
