@@ -115,6 +115,30 @@ public class AnalysisTests
         GameRun.Wait(5f);
         Assert.False(GameRun.Shown("Notice Board"));
         Assert.True(GameRun.Shown("ma_ph_13D"));
+        GameRun.Find("NoticeBoard3D").GetComponent<NoticeBoard3D>().ShowClues();   // shown again: each clue keeps its one photo
+        Assert.Null(EngineHost.FindAny("ma_ph_23D"));
+        Assert.Null(EngineHost.FindAny("char_ph_23D"));
+        Assert.Equal("", GameRun.Errors());
+    }
+
+    [Fact]
+    public void LeavingForTheAnalyzerAsAPrintStartsPrintsTheClueOnceOnReturn()
+    {
+        AtTheBoard();
+        StartAnalysis();
+        GameRun.Wait(905f);
+        GameRun.Tap(Print);
+        GameRun.Wait(1.5f);
+        GameRun.Tap("GUI Root/Lever/Analyzer Button");
+        GameRun.Wait(1.2f);
+        GameRun.Tap("GUI Root/Lever/Notice Board Button");
+        GameRun.Wait(30f);
+        int prints = GameRun.Log.FindAll(l => l.Contains("ON PrintClueFromQueue DISABLING")).Count;
+        GameRun.Wait(30f);
+
+        Assert.Equal(prints, GameRun.Log.FindAll(l => l.Contains("ON PrintClueFromQueue DISABLING")).Count);
+        Assert.Equal(ANALYZE_STATE.CLUE_PRINTED, GameMain.clue_manager.getClue("21").config.state);
+        Assert.False(GameRun.Find("GUI Root/Notice Board").GetComponent<NoticeBoard>().blackBG.activeSelf);
         Assert.Equal("", GameRun.Errors());
     }
 

@@ -165,6 +165,23 @@ public class StoreTests
     }
 
     [Fact]
+    public void MusicFadesOutOverTheFadeTimeAndWaitsWhilePaused()
+    {
+        GameRun.Boot();
+        AudioSource music = Main.main_canvas.player.GetComponent<AudioSource>();
+        SoundManager sound = Main.main_canvas.player.GetComponent<SoundManager>();
+        Time.timeScale = 0;
+        sound.StartCoroutine(sound.FadeAudio(2f, Fade.Out, music));
+        GameRun.Wait(1f);
+        Assert.InRange(music.volume, 0.99f, 1f);
+        Time.timeScale = 1;
+        GameRun.Wait(1f);
+        Assert.InRange(music.volume, 0.4f, 0.6f);
+        GameRun.Wait(1.1f);
+        Assert.Equal(0f, music.volume);
+    }
+
+    [Fact]
     public void CreditsShowTheCreditsTextScrollingAndClose()
     {
         GameRun.Boot();
@@ -178,6 +195,24 @@ public class StoreTests
         GameRun.Tap("GUI Root/Credits Screen/Panel/Close Button");
         GameRun.Wait(2f);
         Assert.False(GameRun.Shown("Credits Screen"));
+    }
+
+    [Fact]
+    public void CreditsShowEveryCompanyInTheCreditsFile()
+    {
+        string resources = Path.Combine(Path.GetTempPath(), "game-res-" + System.Guid.NewGuid().ToString("N"));
+        foreach (string f in Directory.GetFiles(Path.Combine(GameRun.Root, "src", "Resources"), "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(resources, Path.GetRelativePath(Path.Combine(GameRun.Root, "src", "Resources"), f));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(f, to);
+        }
+        File.WriteAllText(Path.Combine(resources, "credits.xml"), "<root><company name=\"Studio\"><title name=\"Art\"><group><employee name=\"Ann\"/></group></title></company>"
+            + "<company name=\"Publisher\"><title name=\"Sales\"><group><employee name=\"Bo\"/></group></title></company></root>");
+        GameRun.Boot(resources: resources);
+        GameRun.Tap("Credits Button");
+        GameRun.Wait(1f);
+        Assert.Equal("Studio\n\nArt\nAnn\n\nPublisher\n\nSales\nBo", GameRun.Text("Credits Text"));
     }
 
     [Fact]
