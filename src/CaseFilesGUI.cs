@@ -192,10 +192,10 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		// Every screen, tab, dialogue part and button below is looked up by name through this
 		// Transitions component. Renaming an object in the hierarchy breaks the lookup.
 		_transitions = GameObject.Find("GUI Root").GetComponent<Transitions>();
-		_locking = _transitions.getScreen("Map Screen").GetComponent<Locking>() as Locking;
-		_traverse = _transitions.getCase("Car").GetComponent<Traverse>() as Traverse;
-		shortestPathAlg = _transitions.getCase("Car").GetComponent<ShortestPathAlgorithm>() as ShortestPathAlgorithm;
-		_leverPanel = _transitions.getScreen ("Lever").GetComponent<LeverButtonSwitch>() as LeverButtonSwitch;
+		_locking = _transitions.getScreen("Map Screen").GetComponent<Locking>();
+		_traverse = _transitions.getCase("Car").GetComponent<Traverse>();
+		shortestPathAlg = _transitions.getCase("Car").GetComponent<ShortestPathAlgorithm>();
+		_leverPanel = _transitions.getScreen ("Lever").GetComponent<LeverButtonSwitch>();
 
 		//screen names
 		_main_menu_screen = _transitions.getScreen("Main Menu Screen");
@@ -816,7 +816,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		
 		if(methodName != string.Empty)
 		{
-			fadein_detective_on_complete.target = targetMonobehaviour as MonoBehaviour;
+			fadein_detective_on_complete.target = targetMonobehaviour;
 			fadein_detective_on_complete.methodName = methodName;
 			if(param != null)
 				fadein_detective_on_complete.parameters[0] = new EventDelegate.Parameter(param);
@@ -951,7 +951,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		
 		_setButtonDelegate = new EventDelegate();
 		
-		_setButtonDelegate.target = targetMonobehaviour as MonoBehaviour;
+		_setButtonDelegate.target = targetMonobehaviour;
 		_setButtonDelegate.methodName = methodName;
 		
 		if(param != null)
@@ -1069,7 +1069,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 				
 				_fadeScreenDelegate = new EventDelegate();
 				
-				_fadeScreenDelegate.target = targetMonobehaviour as MonoBehaviour;
+				_fadeScreenDelegate.target = targetMonobehaviour;
 				_fadeScreenDelegate.methodName = methodName;
 				
 				parameters.Add(_fadeScreenDelegate);
@@ -1145,7 +1145,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			
 			// GUIMethods must exist and be active when this runs, because Find returns null
 			// otherwise.
-			close_screen.target = GameObject.Find("GUIMethods").GetComponent<GUIMethods>() as MonoBehaviour;
+			close_screen.target = GameObject.Find("GUIMethods").GetComponent<GUIMethods>();
 			close_screen.methodName = "closeScreen";
 			close_screen.parameters[0] = new EventDelegate.Parameter(instance.currentActiveScreen);
 			
@@ -1155,7 +1155,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			{
 				_fadeScreenDelegate = new EventDelegate();
 				
-				_fadeScreenDelegate.target = targetMonobehaviour as MonoBehaviour;
+				_fadeScreenDelegate.target = targetMonobehaviour;
 				_fadeScreenDelegate.methodName = methodName;
 				parameters.Add(_fadeScreenDelegate);
 				if(param != null)
@@ -1191,7 +1191,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 						
 						EventDelegate close_screen = new EventDelegate();
 						
-						close_screen.target = GameObject.Find("GUIMethods").GetComponent<GUIMethods>() as MonoBehaviour;
+						close_screen.target = GameObject.Find("GUIMethods").GetComponent<GUIMethods>();
 						close_screen.methodName = "closeScreen";
 						close_screen.parameters[0] = new EventDelegate.Parameter(instance.currentActiveScreen);
 						
@@ -1200,7 +1200,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 						{
 							_fadeScreenDelegate = new EventDelegate();
 							
-							_fadeScreenDelegate.target = targetMonobehaviour as MonoBehaviour;
+							_fadeScreenDelegate.target = targetMonobehaviour;
 							_fadeScreenDelegate.methodName = methodName;
 							parameters.Add(_fadeScreenDelegate);
 							if(param != null)
@@ -1340,7 +1340,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			{
 				List<EventDelegate> parameters = new List<EventDelegate>();
 				_fadeToBlackDelegate = new EventDelegate();
-				_fadeToBlackDelegate.target = targetMonobehaviour as MonoBehaviour;
+				_fadeToBlackDelegate.target = targetMonobehaviour;
 				_fadeToBlackDelegate.methodName = methodName;
 				parameters.Add(_fadeToBlackDelegate);
 				if(param != null)
@@ -1398,7 +1398,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			{
 				List<EventDelegate> parameters = new List<EventDelegate>();
 				_fadeScreenToBlackDelegate = new EventDelegate();
-				_fadeScreenToBlackDelegate.target = targetMonobehaviour as MonoBehaviour;
+				_fadeScreenToBlackDelegate.target = targetMonobehaviour;
 				_fadeScreenToBlackDelegate.methodName = methodName;
 				parameters.Add(_fadeScreenToBlackDelegate);
 				if(param != null)
