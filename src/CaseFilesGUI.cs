@@ -729,8 +729,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		}
 		else
 		{
-			GameObject forensicitems = GameObject.Find("Forensic Items");
-			forensicitems.GetComponent<ForensicInventory>().GlowAnimation(show);
+			GameObject.Find("Forensic Items").GetComponent<ForensicInventory>().GlowAnimation(show);
 		}
 	}
 	public void GlowAnalyzerForensicAnimation(bool show)
@@ -741,8 +740,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		}
 		else
 		{
-			GameObject analyzer= GameObject.Find("Analyzer");
-			analyzer.GetComponent<Analyzer>().GlowAnimation(show);
+			GameObject.Find("Analyzer").GetComponent<Analyzer>().GlowAnimation(show);
 		}
 	}
 	/// <summary>
@@ -1027,15 +1025,12 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	
 	public void closeScreen(Screens screen)
 	{
-		GameObject screen1 = getScreen(screen);
-		screen1.SetActive(false);
+		getScreen(screen).SetActive(false);
 	}
 	
 	public bool isScreenActive(Screens screen)
 	{
-		GameObject screen1 = getScreen(screen);
-		bool isActive = screen1.activeSelf;
-		return isActive;
+		return getScreen(screen).activeSelf;
 	}
 	/// <summary>
 	/// Fades a screen from 0 to 1 over 0.5 seconds. The optional callback is attached only when the

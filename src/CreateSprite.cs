@@ -36,9 +36,7 @@ public class CreateSprite : MonoBehaviour
 	public Vector2 PositionForSpotLight(GameObject obj)
 	{
 	Vector2 offset = new Vector2(0,0);
-		Vector2 pos = new Vector2(obj.transform.localPosition.x + offset.x  , obj.transform.localPosition.y + offset.y);
-		
-		return pos;
+		return new Vector2(obj.transform.localPosition.x + offset.x  , obj.transform.localPosition.y + offset.y);
 
 	}
 	

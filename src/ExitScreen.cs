@@ -39,13 +39,11 @@ public class ExitScreen : MonoBehaviour {
 		_noButton = NoButton.GetComponent<UIButton> ();
 		ED1 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
 		// The button passes this string to ExitButtonClicked as its single argument.
-		EventDelegate.Parameter para1 = new EventDelegate.Parameter (this, yes);
-		ED1.parameters [0] = para1;
+		ED1.parameters [0] = new EventDelegate.Parameter (this, yes);
 		_yesButton.onClick.Add (ED1);
 
 		ED2 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
-		EventDelegate.Parameter para2 = new EventDelegate.Parameter (this, no);
-		ED2.parameters [0] = para2;
+		ED2.parameters [0] = new EventDelegate.Parameter (this, no);
 		_noButton.onClick.Add (ED2);
 	}
 

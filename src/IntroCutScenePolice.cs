@@ -65,8 +65,7 @@ public class IntroCutScenePolice : MonoBehaviour
 
             // Removed at once so that a later narration does not resume the cutscene again.
             Main.gui_manager.removeEventListener(GUI_EVENT.DIALOGUE_COMPLETE.ToString(), onInvokeDialogueComplete);
-            Camera cc = this.gameObject.GetComponent<Camera>();
-            cc.enabled = true;
+            this.gameObject.GetComponent<Camera>().enabled = true;
     
             // scene_name is the value last given to showDialog.
             if(scene_name == "scene_1")PlayFootstep();
@@ -104,11 +103,9 @@ public class IntroCutScenePolice : MonoBehaviour
 
         //set player initila position
         Vector3 v1 = Main.main_canvas.player_controller.transform.position;
-        Vector3 v2 = new Vector3(this.gameObject.GetComponent<Camera>().transform.position.x, v1.y, v1.z);
-        Main.main_canvas.setPlayerinitialPosition(v2);
+        Main.main_canvas.setPlayerinitialPosition(new Vector3(this.gameObject.GetComponent<Camera>().transform.position.x, v1.y, v1.z));
 
-        Camera cc = this.gameObject.GetComponent<Camera>();
-        cc.enabled = false;
+        this.gameObject.GetComponent<Camera>().enabled = false;
         //Re enable Player movemenst
         Main.main_canvas.enablePlayer(true);
         StopFootstep();
@@ -124,8 +121,7 @@ public class IntroCutScenePolice : MonoBehaviour
         Main.main_canvas.camera.transform.rotation = this.gameObject.GetComponent<Camera>().transform.rotation;
         //set player initila position
         Vector3 v1 = Main.main_canvas.player_controller.transform.position;
-        Vector3 v2 = new Vector3(this.gameObject.GetComponent<Camera>().transform.position.x, v1.y, v1.z);
-        Main.main_canvas.setPlayerinitialPosition(v2);
+        Main.main_canvas.setPlayerinitialPosition(new Vector3(this.gameObject.GetComponent<Camera>().transform.position.x, v1.y, v1.z));
 
 
         // Needs an object named PL_CasePaper with a MeshCollider in the scene, or this throws.

@@ -129,14 +129,10 @@ public class MapScreenPopup : MonoBehaviour
 				if (rightSidePopup) {
 						// Puts the pop-up 1.2 world units right (or left) of the icon, then 50
 						// local units lower.
-						Vector3 a = new Vector3 (icon.transform.position.x + 1.2F, icon.transform.position.y, icon.transform.position.z);
-
-						popUp.transform.position = a;
+						popUp.transform.position = new Vector3 (icon.transform.position.x + 1.2F, icon.transform.position.y, icon.transform.position.z);
 						popUp.transform.localPosition = new Vector3 (popUp.transform.localPosition.x, popUp.transform.localPosition.y - 50, popUp.transform.localPosition.z);
 				} else {
-						Vector3 b = new Vector3 (icon.transform.position.x - 1.2F, icon.transform.position.y, icon.transform.position.z);
-
-						popUp.transform.position = b;
+						popUp.transform.position = new Vector3 (icon.transform.position.x - 1.2F, icon.transform.position.y, icon.transform.position.z);
 						popUp.transform.localPosition = new Vector3 (popUp.transform.localPosition.x, popUp.transform.localPosition.y - 50, popUp.transform.localPosition.z);
 				}
 

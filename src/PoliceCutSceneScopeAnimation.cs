@@ -7,7 +7,6 @@ public class PoliceCutSceneScopeAnimation : MonoBehaviour {
 	/// speed is set again.
 	/// </summary>
 	public void StopAnimation(){
-		Animator anim = gameObject.GetComponent<Animator>();
-		anim.speed = 0;
+		gameObject.GetComponent<Animator>().speed = 0;
 	}
 }

@@ -50,18 +50,12 @@ public class ProfileTab : MonoBehaviour {
 		// Each person needs title, sex, age and blood_group children, or InnerText throws on null.
 		foreach (XmlElement level in levelsList){
 			// gets the title of the character
-			XmlNode title = level.SelectSingleNode("title");
-			titleList.Add(title.InnerText);
-			XmlNode sex = level.SelectSingleNode("sex");
-			sexList.Add(sex.InnerText);
-			XmlNode age = level.SelectSingleNode("age");
-			ageList.Add(age.InnerText);
-			XmlNode blood = level.SelectSingleNode("blood_group");
-			bloodList.Add(blood.InnerText);
-			string levelname = level.GetAttribute ("name");
-			nameList.Add(levelname);
-			levelname = level.GetAttribute ("instance_name");
-			picNameList.Add(levelname);
+			titleList.Add(level.SelectSingleNode("title").InnerText);
+			sexList.Add(level.SelectSingleNode("sex").InnerText);
+			ageList.Add(level.SelectSingleNode("age").InnerText);
+			bloodList.Add(level.SelectSingleNode("blood_group").InnerText);
+			nameList.Add(level.GetAttribute ("name"));
+			picNameList.Add(level.GetAttribute ("instance_name"));
 		}
 
 		foreach(Transform child in text.transform){
