@@ -945,7 +945,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	{
 		UIButton button = getButton(button_name).GetComponent<UIButton>();
 
-		List<EventDelegate> parametersB = new List<EventDelegate> ();
+		List<EventDelegate> clickDelegates = new List<EventDelegate> ();
 		
 		_setButtonDelegate = new EventDelegate();
 		
@@ -955,9 +955,9 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		if(param != null)
 			_setButtonDelegate.parameters[0] = new EventDelegate.Parameter(param);
 
-		parametersB.Add(_setButtonDelegate);
+		clickDelegates.Add(_setButtonDelegate);
 
-		button.onClick = parametersB;
+		button.onClick = clickDelegates;
 
 
 	}
@@ -1058,7 +1058,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			
 			if(methodName != string.Empty)
 			{
-				List<EventDelegate> parameters = new List<EventDelegate>();
+				List<EventDelegate> finishDelegates = new List<EventDelegate>();
 				
 
 				
@@ -1067,11 +1067,11 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 				_fadeScreenDelegate.target = targetMonobehaviour;
 				_fadeScreenDelegate.methodName = methodName;
 				
-				parameters.Add(_fadeScreenDelegate);
+				finishDelegates.Add(_fadeScreenDelegate);
 				if(param != null)
 					_fadeScreenDelegate.parameters[0] = new EventDelegate.Parameter(param);
 				
-				tween_alpha.onFinished = parameters;
+				tween_alpha.onFinished = finishDelegates;
 			}
 			
 			else
@@ -1134,7 +1134,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			tween_alpha.ResetToBeginning();
 			tween_alpha.PlayForward();
 			tween_alpha.RemoveOnFinished(_fadeScreenDelegate);
-			List<EventDelegate> parameters = new List<EventDelegate>();
+			List<EventDelegate> finishDelegates = new List<EventDelegate>();
 			
 			close_screen = new EventDelegate();
 			
@@ -1144,7 +1144,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			close_screen.methodName = "closeScreen";
 			close_screen.parameters[0] = new EventDelegate.Parameter(instance.currentActiveScreen);
 			
-			parameters.Add(close_screen);
+			finishDelegates.Add(close_screen);
 			
 			if(methodName != string.Empty)
 			{
@@ -1152,15 +1152,15 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 				
 				_fadeScreenDelegate.target = targetMonobehaviour;
 				_fadeScreenDelegate.methodName = methodName;
-				parameters.Add(_fadeScreenDelegate);
+				finishDelegates.Add(_fadeScreenDelegate);
 				if(param != null)
 					_fadeScreenDelegate.parameters[0] = new EventDelegate.Parameter(param);
 			}
-			tween_alpha.onFinished = parameters;
+			tween_alpha.onFinished = finishDelegates;
 		}
 		else
 		{
-			bool hasResult = true;
+			bool isFirstChild = true;
 			foreach(Transform child in screen.transform)
 			{    
 				if(child.gameObject.GetComponent<TweenAlpha>() != null)
@@ -1178,11 +1178,11 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 					
 					// Only the first faded child carries the close and callback delegates, so the
 					// screen is closed and the caller is notified exactly once.
-					if(hasResult)
+					if(isFirstChild)
 					{
-						hasResult = false;
+						isFirstChild = false;
 						tween_alpha.RemoveOnFinished(_fadeScreenDelegate);
-						List<EventDelegate> parameters = new List<EventDelegate>();
+						List<EventDelegate> finishDelegates = new List<EventDelegate>();
 						
 						EventDelegate close_screen = new EventDelegate();
 						
@@ -1190,18 +1190,18 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 						close_screen.methodName = "closeScreen";
 						close_screen.parameters[0] = new EventDelegate.Parameter(instance.currentActiveScreen);
 						
-						parameters.Add(close_screen);
+						finishDelegates.Add(close_screen);
 						if(methodName != string.Empty)
 						{
 							_fadeScreenDelegate = new EventDelegate();
 							
 							_fadeScreenDelegate.target = targetMonobehaviour;
 							_fadeScreenDelegate.methodName = methodName;
-							parameters.Add(_fadeScreenDelegate);
+							finishDelegates.Add(_fadeScreenDelegate);
 							if(param != null)
 								_fadeScreenDelegate.parameters[0] = new EventDelegate.Parameter(param);
 						}
-						tween_alpha.onFinished = parameters;
+						tween_alpha.onFinished = finishDelegates;
 					}
 				}
 			}
@@ -1333,14 +1333,14 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			// delegate removed just above.
 			if(methodName != string.Empty)
 			{
-				List<EventDelegate> parameters = new List<EventDelegate>();
+				List<EventDelegate> finishDelegates = new List<EventDelegate>();
 				_fadeToBlackDelegate = new EventDelegate();
 				_fadeToBlackDelegate.target = targetMonobehaviour;
 				_fadeToBlackDelegate.methodName = methodName;
-				parameters.Add(_fadeToBlackDelegate);
+				finishDelegates.Add(_fadeToBlackDelegate);
 				if(param != null)
 					_fadeToBlackDelegate.parameters[0] = new EventDelegate.Parameter(param);
-				tween_alpha.onFinished = parameters;
+				tween_alpha.onFinished = finishDelegates;
 			}
 			
 			tween_alpha.ResetToBeginning();
@@ -1391,14 +1391,14 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			tween_color.RemoveOnFinished(_fadeScreenToBlackDelegate);
 			if(methodName != string.Empty)
 			{
-				List<EventDelegate> parameters = new List<EventDelegate>();
+				List<EventDelegate> finishDelegates = new List<EventDelegate>();
 				_fadeScreenToBlackDelegate = new EventDelegate();
 				_fadeScreenToBlackDelegate.target = targetMonobehaviour;
 				_fadeScreenToBlackDelegate.methodName = methodName;
-				parameters.Add(_fadeScreenToBlackDelegate);
+				finishDelegates.Add(_fadeScreenToBlackDelegate);
 				if(param != null)
 					_fadeScreenToBlackDelegate.parameters[0] = new EventDelegate.Parameter(param);
-				tween_color.onFinished = parameters;
+				tween_color.onFinished = finishDelegates;
 			}
 		}
 		else

@@ -100,14 +100,14 @@ public class CreateSprite : MonoBehaviour
 		spriteObj.name = "TutorialArrow";
 		spriteObj.transform.parent = GameObject.Find("GUI Root").transform;
 		Vector3 addertiveShift= new Vector3(0,0,0);
-		GameObject temp = targetObj;
+		GameObject ancestor = targetObj;
 		// Adds up the local positions of each ancestor below "GUI Root", turning the target's
 		// local position into one relative to the arrow's parent. If the target is not under "GUI
 		// Root", the walk reaches the scene root and fails on a null parent.
-		while(temp.transform.parent != spriteObj.transform.parent)
+		while(ancestor.transform.parent != spriteObj.transform.parent)
 		{
-			temp = temp.transform.parent.gameObject;
-			addertiveShift+=temp.transform.localPosition;
+			ancestor = ancestor.transform.parent.gameObject;
+			addertiveShift+=ancestor.transform.localPosition;
 		}
 		spriteObj.transform.localPosition = targetObj.transform.localPosition+addertiveShift;
 		
@@ -176,10 +176,10 @@ public class CreateSprite : MonoBehaviour
 	{
 		Camera cam = GameObject.FindGameObjectWithTag("UICamera").GetComponent<Camera>();
 		
-		Vector3 temp = cam.WorldToScreenPoint(position);
-		temp = new Vector3(temp.x,0, temp.z);
+		Vector3 screenPoint = cam.WorldToScreenPoint(position);
+		screenPoint = new Vector3(screenPoint.x,0, screenPoint.z);
 		
-		return temp;
+		return screenPoint;
 	}
 	
 	/// <summary>
@@ -245,10 +245,10 @@ public class CreateSprite : MonoBehaviour
 		
 		// FindGameObjectsWithTag gives an empty array rather than null when nothing matches, so
 		// the loop just does nothing then.
-		GameObject[] obj = GameObject.FindGameObjectsWithTag("Patch");
-		if(obj != null)
+		GameObject[] patches = GameObject.FindGameObjectsWithTag("Patch");
+		if(patches != null)
 		{
-			foreach(GameObject patch in obj)
+			foreach(GameObject patch in patches)
 			{
 				Destroy(patch);
 			}

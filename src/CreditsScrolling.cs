@@ -16,26 +16,26 @@ public class CreditsScrolling : MonoBehaviour {
 		
 		credits_text = GetComponent<UILabel>();
 		credits_text.text = string.Empty;
-		var comDetail = credit.SelectNodes("root/company");
-		foreach (XmlElement t in comDetail)
+		var companies = credit.SelectNodes("root/company");
+		foreach (XmlElement company in companies)
 		{
 			
 			// Each company's credits follow the previous company's after a blank line.
-			credits_text.text += (credits_text.text.Length > 0 ? "\n\n" : string.Empty) + t.GetAttribute("name");
-			var titleList = t.SelectNodes("title");
+			credits_text.text += (credits_text.text.Length > 0 ? "\n\n" : string.Empty) + company.GetAttribute("name");
+			var titleList = company.SelectNodes("title");
 			
-			foreach (XmlElement x in titleList)
+			foreach (XmlElement title in titleList)
 			{
-				credits_text.text += "\n\n"+x.GetAttribute("name");
+				credits_text.text += "\n\n"+title.GetAttribute("name");
 				
-				var groups = x.SelectNodes("group");
+				var groups = title.SelectNodes("group");
 				
-				foreach (XmlElement g in groups)
+				foreach (XmlElement group in groups)
 				{
-					var employees = g.SelectNodes("employee");
-					foreach (XmlElement em in employees)
+					var employees = group.SelectNodes("employee");
+					foreach (XmlElement employee in employees)
 					{
-						credits_text.text += "\n"+em.GetAttribute("name");
+						credits_text.text += "\n"+employee.GetAttribute("name");
 					}
 					
 				}

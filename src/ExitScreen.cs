@@ -22,7 +22,7 @@ public class ExitScreen : MonoBehaviour {
 	 */
 	UIButton _noButton;
 
-	EventDelegate ED1, ED2;
+	EventDelegate _yesDelegate, _noDelegate;
 
 	public string yes = "yes";
 	public string no = "no";
@@ -37,20 +37,20 @@ public class ExitScreen : MonoBehaviour {
 
 		_yesButton = YesButton.GetComponent<UIButton> ();
 		_noButton = NoButton.GetComponent<UIButton> ();
-		ED1 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
+		_yesDelegate = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
 		// The button passes this string to ExitButtonClicked as its single argument.
-		ED1.parameters [0] = new EventDelegate.Parameter (this, yes);
-		_yesButton.onClick.Add (ED1);
+		_yesDelegate.parameters [0] = new EventDelegate.Parameter (this, yes);
+		_yesButton.onClick.Add (_yesDelegate);
 
-		ED2 = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
-		ED2.parameters [0] = new EventDelegate.Parameter (this, no);
-		_noButton.onClick.Add (ED2);
+		_noDelegate = new EventDelegate (CaseFilesGUI.instance, "ExitButtonClicked");
+		_noDelegate.parameters [0] = new EventDelegate.Parameter (this, no);
+		_noButton.onClick.Add (_noDelegate);
 	}
 
 	void OnDisable ()
 	{
-		_yesButton.onClick.Remove (ED1);
-		_noButton.onClick.Remove (ED2);
+		_yesButton.onClick.Remove (_yesDelegate);
+		_noButton.onClick.Remove (_noDelegate);
 	}
 
 

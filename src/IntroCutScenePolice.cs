@@ -25,14 +25,14 @@ public class IntroCutScenePolice : MonoBehaviour
 
     public void onOpenPoliceDoor()
     {
-        PoliceSceneLogic scr = Main.scene_manager.current_scene.gameObject.GetComponent<PoliceSceneLogic>();
+        PoliceSceneLogic policeScene = Main.scene_manager.current_scene.gameObject.GetComponent<PoliceSceneLogic>();
     }
 
     public void oClosePoliceDoor()
     {
-        PoliceSceneLogic scr = Main.scene_manager.current_scene.gameObject.GetComponent<PoliceSceneLogic>();
+        PoliceSceneLogic policeScene = Main.scene_manager.current_scene.gameObject.GetComponent<PoliceSceneLogic>();
         // Needs a PoliceSceneLogic on the current scene; without one this throws.
-        scr.police_door.setAnimationState(INTERACTIVE_STATES.CLOSE);
+        policeScene.police_door.setAnimationState(INTERACTIVE_STATES.CLOSE);
     }
 
     private void pauseAnim()
@@ -102,8 +102,8 @@ public class IntroCutScenePolice : MonoBehaviour
         Main.main_canvas.camera.transform.rotation = this.gameObject.GetComponent<Camera>().transform.rotation;
 
         //set player initila position
-        Vector3 v1 = Main.main_canvas.player_controller.transform.position;
-        Main.main_canvas.setPlayerinitialPosition(new Vector3(this.gameObject.GetComponent<Camera>().transform.position.x, v1.y, v1.z));
+        Vector3 playerPosition = Main.main_canvas.player_controller.transform.position;
+        Main.main_canvas.setPlayerinitialPosition(new Vector3(this.gameObject.GetComponent<Camera>().transform.position.x, playerPosition.y, playerPosition.z));
 
         this.gameObject.GetComponent<Camera>().enabled = false;
         //Re enable Player movemenst
@@ -120,8 +120,8 @@ public class IntroCutScenePolice : MonoBehaviour
         Main.main_canvas.camera.transform.position = new Vector3(Main.main_canvas.camera.transform.position.x, this.gameObject.GetComponent<Camera>().transform.position.y, this.gameObject.GetComponent<Camera>().transform.position.z);
         Main.main_canvas.camera.transform.rotation = this.gameObject.GetComponent<Camera>().transform.rotation;
         //set player initila position
-        Vector3 v1 = Main.main_canvas.player_controller.transform.position;
-        Main.main_canvas.setPlayerinitialPosition(new Vector3(this.gameObject.GetComponent<Camera>().transform.position.x, v1.y, v1.z));
+        Vector3 playerPosition = Main.main_canvas.player_controller.transform.position;
+        Main.main_canvas.setPlayerinitialPosition(new Vector3(this.gameObject.GetComponent<Camera>().transform.position.x, playerPosition.y, playerPosition.z));
 
 
         // Needs an object named PL_CasePaper with a MeshCollider in the scene, or this throws.

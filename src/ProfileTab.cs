@@ -38,7 +38,7 @@ public class ProfileTab : MonoBehaviour {
 		XmlDocument xmlDoc = new XmlDocument(); // xmlDoc is the new xml document.
 		TextAsset xml_file = (TextAsset) Resources.Load("persons", typeof(TextAsset));
 		xmlDoc.LoadXml (xml_file.text);
-		XmlNodeList levelsList = xmlDoc.SelectNodes("root/persons/person");
+		XmlNodeList personNodes = xmlDoc.SelectNodes("root/persons/person");
 
 		titleList = new List<string>();
 		sexList = new List<string>();
@@ -48,14 +48,14 @@ public class ProfileTab : MonoBehaviour {
 		picNameList = new List<string>();
 
 		// Each person needs title, sex, age and blood_group children, or InnerText throws on null.
-		foreach (XmlElement level in levelsList){
+		foreach (XmlElement person in personNodes){
 			// gets the title of the character
-			titleList.Add(level.SelectSingleNode("title").InnerText);
-			sexList.Add(level.SelectSingleNode("sex").InnerText);
-			ageList.Add(level.SelectSingleNode("age").InnerText);
-			bloodList.Add(level.SelectSingleNode("blood_group").InnerText);
-			nameList.Add(level.GetAttribute ("name"));
-			picNameList.Add(level.GetAttribute ("instance_name"));
+			titleList.Add(person.SelectSingleNode("title").InnerText);
+			sexList.Add(person.SelectSingleNode("sex").InnerText);
+			ageList.Add(person.SelectSingleNode("age").InnerText);
+			bloodList.Add(person.SelectSingleNode("blood_group").InnerText);
+			nameList.Add(person.GetAttribute ("name"));
+			picNameList.Add(person.GetAttribute ("instance_name"));
 		}
 
 		foreach(Transform child in text.transform){
@@ -104,9 +104,9 @@ public class ProfileTab : MonoBehaviour {
 			// check if the character is discovered or not. If not, it should not show.
 			bool isDiscovered = false;
 			Dictionary<string, LocationConfig> cache = GameMain.player_data.location_cache;
-			foreach(KeyValuePair<string,LocationConfig> temp in cache){
-				if(picNameList[characterIndex+1].Equals(temp.Key)){
-					if(temp.Value.state == ROOM_STATE.ENTERED_ROOM.ToString()){
+			foreach(KeyValuePair<string,LocationConfig> location in cache){
+				if(picNameList[characterIndex+1].Equals(location.Key)){
+					if(location.Value.state == ROOM_STATE.ENTERED_ROOM.ToString()){
 						isDiscovered = true;
 					}
 				}
@@ -133,9 +133,9 @@ public class ProfileTab : MonoBehaviour {
 			bool isDiscovered = characterIndex == 1;
 			// check if the character is discovered or not. If not, it should not show.
 			Dictionary<string, LocationConfig> cache = GameMain.player_data.location_cache;
-			foreach(KeyValuePair<string,LocationConfig> temp in cache){
-				if(picNameList[characterIndex-1].Equals(temp.Key)){
-					if(temp.Value.state == ROOM_STATE.ENTERED_ROOM.ToString()){
+			foreach(KeyValuePair<string,LocationConfig> location in cache){
+				if(picNameList[characterIndex-1].Equals(location.Key)){
+					if(location.Value.state == ROOM_STATE.ENTERED_ROOM.ToString()){
 						isDiscovered = true;
 					}
 				}

@@ -22,31 +22,31 @@ public class SoundToggle : MonoBehaviour {
             // Exact float comparison: only a slider at exactly 1 takes this branch.
             if(volumeSlider.value == 1)
             {
-                foreach(UIToggle togs in GetComponents<UIToggle>())
+                foreach(UIToggle toggle in GetComponents<UIToggle>())
                 {
                     // Toggles are told apart by the activeSprite's ToString text, which is "name
                     // (Type)" for a Unity object.
-                    if(togs.activeSprite.ToString() == "Sound On (UISprite)")
+                    if(toggle.activeSprite.ToString() == "Sound On (UISprite)")
                     {
-                        togs.value = false;
+                        toggle.value = false;
                     } 
                     else
                     {
-                        togs.value = true;
+                        toggle.value = true;
                     }
                 }
             }
             else
             {
-                foreach(UIToggle togs in GetComponents<UIToggle>())
+                foreach(UIToggle toggle in GetComponents<UIToggle>())
                 {
-                    if(togs.activeSprite.ToString() == "Sound On (UISprite)")
+                    if(toggle.activeSprite.ToString() == "Sound On (UISprite)")
                     {
-                        togs.value = true;
+                        toggle.value = true;
                     } 
                     else
                     {
-                        togs.value = false;
+                        toggle.value = false;
                     }
                 }
             }
@@ -62,15 +62,15 @@ public class SoundToggle : MonoBehaviour {
             // Any slider value other than 1 leaves the toggles unchanged.
             if(volumeSlider.value == 1)
             {
-                foreach(UIToggle togs in GetComponents<UIToggle>())
+                foreach(UIToggle toggle in GetComponents<UIToggle>())
                 {
-                    if(togs.activeSprite.ToString() == "Sound On (UISprite)")
+                    if(toggle.activeSprite.ToString() == "Sound On (UISprite)")
                     {
-                        togs.value = false;
+                        toggle.value = false;
                     } 
                     else
                     {
-                        togs.value = true;
+                        toggle.value = true;
                     }
                 }
             }
