@@ -639,13 +639,13 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	}
 
 	
+	private DIALOGUE_TYPE _doilogue_type;
+
 	/// <summary>
 	/// Starting a dialogue always resets it to its first line. Cinematic dialogue goes to the
 	/// dialogue screen with its next button disabled. Any other type is shown as tutorial popup
 	/// text.
 	/// </summary>
-	private DIALOGUE_TYPE _doilogue_type;
-
 	public void setDialogueList(List<DialogueConfig> doilogueList, string dialogueID,DIALOGUE_TYPE dialog_type)
 	{
 		_doilogueList = doilogueList;
@@ -1561,8 +1561,8 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	}
 	
 	/// <summary>
-	/// Returns null for unmapped values such as Screens.Black's callers' peers. Callers that
-	/// dereference the result then throw.
+	/// Returns null for a value without a case below. Callers that dereference the result then
+	/// throw.
 	/// </summary>
 	GameObject getScreen(Screens screen)
 	{
