@@ -192,10 +192,10 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		// Every screen, tab, dialogue part and button below is looked up by name through this
 		// Transitions component. Renaming an object in the hierarchy breaks the lookup.
 		_transitions = GameObject.Find("GUI Root").GetComponent<Transitions>();
-		_locking = _transitions.getScreen("Map Screen").GetComponent<Locking>() as Locking;
-		_traverse = _transitions.getCase("Car").GetComponent<Traverse>() as Traverse;
-		shortestPathAlg = _transitions.getCase("Car").GetComponent<ShortestPathAlgorithm>() as ShortestPathAlgorithm;
-		_leverPanel = _transitions.getScreen ("Lever").GetComponent<LeverButtonSwitch>() as LeverButtonSwitch;
+		_locking = _transitions.getScreen("Map Screen").GetComponent<Locking>();
+		_traverse = _transitions.getCase("Car").GetComponent<Traverse>();
+		shortestPathAlg = _transitions.getCase("Car").GetComponent<ShortestPathAlgorithm>();
+		_leverPanel = _transitions.getScreen ("Lever").GetComponent<LeverButtonSwitch>();
 
 		//screen names
 		_main_menu_screen = _transitions.getScreen("Main Menu Screen");
@@ -639,13 +639,13 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	}
 
 	
+	private DIALOGUE_TYPE _doilogue_type;
+
 	/// <summary>
 	/// Starting a dialogue always resets it to its first line. Cinematic dialogue goes to the
 	/// dialogue screen with its next button disabled. Any other type is shown as tutorial popup
 	/// text.
 	/// </summary>
-	private DIALOGUE_TYPE _doilogue_type;
-
 	public void setDialogueList(List<DialogueConfig> doilogueList, string dialogueID,DIALOGUE_TYPE dialog_type)
 	{
 		_doilogueList = doilogueList;
@@ -729,8 +729,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		}
 		else
 		{
-			GameObject forensicitems = GameObject.Find("Forensic Items");
-			forensicitems.GetComponent<ForensicInventory>().GlowAnimation(show);
+			GameObject.Find("Forensic Items").GetComponent<ForensicInventory>().GlowAnimation(show);
 		}
 	}
 	public void GlowAnalyzerForensicAnimation(bool show)
@@ -741,8 +740,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		}
 		else
 		{
-			GameObject analyzer= GameObject.Find("Analyzer");
-			analyzer.GetComponent<Analyzer>().GlowAnimation(show);
+			GameObject.Find("Analyzer").GetComponent<Analyzer>().GlowAnimation(show);
 		}
 	}
 	/// <summary>
@@ -816,7 +814,7 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 		
 		if(methodName != string.Empty)
 		{
-			fadein_detective_on_complete.target = targetMonobehaviour as MonoBehaviour;
+			fadein_detective_on_complete.target = targetMonobehaviour;
 			fadein_detective_on_complete.methodName = methodName;
 			if(param != null)
 				fadein_detective_on_complete.parameters[0] = new EventDelegate.Parameter(param);
@@ -947,19 +945,19 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	{
 		UIButton button = getButton(button_name).GetComponent<UIButton>();
 
-		List<EventDelegate> parametersB = new List<EventDelegate> ();
+		List<EventDelegate> clickDelegates = new List<EventDelegate> ();
 		
 		_setButtonDelegate = new EventDelegate();
 		
-		_setButtonDelegate.target = targetMonobehaviour as MonoBehaviour;
+		_setButtonDelegate.target = targetMonobehaviour;
 		_setButtonDelegate.methodName = methodName;
 		
 		if(param != null)
 			_setButtonDelegate.parameters[0] = new EventDelegate.Parameter(param);
 
-		parametersB.Add(_setButtonDelegate);
+		clickDelegates.Add(_setButtonDelegate);
 
-		button.onClick = parametersB;
+		button.onClick = clickDelegates;
 
 
 	}
@@ -1027,15 +1025,12 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	
 	public void closeScreen(Screens screen)
 	{
-		GameObject screen1 = getScreen(screen);
-		screen1.SetActive(false);
+		getScreen(screen).SetActive(false);
 	}
 	
 	public bool isScreenActive(Screens screen)
 	{
-		GameObject screen1 = getScreen(screen);
-		bool isActive = screen1.activeSelf;
-		return isActive;
+		return getScreen(screen).activeSelf;
 	}
 	/// <summary>
 	/// Fades a screen from 0 to 1 over 0.5 seconds. The optional callback is attached only when the
@@ -1063,20 +1058,20 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			
 			if(methodName != string.Empty)
 			{
-				List<EventDelegate> parameters = new List<EventDelegate>();
+				List<EventDelegate> finishDelegates = new List<EventDelegate>();
 				
 
 				
 				_fadeScreenDelegate = new EventDelegate();
 				
-				_fadeScreenDelegate.target = targetMonobehaviour as MonoBehaviour;
+				_fadeScreenDelegate.target = targetMonobehaviour;
 				_fadeScreenDelegate.methodName = methodName;
 				
-				parameters.Add(_fadeScreenDelegate);
+				finishDelegates.Add(_fadeScreenDelegate);
 				if(param != null)
 					_fadeScreenDelegate.parameters[0] = new EventDelegate.Parameter(param);
 				
-				tween_alpha.onFinished = parameters;
+				tween_alpha.onFinished = finishDelegates;
 			}
 			
 			else
@@ -1139,33 +1134,33 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			tween_alpha.ResetToBeginning();
 			tween_alpha.PlayForward();
 			tween_alpha.RemoveOnFinished(_fadeScreenDelegate);
-			List<EventDelegate> parameters = new List<EventDelegate>();
+			List<EventDelegate> finishDelegates = new List<EventDelegate>();
 			
 			close_screen = new EventDelegate();
 			
 			// GUIMethods must exist and be active when this runs, because Find returns null
 			// otherwise.
-			close_screen.target = GameObject.Find("GUIMethods").GetComponent<GUIMethods>() as MonoBehaviour;
+			close_screen.target = GameObject.Find("GUIMethods").GetComponent<GUIMethods>();
 			close_screen.methodName = "closeScreen";
 			close_screen.parameters[0] = new EventDelegate.Parameter(instance.currentActiveScreen);
 			
-			parameters.Add(close_screen);
+			finishDelegates.Add(close_screen);
 			
 			if(methodName != string.Empty)
 			{
 				_fadeScreenDelegate = new EventDelegate();
 				
-				_fadeScreenDelegate.target = targetMonobehaviour as MonoBehaviour;
+				_fadeScreenDelegate.target = targetMonobehaviour;
 				_fadeScreenDelegate.methodName = methodName;
-				parameters.Add(_fadeScreenDelegate);
+				finishDelegates.Add(_fadeScreenDelegate);
 				if(param != null)
 					_fadeScreenDelegate.parameters[0] = new EventDelegate.Parameter(param);
 			}
-			tween_alpha.onFinished = parameters;
+			tween_alpha.onFinished = finishDelegates;
 		}
 		else
 		{
-			bool hasResult = true;
+			bool isFirstChild = true;
 			foreach(Transform child in screen.transform)
 			{    
 				if(child.gameObject.GetComponent<TweenAlpha>() != null)
@@ -1183,30 +1178,30 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 					
 					// Only the first faded child carries the close and callback delegates, so the
 					// screen is closed and the caller is notified exactly once.
-					if(hasResult)
+					if(isFirstChild)
 					{
-						hasResult = false;
+						isFirstChild = false;
 						tween_alpha.RemoveOnFinished(_fadeScreenDelegate);
-						List<EventDelegate> parameters = new List<EventDelegate>();
+						List<EventDelegate> finishDelegates = new List<EventDelegate>();
 						
 						EventDelegate close_screen = new EventDelegate();
 						
-						close_screen.target = GameObject.Find("GUIMethods").GetComponent<GUIMethods>() as MonoBehaviour;
+						close_screen.target = GameObject.Find("GUIMethods").GetComponent<GUIMethods>();
 						close_screen.methodName = "closeScreen";
 						close_screen.parameters[0] = new EventDelegate.Parameter(instance.currentActiveScreen);
 						
-						parameters.Add(close_screen);
+						finishDelegates.Add(close_screen);
 						if(methodName != string.Empty)
 						{
 							_fadeScreenDelegate = new EventDelegate();
 							
-							_fadeScreenDelegate.target = targetMonobehaviour as MonoBehaviour;
+							_fadeScreenDelegate.target = targetMonobehaviour;
 							_fadeScreenDelegate.methodName = methodName;
-							parameters.Add(_fadeScreenDelegate);
+							finishDelegates.Add(_fadeScreenDelegate);
 							if(param != null)
 								_fadeScreenDelegate.parameters[0] = new EventDelegate.Parameter(param);
 						}
-						tween_alpha.onFinished = parameters;
+						tween_alpha.onFinished = finishDelegates;
 					}
 				}
 			}
@@ -1338,14 +1333,14 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			// delegate removed just above.
 			if(methodName != string.Empty)
 			{
-				List<EventDelegate> parameters = new List<EventDelegate>();
+				List<EventDelegate> finishDelegates = new List<EventDelegate>();
 				_fadeToBlackDelegate = new EventDelegate();
-				_fadeToBlackDelegate.target = targetMonobehaviour as MonoBehaviour;
+				_fadeToBlackDelegate.target = targetMonobehaviour;
 				_fadeToBlackDelegate.methodName = methodName;
-				parameters.Add(_fadeToBlackDelegate);
+				finishDelegates.Add(_fadeToBlackDelegate);
 				if(param != null)
 					_fadeToBlackDelegate.parameters[0] = new EventDelegate.Parameter(param);
-				tween_alpha.onFinished = parameters;
+				tween_alpha.onFinished = finishDelegates;
 			}
 			
 			tween_alpha.ResetToBeginning();
@@ -1396,14 +1391,14 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 			tween_color.RemoveOnFinished(_fadeScreenToBlackDelegate);
 			if(methodName != string.Empty)
 			{
-				List<EventDelegate> parameters = new List<EventDelegate>();
+				List<EventDelegate> finishDelegates = new List<EventDelegate>();
 				_fadeScreenToBlackDelegate = new EventDelegate();
-				_fadeScreenToBlackDelegate.target = targetMonobehaviour as MonoBehaviour;
+				_fadeScreenToBlackDelegate.target = targetMonobehaviour;
 				_fadeScreenToBlackDelegate.methodName = methodName;
-				parameters.Add(_fadeScreenToBlackDelegate);
+				finishDelegates.Add(_fadeScreenToBlackDelegate);
 				if(param != null)
 					_fadeScreenToBlackDelegate.parameters[0] = new EventDelegate.Parameter(param);
-				tween_color.onFinished = parameters;
+				tween_color.onFinished = finishDelegates;
 			}
 		}
 		else
@@ -1566,8 +1561,8 @@ public class CaseFilesGUI : MonoBehaviour, IEventDisptacher
 	}
 	
 	/// <summary>
-	/// Returns null for unmapped values such as Screens.Black's callers' peers. Callers that
-	/// dereference the result then throw.
+	/// Returns null for a value without a case below. Callers that dereference the result then
+	/// throw.
 	/// </summary>
 	GameObject getScreen(Screens screen)
 	{

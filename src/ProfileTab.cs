@@ -38,7 +38,7 @@ public class ProfileTab : MonoBehaviour {
 		XmlDocument xmlDoc = new XmlDocument(); // xmlDoc is the new xml document.
 		TextAsset xml_file = (TextAsset) Resources.Load("persons", typeof(TextAsset));
 		xmlDoc.LoadXml (xml_file.text);
-		XmlNodeList levelsList = xmlDoc.SelectNodes("root/persons/person");
+		XmlNodeList personNodes = xmlDoc.SelectNodes("root/persons/person");
 
 		titleList = new List<string>();
 		sexList = new List<string>();
@@ -48,20 +48,14 @@ public class ProfileTab : MonoBehaviour {
 		picNameList = new List<string>();
 
 		// Each person needs title, sex, age and blood_group children, or InnerText throws on null.
-		foreach (XmlElement level in levelsList){
+		foreach (XmlElement person in personNodes){
 			// gets the title of the character
-			XmlNode title = level.SelectSingleNode("title");
-			titleList.Add(title.InnerText);
-			XmlNode sex = level.SelectSingleNode("sex");
-			sexList.Add(sex.InnerText);
-			XmlNode age = level.SelectSingleNode("age");
-			ageList.Add(age.InnerText);
-			XmlNode blood = level.SelectSingleNode("blood_group");
-			bloodList.Add(blood.InnerText);
-			string levelname = level.GetAttribute ("name");
-			nameList.Add(levelname);
-			levelname = level.GetAttribute ("instance_name");
-			picNameList.Add(levelname);
+			titleList.Add(person.SelectSingleNode("title").InnerText);
+			sexList.Add(person.SelectSingleNode("sex").InnerText);
+			ageList.Add(person.SelectSingleNode("age").InnerText);
+			bloodList.Add(person.SelectSingleNode("blood_group").InnerText);
+			nameList.Add(person.GetAttribute ("name"));
+			picNameList.Add(person.GetAttribute ("instance_name"));
 		}
 
 		foreach(Transform child in text.transform){
@@ -110,9 +104,9 @@ public class ProfileTab : MonoBehaviour {
 			// check if the character is discovered or not. If not, it should not show.
 			bool isDiscovered = false;
 			Dictionary<string, LocationConfig> cache = GameMain.player_data.location_cache;
-			foreach(KeyValuePair<string,LocationConfig> temp in cache){
-				if(picNameList[characterIndex+1].Equals(temp.Key)){
-					if(temp.Value.state == ROOM_STATE.ENTERED_ROOM.ToString()){
+			foreach(KeyValuePair<string,LocationConfig> location in cache){
+				if(picNameList[characterIndex+1].Equals(location.Key)){
+					if(location.Value.state == ROOM_STATE.ENTERED_ROOM.ToString()){
 						isDiscovered = true;
 					}
 				}
@@ -139,9 +133,9 @@ public class ProfileTab : MonoBehaviour {
 			bool isDiscovered = characterIndex == 1;
 			// check if the character is discovered or not. If not, it should not show.
 			Dictionary<string, LocationConfig> cache = GameMain.player_data.location_cache;
-			foreach(KeyValuePair<string,LocationConfig> temp in cache){
-				if(picNameList[characterIndex-1].Equals(temp.Key)){
-					if(temp.Value.state == ROOM_STATE.ENTERED_ROOM.ToString()){
+			foreach(KeyValuePair<string,LocationConfig> location in cache){
+				if(picNameList[characterIndex-1].Equals(location.Key)){
+					if(location.Value.state == ROOM_STATE.ENTERED_ROOM.ToString()){
 						isDiscovered = true;
 					}
 				}
