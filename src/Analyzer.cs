@@ -31,7 +31,7 @@ public class Analyzer : MonoBehaviour {
 
 	int _time_required ;
 	
-	Clue temp_clue_object = null ;
+	Clue current_clue_object = null ;
 
 	public GameObject firstClue;
 	public System.Collections.Generic.List<GameObject> clues;
@@ -113,8 +113,8 @@ public class Analyzer : MonoBehaviour {
 		}
 		
 		Clue clue_object = GameMain.clue_manager.clue_list[index];
-		var rd =clue_object.config.required_items_to_analyze;
-		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in rd)
+		var requirements =clue_object.config.required_items_to_analyze;
+		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in requirements)
 		{
 			if(req_items.Value.clue_state.ToUpper() == ANALYZE_STATE.ANALYZING_IN_PROCESS.ToString())
 				return true;
@@ -138,8 +138,8 @@ public class Analyzer : MonoBehaviour {
 		}
 		
 		Clue clue_object = GameMain.clue_manager.clue_list[index];
-		var rd =clue_object.config.required_items_to_analyze;
-		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in rd)
+		var requirements =clue_object.config.required_items_to_analyze;
+		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in requirements)
 		{
 			if(req_items.Value.clue_state.ToUpper() == ANALYZE_STATE.CLUE_ANALYZED.ToString())
 				return true;
@@ -465,7 +465,7 @@ public class Analyzer : MonoBehaviour {
 	 /// requirement followed by a waiting one returns false.
 	 /// </summary>
 	 public bool readyToAnalyzeOrBeingAnalyzed(){
-		System.Collections.Generic.Dictionary<string,ForensicRequirementConfig> list_of_requirements = temp_clue_object.config.required_items_to_analyze;
+		System.Collections.Generic.Dictionary<string,ForensicRequirementConfig> list_of_requirements = current_clue_object.config.required_items_to_analyze;
 		string next_req_id = string.Empty;
 		
 		foreach(KeyValuePair<string,ForensicRequirementConfig> forensic_req in  list_of_requirements)
@@ -480,7 +480,7 @@ public class Analyzer : MonoBehaviour {
 			if(forensic_req.Value.clue_state.ToUpper() == ANALYZE_STATE.CLUE_ANALYZED.ToString())
 			{
 				analyzeButtonText.text = string.Empty;
-				if(temp_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
+				if(current_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
 				{
 					return true;
 				}
@@ -515,7 +515,7 @@ public class Analyzer : MonoBehaviour {
 	/// keeps a second analysis from starting before the print.
 	/// </summary>
 	public bool ActivateAnalyzeButton(){
-		System.Collections.Generic.Dictionary<string,ForensicRequirementConfig> list_of_requirements = temp_clue_object.config.required_items_to_analyze;
+		System.Collections.Generic.Dictionary<string,ForensicRequirementConfig> list_of_requirements = current_clue_object.config.required_items_to_analyze;
 		string next_req_id = string.Empty;
 		
 		foreach(KeyValuePair<string,ForensicRequirementConfig> forensic_req in  list_of_requirements)
@@ -529,7 +529,7 @@ public class Analyzer : MonoBehaviour {
 			}
 		}
 		
-		if(temp_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
+		if(current_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
 		{
 			next_req_id = string.Empty;
 		}
@@ -548,7 +548,7 @@ public class Analyzer : MonoBehaviour {
 	/// </summary>
 	public void ActivatePrintButton(){
 		bool btnState = false;
-		System.Collections.Generic.Dictionary<string,ForensicRequirementConfig> list_of_requirements = temp_clue_object.config.required_items_to_analyze;
+		System.Collections.Generic.Dictionary<string,ForensicRequirementConfig> list_of_requirements = current_clue_object.config.required_items_to_analyze;
 		string next_req_id = string.Empty;
 		foreach(KeyValuePair<string,ForensicRequirementConfig> forensic_req in  list_of_requirements)
 		{
@@ -562,7 +562,7 @@ public class Analyzer : MonoBehaviour {
 			_requirements_id = next_req_id;
 		}
 
-		if(temp_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
+		if(current_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
 		{
 			next_req_id = string.Empty;
 		}
@@ -627,8 +627,8 @@ public class Analyzer : MonoBehaviour {
 		}
 		
 		Clue clue_object = GameMain.clue_manager.clue_list[index];
-		var rd =clue_object.config.required_items_to_analyze;
-		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in rd)
+		var requirements =clue_object.config.required_items_to_analyze;
+		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in requirements)
 		{
 			if(req_items.Value.clue_state.ToUpper() == ANALYZE_STATE.WAITING_TO_BE_ANALYZED.ToString()){
 				req_id = req_items.Key;
@@ -663,7 +663,7 @@ public class Analyzer : MonoBehaviour {
 	/// must carry a UILabel.
 	/// </summary>
 	public void ShowTimer(bool show) {
-		int timerCount = this.timerToShow;
+		int timerIndex = this.timerToShow;
 		for (int i = 0; i < this.timers.Count; i++) {
 			this.timers[i].GetComponent<UISprite>().enabled = false;
 			foreach (Transform child in this.timers[i].transform) {
@@ -671,14 +671,14 @@ public class Analyzer : MonoBehaviour {
 			}
 		}
 
-		foreach (Transform child in this.timers[timerCount].transform) {
+		foreach (Transform child in this.timers[timerIndex].transform) {
 			child.gameObject.SetActive (true);
 			if (show) {
-				this.timers[timerCount].GetComponent<UISprite>().enabled = true;
+				this.timers[timerIndex].GetComponent<UISprite>().enabled = true;
 				child.gameObject.GetComponent<UILabel>().color = new Color(0.396f, 0.98f, 1f);
 			}
 			else {
-				this.timers[timerCount].GetComponent<UISprite>().enabled = false;
+				this.timers[timerIndex].GetComponent<UISprite>().enabled = false;
 				child.gameObject.GetComponent<UILabel>().color = new Color(0.3f, 0.52f, 0.58f);
 			}
 		}
@@ -736,9 +736,9 @@ public class Analyzer : MonoBehaviour {
 		string spriteName = clue.GetComponent<UIButton>().normalSprite;
 		spriteName = spriteName.Substring(0, spriteName.IndexOf("_"));
 		
-		string temp = spriteName;
+		string clueId = spriteName;
 
-		clickedClueID = temp;
+		clickedClueID = clueId;
 		spriteName += "_active";
 		clue.GetComponent<UIButton>().normalSprite = spriteName;
 		
@@ -746,15 +746,15 @@ public class Analyzer : MonoBehaviour {
 		int index = int.Parse(clue.gameObject.name) - 1;
 		selectedClue = index;
 
-		int forSubCategory = (int)GameMain.game_resource_cache.item_cache [temp].item_sub_category;
+		int forSubCategory = (int)GameMain.game_resource_cache.item_cache [clueId].item_sub_category;
 		forSubCategory = forSubCategory - 4; //to convert forensic sub_cateogires in to numerical order representation between (0 to 5 (4..0))
 
 		timerToShow = selectedClue + forSubCategory * 6;
 
-		Result.spriteName = temp + "_result";
+		Result.spriteName = clueId + "_result";
 
-		if(Analyzed(temp) == true && Printed(temp) == false){
-			resultDesc.text = ClueResultDescription(temp);
+		if(Analyzed(clueId) == true && Printed(clueId) == false){
+			resultDesc.text = ClueResultDescription(clueId);
 			analyzeButtonText.color = analyzerWhiteText;
 			analyzeButtonText.text = string.Empty;
 		}else{
@@ -763,13 +763,13 @@ public class Analyzer : MonoBehaviour {
 			analyzeButtonText.text = "Analyse";
 		}
 		
-		if(Printed(temp) == true){
-			resultDesc.text = ClueResultDescription(temp);
+		if(Printed(clueId) == true){
+			resultDesc.text = ClueResultDescription(clueId);
 			analyzeButtonText.color = analyzerGrayText;
 			analyzeButtonText.text = string.Empty;
 		}
 
-		UpdateRequiredItems(int.Parse(temp), false);
+		UpdateRequiredItems(int.Parse(clueId), false);
 		
 		// ActivatePrintButton overwrites _requirements_id with the last analyzed requirement. The
 		// value chosen by UpdateRequiredItems is saved here and restored after it.
@@ -779,7 +779,7 @@ public class Analyzer : MonoBehaviour {
 
 		_requirements_id = requirements_id;
 
-		ClueNameTitle.text = GameMain.game_resource_cache.item_cache[temp].label;
+		ClueNameTitle.text = GameMain.game_resource_cache.item_cache[clueId].label;
 	}
 
 	void UpdateRequiredItems(int id, bool useItems) {
@@ -794,15 +794,15 @@ public class Analyzer : MonoBehaviour {
 			}
 		}
 		
-		temp_clue_object = GameMain.clue_manager.clue_list[index];
-		var rd =temp_clue_object.config.required_items_to_analyze;
+		current_clue_object = GameMain.clue_manager.clue_list[index];
+		var requirements =current_clue_object.config.required_items_to_analyze;
 		string next_req_id = string.Empty;
 		
 		// Picks the first requirement, in dictionary order, that is not yet analyzed. That
 		// requirement is the one to analyze next, and its key becomes _requirements_id.
-		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in rd)
+		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in requirements)
 		{			
-			CustomDebug.Log(req_items.Value.clue_state + "Entering into Analyzer TImer part ___foreachloop"+temp_clue_object.config.state, true);
+			CustomDebug.Log(req_items.Value.clue_state + "Entering into Analyzer TImer part ___foreachloop"+current_clue_object.config.state, true);
 			if(req_items.Value.clue_state.ToUpper() != ANALYZE_STATE.CLUE_ANALYZED.ToString()){
 				if(req_items.Value.clue_state.ToUpper() == ANALYZE_STATE.WAITING_TO_BE_ANALYZED.ToString())
 				{
@@ -834,19 +834,19 @@ public class Analyzer : MonoBehaviour {
 		CustomDebug.Log("requiremets id -----------> " + next_req_id, true);
 
 		bool analyzedAClue = false;
-		string lastAnalyzedClueId = string.Empty;
+		string lastAnalyzedReqId = string.Empty;
 		// If some requirement is analyzed but the clue is not printed, the last analyzed
 		// requirement overrides the choice above so Print acts on it. Example: with "1" analyzed
 		// and "2" waiting, the id ends up "1".
-		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in rd) {
+		foreach(KeyValuePair<string,ForensicRequirementConfig> req_items in requirements) {
 			if (req_items.Value.clue_state.ToUpper() == ANALYZE_STATE.CLUE_ANALYZED.ToString()) {
 				analyzedAClue = true;
-				lastAnalyzedClueId = req_items.Key;
+				lastAnalyzedReqId = req_items.Key;
 			}
 		}
 
-		if (analyzedAClue && temp_clue_object.config.state != ANALYZE_STATE.CLUE_PRINTED) {
-			next_req_id = lastAnalyzedClueId;
+		if (analyzedAClue && current_clue_object.config.state != ANALYZE_STATE.CLUE_PRINTED) {
+			next_req_id = lastAnalyzedReqId;
 			_requirements_id = next_req_id;
 		}
 
@@ -920,7 +920,7 @@ public class Analyzer : MonoBehaviour {
 			// Remaining seconds are the configured time minus the time already elapsed, floored at
 			// zero. Example: 300 configured and 120 elapsed gives 180. A finished run gives 0, not
 			// a negative value.
-			_time_required = int.Parse(rd[next_req_id].time_required) - parsedElapsedTime;
+			_time_required = int.Parse(requirements[next_req_id].time_required) - parsedElapsedTime;
 			if(_time_required < 0)
 			{
 				_time_required = 0;
@@ -929,10 +929,10 @@ public class Analyzer : MonoBehaviour {
 			// A ring is restored only for a clue that has a running countdown and is not yet
 			// analyzed.
 			if(int.Parse (CaseFilesGUI.instance.GetElapsedTime(_clue_id)) > 0 && Analyzed(_clue_id) == false) {
-				SetTimer(_time_required,_clue_id,next_req_id,float.Parse(rd[next_req_id].time_required),isDone);
+				SetTimer(_time_required,_clue_id,next_req_id,float.Parse(requirements[next_req_id].time_required),isDone);
 			}
 			
-			foreach(AnalyzeData items in rd[next_req_id].analyze_data)
+			foreach(AnalyzeData items in requirements[next_req_id].analyze_data)
 			{
 				if(useItems == true)
 				{
@@ -1097,13 +1097,13 @@ public class Analyzer : MonoBehaviour {
 						// An empty count label, as left by EmptyClue or a locked slot, fails to
 						// parse. In that case the whole method returns and later slots keep their
 						// sprites.
-						bool temp1 = int.TryParse(child.GetComponent<UILabel>().text.Split('/')[0], out count);
+						bool countParsed = int.TryParse(child.GetComponent<UILabel>().text.Split('/')[0], out count);
 
-						if(!temp1) {
+						if(!countParsed) {
 							return;
 						}
 
-						bool temp2 = int.TryParse(child.GetComponent<UILabel>().text.Split('/')[1], out countRequired);
+						bool countRequiredParsed = int.TryParse(child.GetComponent<UILabel>().text.Split('/')[1], out countRequired);
 
 						string spriteName = child.GetComponentInChildren<UISprite>().spriteName;
 
@@ -1183,13 +1183,13 @@ public class Analyzer : MonoBehaviour {
 						
 						// Same "have /need" parse. Leading and trailing spaces around each number
 						// are accepted by int.TryParse.
-						bool temp1 = int.TryParse(child.GetComponent<UILabel>().text.Split('/')[0], out count);
+						bool countParsed = int.TryParse(child.GetComponent<UILabel>().text.Split('/')[0], out count);
 
-						if(!temp1) {
+						if(!countParsed) {
 							return;
 						}
 
-						bool temp2 = int.TryParse(child.GetComponent<UILabel>().text.Split('/')[1], out countRequired);
+						bool countRequiredParsed = int.TryParse(child.GetComponent<UILabel>().text.Split('/')[1], out countRequired);
 
 						if(count >= countRequired){
 							forensicItemLabels[i].transform.GetComponent<UILabel>().color = new Color(0.52f, 0.99f, 0.95f);
