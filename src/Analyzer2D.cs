@@ -23,7 +23,7 @@ public class Analyzer2D : MonoBehaviour
 	private string _requirements_id = string.Empty;
 
 	private int _time_required;
-	private Clue temp_clue_object;
+	private Clue current_clue_object;
 
 	public GameObject firstClue;
 	public List<GameObject> clues;
@@ -282,8 +282,8 @@ public class Analyzer2D : MonoBehaviour
 	/// </summary>
 	public bool readyToAnalyzeOrBeingAnalyzed ()
 	{	
-		Dictionary<string, ForensicRequirementConfig> required_items = temp_clue_object.config.required_items_to_analyze;
-		string enable = string.Empty;
+		Dictionary<string, ForensicRequirementConfig> required_items = current_clue_object.config.required_items_to_analyze;
+		string requirementId = string.Empty;
 		foreach (KeyValuePair<string, ForensicRequirementConfig> pair in required_items)
 		{
 			// State strings are upper-cased so they match the enum names regardless of case in the
@@ -293,12 +293,12 @@ public class Analyzer2D : MonoBehaviour
 			}
 			if (pair.Value.clue_state.ToUpper () == ANALYZE_STATE.CLUE_ANALYZED.ToString()) {
 
-				if(temp_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
+				if(current_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
 					return true;
-				enable = pair.Key;
+				requirementId = pair.Key;
 			}
 			if (pair.Value.clue_state.ToUpper () == ANALYZE_STATE.WAITING_TO_BE_ANALYZED.ToString()) {
-				if(enable != string.Empty)
+				if(requirementId != string.Empty)
 				{
 					return false;
 				}
@@ -308,7 +308,7 @@ public class Analyzer2D : MonoBehaviour
 				}
 			}
 		}
-		if(enable != string.Empty)
+		if(requirementId != string.Empty)
 		{
 			return false;
 		}
@@ -322,22 +322,22 @@ public class Analyzer2D : MonoBehaviour
 	public bool ActivateAnalyzeButton ()
 	{	
 
-		Dictionary<string, ForensicRequirementConfig> required_items = temp_clue_object.config.required_items_to_analyze;
-		string enable = string.Empty;
+		Dictionary<string, ForensicRequirementConfig> required_items = current_clue_object.config.required_items_to_analyze;
+		string requirementId = string.Empty;
 		foreach (KeyValuePair<string, ForensicRequirementConfig> pair in required_items)
 		{
 			if (pair.Value.clue_state.ToUpper () == ANALYZE_STATE.CLUE_ANALYZED.ToString()) {
-				enable = pair.Key;
+				requirementId = pair.Key;
 			}
 			
 			if (pair.Value.clue_state.ToUpper () == ANALYZE_STATE.ANALYZING_IN_PROCESS.ToString()) {
 				return false;
 			}
 		}
-		if (temp_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
-			enable = string.Empty;
+		if (current_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
+			requirementId = string.Empty;
 
-		if (enable != string.Empty) {
+		if (requirementId != string.Empty) {
 			return false;
 		}
 		
@@ -350,24 +350,24 @@ public class Analyzer2D : MonoBehaviour
 	/// </summary>
 	public void ActivatePrintButton ()
 	{	
-		bool test = false;
-		Dictionary<string, ForensicRequirementConfig> required_items = temp_clue_object.config.required_items_to_analyze;
-		string enable = string.Empty;
+		bool anyAnalyzed = false;
+		Dictionary<string, ForensicRequirementConfig> required_items = current_clue_object.config.required_items_to_analyze;
+		string requirementId = string.Empty;
 		foreach (KeyValuePair<string, ForensicRequirementConfig> pair in required_items)
 		{	
 			if (pair.Value.clue_state.ToUpper () == ANALYZE_STATE.CLUE_ANALYZED.ToString()) {
-				enable = pair.Key;
-				test = true;
+				requirementId = pair.Key;
+				anyAnalyzed = true;
 			}
 		}
-		if(test){
-			_requirements_id = enable;
+		if(anyAnalyzed){
+			_requirements_id = requirementId;
 		}
 
-		if (temp_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
-			enable = string.Empty;
+		if (current_clue_object.config.state == ANALYZE_STATE.CLUE_PRINTED)
+			requirementId = string.Empty;
 		
-		if (enable != string.Empty) {
+		if (requirementId != string.Empty) {
 			PrintButton.GetComponent<UIButton> ().isEnabled = true;
 		} else {
 			PrintButton.GetComponent<UIButton> ().isEnabled = false;
@@ -407,13 +407,13 @@ public class Analyzer2D : MonoBehaviour
 	/// </summary>
 	private bool Completed(string id) {
 
-		string enable = string.Empty;
+		string requirementId = string.Empty;
 		int index = 0;
 		for(int i=0;i<GameMain.clue_manager.clue_list.Count;i++) {
-			Clue temp = GameMain.clue_manager.clue_list[i];
+			Clue clue = GameMain.clue_manager.clue_list[i];
 			
 			// If no clue matches, index stays 0 and the first clue in the list is checked.
-			if (int.Parse(temp.config.id) == int.Parse(id))
+			if (int.Parse(clue.config.id) == int.Parse(id))
 				index = i;
 		}
 		Clue clue_object = GameMain.clue_manager.clue_list [index];
@@ -421,11 +421,11 @@ public class Analyzer2D : MonoBehaviour
 		foreach (KeyValuePair<string, ForensicRequirementConfig> pair in required_items)
 		{
 			if (pair.Value.clue_state.ToUpper () == ANALYZE_STATE.WAITING_TO_BE_ANALYZED.ToString()) {
-				enable = pair.Key;
+				requirementId = pair.Key;
 				break;
 			}
 		}
-		if (enable == string.Empty) {
+		if (requirementId == string.Empty) {
 			return true;
 		}
 		return false;
@@ -446,7 +446,7 @@ public class Analyzer2D : MonoBehaviour
 	/// when active and grey otherwise.
 	/// </summary>
 	public void ShowTimer(bool show) {
-		int it = timerToShow;
+		int timerIndex = timerToShow;
 		for (int t = 0; t < timers.Count; t++) {
 			timers [t].GetComponent<UISprite> ().enabled = false;
 			foreach (Transform child in timers[t].transform) {
@@ -454,14 +454,14 @@ public class Analyzer2D : MonoBehaviour
 			}
 		}
 
-		foreach (Transform child in timers[it].transform) {
+		foreach (Transform child in timers[timerIndex].transform) {
 			child.gameObject.SetActive (true);
 			if(show) {
-			timers[it].GetComponent<UISprite> ().enabled = true;
+			timers[timerIndex].GetComponent<UISprite> ().enabled = true;
 			child.gameObject.GetComponent<UILabel>().color = new Color(0.396f, 0.980f, 1.000f);
 			}
 			else {
-				timers [it].GetComponent<UISprite> ().enabled = false;
+				timers [timerIndex].GetComponent<UISprite> ().enabled = false;
 				child.gameObject.GetComponent<UILabel>().color = new Color(0.665f, 0.665f, 0.665f);
 			}
 		}
@@ -550,16 +550,16 @@ public class Analyzer2D : MonoBehaviour
 		int index = 0;
 		bool waiting = false;
 		for(int i=0;i<GameMain.clue_manager.clue_list.Count;i++) {
-			Clue temp = GameMain.clue_manager.clue_list[i];
+			Clue clue = GameMain.clue_manager.clue_list[i];
 			
 			// Ids are compared as integers, so "07" matches 7. If no clue matches, index stays 0
 			// and the first clue in the list is used.
-			if (int.Parse(temp.config.id) == id)
+			if (int.Parse(clue.config.id) == id)
 				index = i;
 		}
-		temp_clue_object = GameMain.clue_manager.clue_list [index];
-		Dictionary<string, ForensicRequirementConfig> required_items = temp_clue_object.config.required_items_to_analyze;
-		string enable = string.Empty;
+		current_clue_object = GameMain.clue_manager.clue_list [index];
+		Dictionary<string, ForensicRequirementConfig> required_items = current_clue_object.config.required_items_to_analyze;
+		string requirementId = string.Empty;
 		foreach (KeyValuePair<string, ForensicRequirementConfig> pair in required_items)
 		{
 			// The first requirement that is not yet analysed becomes the current one. Dictionary
@@ -576,38 +576,38 @@ public class Analyzer2D : MonoBehaviour
 					ResultAnimation.GetComponent<UISprite> ().enabled = false;
 					ResultAnimation.GetComponent<UISpriteAnimation> ().enabled = false;
 				}
-				enable = pair.Key;
-				_requirements_id = enable;
+				requirementId = pair.Key;
+				_requirements_id = requirementId;
 				break;
 			}
 		}
-		bool test = false;
-		string tempString = string.Empty;
+		bool anyAnalyzed = false;
+		string lastAnalyzedReqId = string.Empty;
 		foreach (KeyValuePair<string, ForensicRequirementConfig> pair in required_items)
 		{
 			if (pair.Value.clue_state.ToUpper () == ANALYZE_STATE.CLUE_ANALYZED.ToString()) {
-				test = true;
-				tempString = pair.Key;
+				anyAnalyzed = true;
+				lastAnalyzedReqId = pair.Key;
 			}
 		}
 		// An analysed but unprinted requirement takes priority over a pending one, so printing can
 		// proceed for it.
-		if (test && temp_clue_object.config.state != ANALYZE_STATE.CLUE_PRINTED) {
-			enable = tempString;
-			_requirements_id = enable;
+		if (anyAnalyzed && current_clue_object.config.state != ANALYZE_STATE.CLUE_PRINTED) {
+			requirementId = lastAnalyzedReqId;
+			_requirements_id = requirementId;
 		}
 			
 		InventoryCategory cat = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.FORENSIC);
 		
 		int counter = 0;
 		// With no current requirement, every slot is blanked and Analyze stays locked.
-		if (enable == string.Empty) {
+		if (requirementId == string.Empty) {
 			AnalyzeButton.GetComponent<UIButton>().isEnabled = false;
 			AnalyzeButton.GetComponent<UISprite>().spriteName = "analyse_locked";
 		}
 	
 
-		if (enable == string.Empty) {	
+		if (requirementId == string.Empty) {	
 			for (int i=0; i<requiredItemsDisplay.Count; i++) {
 				requiredItemsDisplay[i].GetComponent<UISprite>().spriteName = "blank_required_item" ;
 				foreach (Transform child in requiredItemsDisplay[i].transform) {
@@ -632,15 +632,15 @@ public class Analyzer2D : MonoBehaviour
 			ShowTimer(false);
 		}
 		
-		if (cat != null && enable != string.Empty) {
+		if (cat != null && requirementId != string.Empty) {
 			Dictionary<string, InventoryItem> inventory = cat.inventory;
 			counter = 0;
 			int foundItems = 0;
 			// This is the time still to run, not the full time. For example, 120 required and 30
 			// already elapsed leave 90. The elapsed value comes back as a string and must parse as
 			// an int.
-			_time_required = int.Parse (required_items [enable].time_required) - int.Parse(CaseFilesGUI.instance.GetElapsedTime(_clue_id));
-			foreach (AnalyzeData item in required_items[enable].analyze_data) {
+			_time_required = int.Parse (required_items [requirementId].time_required) - int.Parse(CaseFilesGUI.instance.GetElapsedTime(_clue_id));
+			foreach (AnalyzeData item in required_items[requirementId].analyze_data) {
 				if(useItems) {
 					// Supplies are removed before the stock check below, so when useItems is true
 					// the slots show the counts left after use.
