@@ -58,10 +58,10 @@ public class Analyzer2DLeftPanel : MonoBehaviour
             }
         }
 
-        Clue allClue = GameMain.clue_manager.clue_list[index];
-        var dict = allClue.config.required_items_to_analyze;
+        Clue clue = GameMain.clue_manager.clue_list[index];
+        var requirements = clue.config.required_items_to_analyze;
 
-        foreach (var item in dict)
+        foreach (var item in requirements)
         {
             // The stored state is upper-cased before the comparison, so the config may use any
             // casing but the enum name must be all upper case.
@@ -131,10 +131,10 @@ public class Analyzer2DLeftPanel : MonoBehaviour
         int itemCount = 0;
         int clueCount = 0;
 
-        InventoryCategory cc = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
-        if (cc != null)
+        InventoryCategory clueCategory = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
+        if (clueCategory != null)
         {
-            var invDict = cc.inventory;
+            var invDict = clueCategory.inventory;
             if (invDict != null)
             {
                 foreach (var inv_item in invDict)
@@ -222,10 +222,10 @@ public class Analyzer2DLeftPanel : MonoBehaviour
         int itemCount = 0;
         int clueCount = 0;
 
-        InventoryCategory cc = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
-        if (cc != null)
+        InventoryCategory clueCategory = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
+        if (clueCategory != null)
         {
-            var invDict = cc.inventory;
+            var invDict = clueCategory.inventory;
             if (invDict != null)
             {
                 foreach (var inv_item in invDict)

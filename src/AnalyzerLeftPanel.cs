@@ -99,8 +99,8 @@ public class AnalyzerLeftPanel : MonoBehaviour
             }
         }
 
-        Clue allClue = GameMain.clue_manager.clue_list[index];
-        if (allClue.config.state.ToString() == ClueObject.ANALYZE_STATE.CLUE_PRINTED.ToString())
+        Clue clue = GameMain.clue_manager.clue_list[index];
+        if (clue.config.state.ToString() == ClueObject.ANALYZE_STATE.CLUE_PRINTED.ToString())
         {
             return true;
         }
@@ -120,12 +120,12 @@ public class AnalyzerLeftPanel : MonoBehaviour
             }
         }
 
-        Clue allClue = GameMain.clue_manager.clue_list[index];
-        var dict = allClue.config.required_items_to_analyze;
+        Clue clue = GameMain.clue_manager.clue_list[index];
+        var requirements = clue.config.required_items_to_analyze;
 
         // Only the first required item is inspected. Its state alone decides the result, and an
         // empty requirement set gives false.
-        foreach (var item in dict)
+        foreach (var item in requirements)
         {
             if (item.Value.clue_state.ToUpper() == ClueObject.ANALYZE_STATE.CLUE_ANALYZED.ToString())
             {
@@ -152,10 +152,10 @@ public class AnalyzerLeftPanel : MonoBehaviour
             }
         }
 
-        Clue allClue = GameMain.clue_manager.clue_list[index];
-        var dict = allClue.config.required_items_to_analyze;
+        Clue clue = GameMain.clue_manager.clue_list[index];
+        var requirements = clue.config.required_items_to_analyze;
 
-        foreach (var item in dict)
+        foreach (var item in requirements)
         {
             if (item.Value.clue_state.ToUpper() == ClueObject.ANALYZE_STATE.WAITING_TO_BE_ANALYZED.ToString())
             {
@@ -270,10 +270,10 @@ public class AnalyzerLeftPanel : MonoBehaviour
 		int itemCount = 0;
 		int clueCount = 0;
 
-		InventoryCategory cc = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
-		if (cc != null)
+		InventoryCategory clueCategory = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
+		if (clueCategory != null)
 		{
-			var invDict = cc.inventory;
+			var invDict = clueCategory.inventory;
 			if (invDict != null)
 			{
 				foreach (var inv_item in invDict)
@@ -351,10 +351,10 @@ public class AnalyzerLeftPanel : MonoBehaviour
 		int itemCount = 0;
 		int clueCount = 0;
 
-        InventoryCategory cc = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
-        if (cc != null)
+        InventoryCategory clueCategory = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
+        if (clueCategory != null)
         {
-            var invDict = cc.inventory;
+            var invDict = clueCategory.inventory;
             if (invDict != null)
             {
                 foreach (var inv_item in invDict)
