@@ -176,13 +176,13 @@ public class AnalyzerTimer : MonoBehaviour {
 					 timeDisplay.GetComponent<UILabel>().color = new Color(0.3f,0.52f,0.58f);
 					timeDisplay.GetComponent<UILabel>().text = "Complete"; 
 					if(GameObject.Find("Analyzer") != null && GameObject.Find("Analyzer").GetComponent<Analyzer>()!= null) {
-						Analyzer analyzer2 = GameObject.Find("Analyzer").GetComponent<Analyzer>(); 
+						Analyzer analyzerScript = GameObject.Find("Analyzer").GetComponent<Analyzer>(); 
 						// int.Parse throws on a clue_id that is not numeric, which would abort the
 						// remaining result updates.
-						analyzer2.CheckForForensicItemColor(int.Parse(clue_id));
-						analyzer2.CheckForForensicLabelColor(int.Parse(clue_id));
-						analyzer2.CheckForCountBoxColor(clue_id);
-						analyzer2.ShowResult(clue_id);
+						analyzerScript.CheckForForensicItemColor(int.Parse(clue_id));
+						analyzerScript.CheckForForensicLabelColor(int.Parse(clue_id));
+						analyzerScript.CheckForCountBoxColor(clue_id);
+						analyzerScript.ShowResult(clue_id);
 					 }
 
 					// Negative depth draws the label and dial behind other widgets once the
