@@ -9,7 +9,7 @@ public class ClueProgressBar : MonoBehaviour {
 	UISlider prog;
 	
 	private int clueNumber;
-	AnalyzerLeftPanel alp;
+	AnalyzerLeftPanel leftPanel;
 
 	//Check whether the clue has been printed
 	bool CluePrinted(GameObject obj){
@@ -92,21 +92,21 @@ public class ClueProgressBar : MonoBehaviour {
 				timers.Add (t.gameObject);
 			}
 		prog = GetComponent<UISlider>();	
-		alp = GameObject.Find ("Left Panel").GetComponent<AnalyzerLeftPanel> ();
+		leftPanel = GameObject.Find ("Left Panel").GetComponent<AnalyzerLeftPanel> ();
 	}
 
 	void FixedUpdate(){
-		int reference = 0; 
+		int locationRow = 0; 
 
 		bool hasClueSubmitted = ClueAnalysed (transform.parent.gameObject);
 
 		if (!hasClueSubmitted) {
 			// Timers are grouped six per location, and location numbers are offset by 2, so
 			// location 3 with clue 2 reads timer 1*6+1 = 7.
-			reference = GameMain.player_data.loc_unlocked_in_order[alp.currentTabIndex] - 2;
+			locationRow = GameMain.player_data.loc_unlocked_in_order[leftPanel.currentTabIndex] - 2;
 			// Values outside 0 to 1 are ignored, so the bar keeps its last valid value.
-			if(timers[clueNumber+(reference*6)].GetComponent<AnalyzerTimer>().percentageDone >= 0 && timers[clueNumber+(reference*6)].GetComponent<AnalyzerTimer>().percentageDone <= 1)
-				prog.value = timers[clueNumber+(reference*6)].GetComponent<AnalyzerTimer>().percentageDone;
+			if(timers[clueNumber+(locationRow*6)].GetComponent<AnalyzerTimer>().percentageDone >= 0 && timers[clueNumber+(locationRow*6)].GetComponent<AnalyzerTimer>().percentageDone <= 1)
+				prog.value = timers[clueNumber+(locationRow*6)].GetComponent<AnalyzerTimer>().percentageDone;
 		} else {
 			prog.value = 1;
 		}
