@@ -30,10 +30,10 @@ public class CasePaper : MonoBehaviour {
 		// enabled.
 		TextAsset textAsset = (TextAsset)Resources.Load("notice_board_cordinates_updated", typeof(TextAsset));
 		doc.LoadXml(textAsset.text);
-		var colill = doc.SelectNodes("other/sp");
-		foreach (XmlElement col1 in colill)
+		var nodes = doc.SelectNodes("other/sp");
+		foreach (XmlElement node in nodes)
 		{
-			string spr_Name = col1.GetAttribute("objPath");
+			string spr_Name = node.GetAttribute("objPath");
 			// Only the node whose objPath matches the photo sprite sets the target; if none
 			// matches, the target stays at the origin.
 			if(spr_Name == package_photo){
@@ -41,8 +41,8 @@ public class CasePaper : MonoBehaviour {
 				// Maps a file coordinate to board space by scaling x by 16 and y by 9 around a
 				// centre of (800, 450), with y flipped; for example x=50, y=50 gives (0, 0), and
 				// x=60, y=40 gives (160, 90) before the 1.2 scale.
-				Victim_Clue_Position.x = 16 * float.Parse(col1.GetAttribute("x"))- (800);
-				Victim_Clue_Position.y = 450 - 9 * float.Parse(col1.GetAttribute("y"));
+				Victim_Clue_Position.x = 16 * float.Parse(node.GetAttribute("x"))- (800);
+				Victim_Clue_Position.y = 450 - 9 * float.Parse(node.GetAttribute("y"));
 				Victim_Clue_Position.z = 0f;
 				Victim_Clue_Position.x = Victim_Clue_Position.x * 1.2f;
 				Victim_Clue_Position.y = Victim_Clue_Position.y * 1.2f;
