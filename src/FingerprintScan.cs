@@ -16,7 +16,7 @@ public class FingerprintScan : MonoBehaviour
 
 	private float verticalGlowPos;
 
-	private UIPanel pan;
+	private UIPanel panel;
 
 	private float timer;
 
@@ -59,7 +59,7 @@ public class FingerprintScan : MonoBehaviour
 		positionAnimation.PlayForward();
 		rotationAnimation.enabled = true;
 		rotationAnimation.PlayForward();
-		pan.clipOffset = new Vector2(0f, 340f);
+		panel.clipOffset = new Vector2(0f, 340f);
 		gameObject.transform.localPosition = new Vector3(0f, 0f, -72.040001f);
 		glowScan.GetComponent<TweenPosition>().ResetToBeginning();
 	}
@@ -76,7 +76,7 @@ public class FingerprintScan : MonoBehaviour
 		reverse = false;
 		access = false;
 		GUICamera.fieldOfView = 35f;
-		pan = gameObject.GetComponent<UIPanel>();
+		panel = gameObject.GetComponent<UIPanel>();
 		foreach (Transform child in glowScan.transform)
 		{
 			if (child.gameObject.name == "Label")
@@ -97,7 +97,7 @@ public class FingerprintScan : MonoBehaviour
 		{
 			return;
 		}
-		pos = pan.clipOffset.y;
+		pos = panel.clipOffset.y;
 		pos = glowScan.transform.localPosition.y;
 		// Maps the glow height to a percentage: y 350 gives 0%, y 175 gives 50%, y 0 gives 100%.
 		scanning_percentage.text = "Scanning " + (int)((350f - pos) / 3.5f) + "%";
@@ -107,9 +107,9 @@ public class FingerprintScan : MonoBehaviour
 		{
 			pos = 0f;
 		}
-		Vector2 clipOffset = pan.clipOffset;
+		Vector2 clipOffset = panel.clipOffset;
 		clipOffset.y = pos;
-		pan.clipOffset = clipOffset;
+		panel.clipOffset = clipOffset;
 		if (pos < 1f)
 		{
 			scan = false;
