@@ -43,24 +43,24 @@ public class Warrant : MonoBehaviour
         ResetTweenPosition();
 		for(int i=0;i<suspects.Count;i++)
 		{
-			foreach(Transform itr in suspects[i].transform)
+			foreach(Transform child in suspects[i].transform)
 			{
 				// Child j of "Result Text" takes the clue_result entry keyed by j + 1, so the
 				// first label uses key "1". Keys that are missing leave the label text as it was.
-				if(itr.gameObject.name=="Result Text") 
+				if(child.gameObject.name=="Result Text") 
 				{
-					for(int j =0; j< itr.childCount;j++)
+					for(int j =0; j< child.childCount;j++)
 					{
 						for(int k=0;k<Assets.Scripts.Com.Cyvalio.Game.Data.GameMain.clue_manager.clue_list.Count;k++)
 						{
 							Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject.Clue clue_object = Assets.Scripts.Com.Cyvalio.Game.Data.GameMain.clue_manager.clue_list[k];
-							if(itr.parent.name == clue_object.config.id)
+							if(child.parent.name == clue_object.config.id)
 							{
 								Dictionary<string, string> Description =  clue_object.config.clue_result;
 								string Description_message;
 								if(Description.TryGetValue((j+1).ToString(), out Description_message))
 								{
-									itr.GetChild(j).GetComponent<UILabel>().text = Description_message;
+									child.GetChild(j).GetComponent<UILabel>().text = Description_message;
 									Debug.Log(Description_message);
 								}
 							}
@@ -98,10 +98,10 @@ public class Warrant : MonoBehaviour
         foreach (System.Xml.XmlElement node in nodes)
         {
             string objectName = node.GetAttribute("objPath");
-            foreach (GameObject gameObject in WarrantGameObjects)
+            foreach (GameObject obj in WarrantGameObjects)
             {
-                if (gameObject.tag == objectName)
-                    SetGameObjectProperties(node, gameObject);
+                if (obj.tag == objectName)
+                    SetGameObjectProperties(node, obj);
             }
         }
     }
@@ -182,10 +182,10 @@ public class Warrant : MonoBehaviour
     /// Shifting by 4 is undone by RaisePolaroid. Each direct child must have a UISprite, and the
     /// children of "Result Text" must have UILabels.
     /// </summary>
-    public void LowerPolaroid(GameObject polo)
+    public void LowerPolaroid(GameObject polaroid)
     {
-        polo.gameObject.GetComponent<UISprite>().depth -= 4;
-        foreach (Transform child in polo.gameObject.transform)
+        polaroid.gameObject.GetComponent<UISprite>().depth -= 4;
+        foreach (Transform child in polaroid.gameObject.transform)
         {
             child.gameObject.GetComponent<UISprite>().depth -= 4;
 			if(child.gameObject.name == "Result Text") 
@@ -199,10 +199,10 @@ public class Warrant : MonoBehaviour
         }
     }
 
-    public void RaisePolaroid(GameObject polo)
+    public void RaisePolaroid(GameObject polaroid)
     {
-        polo.gameObject.GetComponent<UISprite>().depth += 4;
-        foreach (Transform child in polo.transform)
+        polaroid.gameObject.GetComponent<UISprite>().depth += 4;
+        foreach (Transform child in polaroid.transform)
         {
             child.gameObject.GetComponent<UISprite>().depth += 4;
 			if(child.gameObject.name == "Result Text") 
@@ -342,7 +342,7 @@ public class Warrant : MonoBehaviour
         }
     }
 
-    private void restartTimer(string clue_id, Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject.Clue clue_object ,GameObject seletdClue)
+    private void restartTimer(string clue_id, Assets.Scripts.Com.Cyvalio.Game.Data.ClueObject.Clue clue_object ,GameObject suspect)
     {
         GenerateButton.SetActive(false);
         Timer.SetActive(true);
@@ -359,9 +359,9 @@ public class Warrant : MonoBehaviour
 			digitalTimer.SetAsDone();
 		}
 		
-		seletdClue.SetActive(false);
-        SelectedSuspect.GetComponent<UISprite>().spriteName = seletdClue.GetComponent<UISprite>().spriteName;
-        guilty.GetComponent<UISprite>().spriteName = seletdClue.GetComponent<UISprite>().spriteName;
+		suspect.SetActive(false);
+        SelectedSuspect.GetComponent<UISprite>().spriteName = suspect.GetComponent<UISprite>().spriteName;
+        guilty.GetComponent<UISprite>().spriteName = suspect.GetComponent<UISprite>().spriteName;
         SelectedSuspect.GetComponent<UISprite>().enabled = true;
 		
     }
