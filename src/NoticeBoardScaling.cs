@@ -6,7 +6,7 @@ using UnityEngine;
 public class NoticeBoardScaling : MonoBehaviour {
 
 	public GameObject NoticeBoard;
-	GameObject temp;
+	GameObject board;
 
 	// Use this for initialization
 	void Start () {
@@ -22,14 +22,14 @@ public class NoticeBoardScaling : MonoBehaviour {
 	}
 	
 	public void GenerateNoticeBoard(){
-		temp = Instantiate(NoticeBoard, Vector3.zero, Quaternion.identity) as GameObject;
+		board = Instantiate(NoticeBoard, Vector3.zero, Quaternion.identity) as GameObject;
 
-		temp.name = "NoticeBoard3D";
-		temp.transform.parent = this.transform;
+		board.name = "NoticeBoard3D";
+		board.transform.parent = this.transform;
 
-		temp.transform.localEulerAngles = Vector3.zero;
-		temp.transform.localPosition = Vector3.zero;
-		temp.transform.localScale = Vector3.one;
+		board.transform.localEulerAngles = Vector3.zero;
+		board.transform.localPosition = Vector3.zero;
+		board.transform.localScale = Vector3.one;
 		
 		// Removes an empty object named "New Game Object", if there is one.
 		Destroy(GameObject.Find("New Game Object"));
