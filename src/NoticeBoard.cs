@@ -622,16 +622,16 @@ public class NoticeBoard : MonoBehaviour
         // contain the key for each line needed.
         string requirementsIDPlusOne = (int.Parse(printQueue[0].requirementsID) + 1).ToString();
         printClue.GetComponent<TypingScript>().requirementsID = requirementsIDPlusOne;
-        int temp = int.Parse(requirementsIDPlusOne);
-        if (temp >= 1)
+        int lineCount = int.Parse(requirementsIDPlusOne);
+        if (lineCount >= 1)
         {
             printClue.GetComponent<TypingScript>().text1 = printQueue[0].resultText["1"];
         }
-        if (temp >= 2)
+        if (lineCount >= 2)
         {
             printClue.GetComponent<TypingScript>().text2 = printQueue[0].resultText["2"];
         }
-        if (temp == 3)
+        if (lineCount == 3)
         {
             printClue.GetComponent<TypingScript>().text3 = printQueue[0].resultText["3"];
         }
@@ -988,14 +988,14 @@ public class NoticeBoard : MonoBehaviour
                                             {
                                                 textClueMatch1.AddComponent<TweenColor>();
                                             }
-                                            TweenColor tempColor = textClueMatch1.GetComponent<TweenColor>();
-                                            tempColor.from = new Color(0.01f, 0.09f, 1f);
-                                            tempColor.to = new Color(0.82f, 0f, 0.01f);
-                                            tempColor.duration = 0.3f;
-                                            tempColor.enabled = false;
-                                            tempColor.enabled = true;
-                                            tempColor.style = UITweener.Style.Loop;
-                                            tempColor.PlayForward();
+                                            TweenColor colorTween = textClueMatch1.GetComponent<TweenColor>();
+                                            colorTween.from = new Color(0.01f, 0.09f, 1f);
+                                            colorTween.to = new Color(0.82f, 0f, 0.01f);
+                                            colorTween.duration = 0.3f;
+                                            colorTween.enabled = false;
+                                            colorTween.enabled = true;
+                                            colorTween.style = UITweener.Style.Loop;
+                                            colorTween.PlayForward();
                                         }
                                     }
 
@@ -1031,19 +1031,19 @@ public class NoticeBoard : MonoBehaviour
                                             {
                                                 textClueMatch2.AddComponent<TweenColor>();
                                             }
-                                            TweenColor tempColor = textClueMatch2.GetComponent<TweenColor>();
-                                            tempColor.from = new Color(0.01f, 0.09f, 1f);
-                                            tempColor.to = new Color(0.82f, 0f, 0.01f);
-                                            tempColor.duration = 0.3f;
-                                            tempColor.enabled = false;
+                                            TweenColor colorTween = textClueMatch2.GetComponent<TweenColor>();
+                                            colorTween.from = new Color(0.01f, 0.09f, 1f);
+                                            colorTween.to = new Color(0.82f, 0f, 0.01f);
+                                            colorTween.duration = 0.3f;
+                                            colorTween.enabled = false;
                                             // After 3 seconds textMatchInClues stops both text
                                             // loops. CancelInvoke there also cancels every other
                                             // pending Invoke on this component.
                                             Invoke("textMatchInClues", 3f);
-                                            tempColor.enabled = true;
-                                            tempColor.style = UITweener.Style.Loop;
+                                            colorTween.enabled = true;
+                                            colorTween.style = UITweener.Style.Loop;
                                             
-                                            tempColor.PlayForward();
+                                            colorTween.PlayForward();
                                         }
                                     }
                                     
@@ -1084,28 +1084,28 @@ public class NoticeBoard : MonoBehaviour
                             child.gameObject.GetComponent<TweenPosition>().enabled = true;
                             child.gameObject.GetComponent<TweenPosition>().duration = time;
                             child.gameObject.GetComponent<TweenPosition>().PlayReverse();
-                            EventDelegate eventDelegate2 = new EventDelegate(GetComponent<NoticeBoard>(), "ZoomFinished");
+                            EventDelegate zoomFinishedDelegate = new EventDelegate(GetComponent<NoticeBoard>(), "ZoomFinished");
                             EventDelegate.Parameter tempParameter = new EventDelegate.Parameter(clueMatch1);
-                            eventDelegate2.parameters[0] = tempParameter;
-                            child.GetComponent<TweenPosition>().AddOnFinished(eventDelegate2);
-                            EventDelegate eventDelegate3 = new EventDelegate(GetComponent<NoticeBoard>(), "AnimationFinish");
+                            zoomFinishedDelegate.parameters[0] = tempParameter;
+                            child.GetComponent<TweenPosition>().AddOnFinished(zoomFinishedDelegate);
+                            EventDelegate animationFinishDelegate = new EventDelegate(GetComponent<NoticeBoard>(), "AnimationFinish");
                             EventDelegate.Parameter tempParameter2 = new EventDelegate.Parameter(clueMatch1);
-                            eventDelegate3.parameters[0] = tempParameter2;
-                            child.GetComponent<TweenPosition>().AddOnFinished(eventDelegate3);
+                            animationFinishDelegate.parameters[0] = tempParameter2;
+                            child.GetComponent<TweenPosition>().AddOnFinished(animationFinishDelegate);
                         }
                         else
                         {
                             child.gameObject.GetComponent<TweenPosition>().enabled = true;
                             child.gameObject.GetComponent<TweenPosition>().duration = time;
                             child.gameObject.GetComponent<TweenPosition>().PlayReverse();
-                            EventDelegate eventDelegate2 = new EventDelegate(GetComponent<NoticeBoard>(), "ZoomFinished");
+                            EventDelegate zoomFinishedDelegate = new EventDelegate(GetComponent<NoticeBoard>(), "ZoomFinished");
                             EventDelegate.Parameter tempParameter = new EventDelegate.Parameter(clueMatch2);
-                            eventDelegate2.parameters[0] = tempParameter;
-                            child.GetComponent<TweenPosition>().AddOnFinished(eventDelegate2);
-                            EventDelegate eventDelegate3 = new EventDelegate(GetComponent<NoticeBoard>(), "AnimationFinish");
+                            zoomFinishedDelegate.parameters[0] = tempParameter;
+                            child.GetComponent<TweenPosition>().AddOnFinished(zoomFinishedDelegate);
+                            EventDelegate animationFinishDelegate = new EventDelegate(GetComponent<NoticeBoard>(), "AnimationFinish");
                             EventDelegate.Parameter tempParameter2 = new EventDelegate.Parameter(clueMatch2);
-                            eventDelegate3.parameters[0] = tempParameter2;
-                            child.GetComponent<TweenPosition>().AddOnFinished(eventDelegate3);
+                            animationFinishDelegate.parameters[0] = tempParameter2;
+                            child.GetComponent<TweenPosition>().AddOnFinished(animationFinishDelegate);
                         }
                     }
                 }
@@ -1172,15 +1172,15 @@ public class NoticeBoard : MonoBehaviour
         // "22" give "ma22"), which is the name GameObject.Find looks up below.
         string clueName = category + "_ph_" + count;
         string resultPic = category + "_no_" + count;
-        string tempName = category + "" + currentClueID;
-        CustomDebug.Log("Temp Clue Photo Name " + tempName);
+        string clueObjectName = category + "" + currentClueID;
+        CustomDebug.Log("Temp Clue Photo Name " + clueObjectName);
 
         // If this clue is already on the board, nothing is instantiated. CheckAnalyzedState
         // returns true when the label for analyzedState already has text, and then there is
         // nothing new to show, unless this is a print, which must still take its queue entry.
-        if (UnityEngine.GameObject.Find(tempName))
+        if (UnityEngine.GameObject.Find(clueObjectName))
         {
-            if (!printAnimation && CheckAnalyzedState(UnityEngine.GameObject.Find(tempName), analyzedState))
+            if (!printAnimation && CheckAnalyzedState(UnityEngine.GameObject.Find(clueObjectName), analyzedState))
             {
                 return;
             }
@@ -1189,17 +1189,17 @@ public class NoticeBoard : MonoBehaviour
             // printQueue, so every print request consumes exactly one queue entry.
             if (printAnimation)
             {
-                GameObject clue = UnityEngine.GameObject.Find(tempName);
+                GameObject clue = UnityEngine.GameObject.Find(clueObjectName);
                 printedClue = clue;
                 foreach (Transform child in clue.transform)
                 {
-                    int temp = int.Parse(analyzedState);
+                    int lineCount = int.Parse(analyzedState);
                     if (child.gameObject.name == "Result Text")
                     {
                         foreach (Transform grandChild in child)
                         {
-                            int tempTwo = int.Parse(grandChild.gameObject.name);
-                            if (tempTwo <= temp)
+                            int lineNumber = int.Parse(grandChild.gameObject.name);
+                            if (lineNumber <= lineCount)
                             {
                                 grandChild.gameObject.GetComponent<UILabel>().text = resultText[grandChild.gameObject.name];
                                 grandChild.gameObject.GetComponent<UILabel>().trueTypeFont = LineOWrite;
@@ -1209,7 +1209,7 @@ public class NoticeBoard : MonoBehaviour
                         }
                     }
                 }
-                printClue.GetComponent<TypingScript>().finalDestination = GameObject.Find(tempName).transform.localPosition;
+                printClue.GetComponent<TypingScript>().finalDestination = GameObject.Find(clueObjectName).transform.localPosition;
                 for (int i = 0; i < GameMain.clue_manager.clue_list.Count; i++)
                 {
                     if (GameMain.clue_manager.clue_list[i].config.id == printQueue[0].id)
@@ -1265,7 +1265,7 @@ public class NoticeBoard : MonoBehaviour
                         }
                     }
                     LastClue = clueObject;
-                    clueObject.name = tempName;
+                    clueObject.name = clueObjectName;
                     clueObject.transform.parent = gameObject.transform;
                     clueObject.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                     clueObject.transform.localPosition = clueCordinates;
@@ -1289,8 +1289,8 @@ public class NoticeBoard : MonoBehaviour
                     clueOnClickDelegate = new EventDelegate();
                     clueOnClickDelegate.methodName = "ZoomClue";
                     clueOnClickDelegate.target = GetComponent<NoticeBoard>();
-                    EventDelegate.Parameter tempParameter = new EventDelegate.Parameter(clueObject, "clue");
-                    clueOnClickDelegate.parameters[0] = tempParameter;
+                    EventDelegate.Parameter clickParameter = new EventDelegate.Parameter(clueObject, "clue");
+                    clueOnClickDelegate.parameters[0] = clickParameter;
                     eventDelegateList.Add(clueOnClickDelegate);
                     clueObject.GetComponent<UIButton>().onClick = eventDelegateList;
 
@@ -1315,13 +1315,13 @@ public class NoticeBoard : MonoBehaviour
                         }
                         foreach (Transform child in clueObject.transform)
                         {
-                            int temp = int.Parse(analyzedState);
+                            int lineCount = int.Parse(analyzedState);
                             if (child.gameObject.name == "Result Text")
                             {
                                 foreach (Transform grandChild in child)
                                 {
-                                    int tempTwo = int.Parse(grandChild.gameObject.name);
-                                    if (tempTwo <= temp)
+                                    int lineNumber = int.Parse(grandChild.gameObject.name);
+                                    if (lineNumber <= lineCount)
                                     {
                                         grandChild.gameObject.GetComponent<UILabel>().text = resultText[grandChild.gameObject.name];
                                         grandChild.gameObject.GetComponent<UILabel>().trueTypeFont = LineOWrite;
@@ -1339,10 +1339,10 @@ public class NoticeBoard : MonoBehaviour
                     clueFinishedDelegate = new EventDelegate();
                     clueFinishedDelegate.methodName = "ZoomFinished";
                     clueFinishedDelegate.target = GetComponent<NoticeBoard>();
-                    EventDelegate.Parameter tempParameter2 = new EventDelegate.Parameter(clueObject);
-                    // This assigns tempParameter, the click parameter, not tempParameter2. The
+                    EventDelegate.Parameter zoomFinishedParameter = new EventDelegate.Parameter(clueObject);
+                    // This assigns clickParameter, the click parameter, not zoomFinishedParameter. The
                     // ZoomFinished parameter therefore also refers to clueObject.
-                    clueFinishedDelegate.parameters[0] = tempParameter;
+                    clueFinishedDelegate.parameters[0] = clickParameter;
                     eventDelegateList2.Add(clueFinishedDelegate);
                     clueObject.GetComponent<TweenPosition>().onFinished = eventDelegateList2;
                 }
@@ -1360,7 +1360,7 @@ public class NoticeBoard : MonoBehaviour
                     clueRotation.z = -float.Parse(node.GetAttribute("rot"));
                     GameObject resultTextObject = (GameObject)Instantiate(clueNote1Prefab, clueCordinates, Quaternion.identity);
                     resultTextObject.name = "Result Text";
-                    string parentName = tempName;
+                    string parentName = clueObjectName;
                     resultTextObject.transform.parent = gameObject.transform;
                     resultTextObject.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                     resultTextObject.transform.localPosition = clueCordinates;
@@ -1369,7 +1369,7 @@ public class NoticeBoard : MonoBehaviour
                     // key must be processed before the note key for the same clue. Rotation, depth
                     // and zoom code later treats the note as the child named "Result Text".
                     resultTextObject.transform.parent = GameObject.Find(parentName).transform;
-                    int temp = int.Parse(analyzedState);
+                    int lineCount = int.Parse(analyzedState);
 
                     TweenRotation tr = resultTextObject.AddComponent<TweenRotation>();
                     tr.from = resultTextObject.transform.localEulerAngles;
@@ -1403,8 +1403,8 @@ public class NoticeBoard : MonoBehaviour
                         // int.Parse throws on any other name. A line is filled only when its
                         // number is at or below the analysed state; with state 2, lines "1" and
                         // "2" are shown and "3" is left as in the prefab.
-                        int tempTwo = int.Parse(child.gameObject.name);
-                        if (tempTwo <= temp)
+                        int lineNumber = int.Parse(child.gameObject.name);
+                        if (lineNumber <= lineCount)
                         {
                             child.gameObject.GetComponent<UILabel>().text = resultText[child.gameObject.name];
                             child.gameObject.GetComponent<UILabel>().trueTypeFont = LineOWrite;
