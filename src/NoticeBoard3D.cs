@@ -107,7 +107,7 @@ public class NoticeBoard3D : MonoBehaviour {
     /// </summary>
     public void DisplayClues()
     {
-        InventoryCategory temp = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
+        InventoryCategory clueInventory = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.CLUE);
         Dictionary<string, InventoryItem> inv = new Dictionary<string, InventoryItem>();
         // Slots are numbered by the clues of each category placed in this pass, so photos already
         // on the board from an earlier pass keep their slots instead of pushing clues into new ones.
@@ -116,21 +116,21 @@ public class NoticeBoard3D : MonoBehaviour {
         {
             for (int i = 0; i < GameMain.clue_manager.clue_list.Count; i++)
             {
-                Clue temp2 = GameMain.clue_manager.clue_list[i];
+                Clue clue = GameMain.clue_manager.clue_list[i];
                 // Throws on a non-numeric analyzed_state, so every clue config needs an integer
                 // there.
-                int state_level = int.Parse(temp2.config.analyzed_state);
-                if ((temp2.config.state != ANALYZE_STATE.NONE) || (state_level >= 1))
+                int state_level = int.Parse(clue.config.analyzed_state);
+                if ((clue.config.state != ANALYZE_STATE.NONE) || (state_level >= 1))
                 {
 
                     ITEM_SUB_CATEGORY item_category = ITEM_SUB_CATEGORY.WORDS_NOT_CLEAR;
-                    Dictionary<string, string> analyzed_result = temp2.config.clue_result;
-                    if (temp2.config.category == CLUE_CATEGORY.CRIME_CLUE)
+                    Dictionary<string, string> analyzed_result = clue.config.clue_result;
+                    if (clue.config.category == CLUE_CATEGORY.CRIME_CLUE)
                     {
-                        inv = temp.inventory;
+                        inv = clueInventory.inventory;
                         // Throws KeyNotFoundException if a CLUE-category clue has no entry in the
                         // player's clue inventory.
-                        item_category = inv[temp2.config.id].item.item_sub_category;
+                        item_category = inv[clue.config.id].item.item_sub_category;
                     }
                     else
                     {
@@ -138,24 +138,24 @@ public class NoticeBoard3D : MonoBehaviour {
                     }
 
 
-                    string num = (placed.FindAll(c => c == item_category).Count + 1).ToString();
+                    string slotNumber = (placed.FindAll(c => c == item_category).Count + 1).ToString();
                     // AddClue reads this field to pick the clue texture, so it must be set before
                     // each AddClue call.
-                    currentClueID = temp2.config.id;
-                    bool conditionFlag = false;
-                    if (state_level == 1 && temp2.config.state == ANALYZE_STATE.NONE)
+                    currentClueID = clue.config.id;
+                    bool levelOneNotAnalyzed = false;
+                    if (state_level == 1 && clue.config.state == ANALYZE_STATE.NONE)
                     {
-                        conditionFlag = true;
+                        levelOneNotAnalyzed = true;
                     }
-                    if (conditionFlag || state_level>1 || temp2.config.state == ANALYZE_STATE.CLUE_PRINTED)
+                    if (levelOneNotAnalyzed || state_level>1 || clue.config.state == ANALYZE_STATE.CLUE_PRINTED)
                     {
                         placed.Add(item_category);
                         // State "0" has no result text, so an empty note is passed instead of
                         // looking up clue_result.
-                        if(temp2.config.analyzed_state != "0")
-                            AddClue(ClueCategory(item_category), num, analyzed_result[temp2.config.analyzed_state], false);
+                        if(clue.config.analyzed_state != "0")
+                            AddClue(ClueCategory(item_category), slotNumber, analyzed_result[clue.config.analyzed_state], false);
                         else
-                            AddClue(ClueCategory(item_category), num, string.Empty, false);
+                            AddClue(ClueCategory(item_category), slotNumber, string.Empty, false);
                     }
 
                 }
@@ -182,13 +182,13 @@ public class NoticeBoard3D : MonoBehaviour {
 	/// </summary>
 	string ClueNumber(ITEM_SUB_CATEGORY category){
 		string name = ClueCategory(category);
-		int num = 1;
+		int clueCategoryCount = 1;
 		foreach(Transform child in transform){
 			if(child.gameObject.name.Contains(name)){
-				num++;
+				clueCategoryCount++;
 			}
 		}
-		return num.ToString();
+		return clueCategoryCount.ToString();
 	}
 
 	/// <summary>
@@ -254,83 +254,83 @@ public class NoticeBoard3D : MonoBehaviour {
 		TextAsset xml_file = (TextAsset) Resources.Load("notice_board_cordinates_updated", typeof(TextAsset));
 		xmlDoc.LoadXml (xml_file.text);
 		
-		XmlNodeList levelsList = xmlDoc.SelectNodes("other/sp");
+		XmlNodeList nodes = xmlDoc.SelectNodes("other/sp");
 		
-		foreach (XmlElement level in levelsList){
-			string objname = level.GetAttribute("objPath");
+		foreach (XmlElement node in nodes){
+			string objname = node.GetAttribute("objPath");
 			
 			// Names of five characters or fewer are skipped; every photo, note and "heading_N"
 			// key is longer, so all of them are placed.
 			if(objname.Length>5){
 				if(objname == source){
-					Vector3 temp_pos = new Vector3 (0.0f, 0.0f, 0.0f);
+					Vector3 position = new Vector3 (0.0f, 0.0f, 0.0f);
 					
 					// Converts layout coordinates to board units; e.g. x=50, y=50 gives
 					// (16*50-800)/10 = 0 and (450-9*50)/10 = 0, the board centre.
-					temp_pos.x = 16.0f*float.Parse(level.GetAttribute("x"))-800f;
-					temp_pos.y = 450-9.0f*float.Parse(level.GetAttribute("y"));
-					temp_pos.x = temp_pos.x / 10.0f;
-					temp_pos.y = temp_pos.y / 10.0f;
-					temp_pos.z = 0;
+					position.x = 16.0f*float.Parse(node.GetAttribute("x"))-800f;
+					position.y = 450-9.0f*float.Parse(node.GetAttribute("y"));
+					position.x = position.x / 10.0f;
+					position.y = position.y / 10.0f;
+					position.z = 0;
 					
-					GameObject temp = Instantiate (cluePrefab, temp_pos, Quaternion.identity) as GameObject;
+					GameObject clueObject = Instantiate (cluePrefab, position, Quaternion.identity) as GameObject;
                     for (int i = 0; i < GameMain.clue_manager.clue_list.Count; i++)
                     {
                         if(GameMain.clue_manager.clue_list[i].config.id == currentClueID)
                         {
-                            GameObject temp2 = null;
-                            foreach (Transform child in temp.transform)
+                            GameObject lastChild = null;
+                            foreach (Transform child in clueObject.transform)
                             {
                                 // The last child of the prefab receives the texture.
-                                temp2 = child.gameObject;
+                                lastChild = child.gameObject;
                             }
                             string path = "Clues/" + GameMain.clue_manager.clue_list[i].config.instance_name;
-                            temp2.GetComponent<Renderer>().material.mainTexture = Resources.Load(path) as Texture2D;
+                            lastChild.GetComponent<Renderer>().material.mainTexture = Resources.Load(path) as Texture2D;
                         }
                     }
                     
-					temp.name = objname+"3D";
-					temp.transform.parent = gameObject.transform;
-					temp.transform.localPosition = temp_pos;
+					clueObject.name = objname+"3D";
+					clueObject.transform.parent = gameObject.transform;
+					clueObject.transform.localPosition = position;
 				}
 				
 				// The photo must come before its note in the XML, since the note is reparented
 				// under the photo found by name.
 				if(objname == object_text){
-					Vector3 temp_pos = new Vector3 (0.0f, 0.0f, 0.0f);
+					Vector3 position = new Vector3 (0.0f, 0.0f, 0.0f);
 
-					temp_pos.x = 16.0f*float.Parse(level.GetAttribute("x"))-800f;
-					temp_pos.y = 450-9.0f*float.Parse(level.GetAttribute("y"));
-					temp_pos.x = temp_pos.x / 10.0f;
-					temp_pos.y = temp_pos.y / 10.0f;
-					temp_pos.z = 0;
+					position.x = 16.0f*float.Parse(node.GetAttribute("x"))-800f;
+					position.y = 450-9.0f*float.Parse(node.GetAttribute("y"));
+					position.x = position.x / 10.0f;
+					position.y = position.y / 10.0f;
+					position.z = 0;
 					
-					GameObject temp = Instantiate (clueNote1Prefab, temp_pos, Quaternion.identity) as GameObject;
+					GameObject noteObject = Instantiate (clueNote1Prefab, position, Quaternion.identity) as GameObject;
 
-                    temp.name = "Result Text";
-					string path = source + "3D";
+                    noteObject.name = "Result Text";
+					string photoName = source + "3D";
 					
 					
-					temp.transform.parent = gameObject.transform;
+					noteObject.transform.parent = gameObject.transform;
 					// Local position is set while under the board, then reparenting keeps that
 					// world position under the photo.
-					temp.transform.localPosition = temp_pos;
-                    temp.transform.parent = GameObject.Find(path).transform;
+					noteObject.transform.localPosition = position;
+                    noteObject.transform.parent = GameObject.Find(photoName).transform;
 				}
 				
 				if(count =="1"&&objname=="heading_"+CategoryNumber(category)){
-					Vector3 temp_pos = new Vector3 (0.0f, 0.0f, 0.0f);
+					Vector3 position = new Vector3 (0.0f, 0.0f, 0.0f);
 					
-					temp_pos.x = 16.0f*float.Parse(level.GetAttribute("x"))-800f;
-					temp_pos.y = 450-9.0f*float.Parse(level.GetAttribute("y"));
-					temp_pos.x = temp_pos.x / 10.0f;
-					temp_pos.y = temp_pos.y / 10.0f;
-					temp_pos.z = 0;
+					position.x = 16.0f*float.Parse(node.GetAttribute("x"))-800f;
+					position.y = 450-9.0f*float.Parse(node.GetAttribute("y"));
+					position.x = position.x / 10.0f;
+					position.y = position.y / 10.0f;
+					position.z = 0;
 					
-					GameObject temp = Instantiate (headingPrefab, temp_pos, Quaternion.identity) as GameObject;		
+					GameObject headingObject = Instantiate (headingPrefab, position, Quaternion.identity) as GameObject;		
 					
-					temp.transform.parent = gameObject.transform;
-					temp.transform.localPosition = temp_pos;
+					headingObject.transform.parent = gameObject.transform;
+					headingObject.transform.localPosition = position;
 				}
 			}
 		}
