@@ -431,7 +431,7 @@ public class AnalyzerLeftPanel : MonoBehaviour
 	{
 		// Location ids 2 to 6 map to names here. Other ids give an empty label. countTab must be a
 		// valid index into the unlock order.
-		switch ((int)GameMain.player_data.loc_unlocked_in_order[countTab])
+		switch (GameMain.player_data.loc_unlocked_in_order[countTab])
         {
             case 2:
                 {
@@ -467,7 +467,7 @@ public class AnalyzerLeftPanel : MonoBehaviour
     /// </summary>
     private ITEM_SUB_CATEGORY GetItemSubCat()
     {
-		switch ((int)GameMain.player_data.loc_unlocked_in_order[countTab])
+		switch (GameMain.player_data.loc_unlocked_in_order[countTab])
         {
 				case 2:
 				{

@@ -136,7 +136,7 @@ public class AnalyzerTimer : MonoBehaviour {
 	
    void FixedUpdate() {
       // When totalTime is zero this gives 0/0, which is NaN and is reset to 0 below.
-      percentageDone = 1f - ((float)timeRequired / (float)totalTime);
+      percentageDone = 1f - ((float)timeRequired / totalTime);
       
       if(float.IsNaN(percentageDone)) {
          percentageDone = 0; //Initial condition there is no hopefull way to fast solve this
