@@ -440,8 +440,6 @@ public class Analyzer : MonoBehaviour {
 	}
 
 	public void SetTimer(int time_req,string clueID, string reqID, float totalTime,bool is_done = false){
-		string requirements_id = _requirements_id;
-		
 		// The ring index is taken from _clue_id and selectedClue, not from clueID. Callers must
 		// select the clue before restoring its timer.
 		int forSubCategory = (int)GameMain.game_resource_cache.item_cache [_clue_id].item_sub_category;
@@ -743,8 +741,7 @@ public class Analyzer : MonoBehaviour {
 		clue.GetComponent<UIButton>().normalSprite = spriteName;
 		
 		// The clue object's name must be its 1-based slot number.
-		int index = int.Parse(clue.gameObject.name) - 1;
-		selectedClue = index;
+		selectedClue = int.Parse(clue.gameObject.name) - 1;
 
 		int forSubCategory = (int)GameMain.game_resource_cache.item_cache [clueId].item_sub_category;
 		forSubCategory = forSubCategory - 4; //to convert forensic sub_cateogires in to numerical order representation between (0 to 5 (4..0))

@@ -517,8 +517,7 @@ public class Analyzer2D : MonoBehaviour
 		
 		// The object name must have at least four underscore-separated parts, and the fourth must
 		// be the clue's one-based position. For example, a name ending "_3" selects slot 2.
-		int nbr = int.Parse(clue.gameObject.name.Split(new char[]{'_'})[3].ToString()) - 1;
-		selectedClue = nbr;
+		selectedClue = int.Parse(clue.gameObject.name.Split(new char[]{'_'})[3]) - 1;
 
 		int clue_sub_sub_category_offset = (int)GameMain.game_resource_cache.item_cache[clue_id].item_sub_category;
 		clue_sub_sub_category_offset = clue_sub_sub_category_offset - 4;  // (4 is about to change)

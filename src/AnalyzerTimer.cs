@@ -96,8 +96,7 @@ public class AnalyzerTimer : MonoBehaviour {
 
         // Value reported to CaseFilesGUI is seconds elapsed minus the extra offset passed in.
         // Example: totalTime 120, 45 left, elapsed 10 gives 65.
-        var t = (int)totalTime - timeRequired - elapsed;
-        CaseFilesGUI.instance.SetElapsedTime(clue_id, t.ToString());
+        CaseFilesGUI.instance.SetElapsedTime(clue_id, ((int)totalTime - timeRequired - elapsed).ToString());
 
 	}
 
@@ -129,8 +128,7 @@ public class AnalyzerTimer : MonoBehaviour {
 		}
         UpdateTimerImage();
 
-        var t = (int)totalTime - timeRequired;
-        CaseFilesGUI.instance.SetElapsedTime(clue_id, t.ToString());
+        CaseFilesGUI.instance.SetElapsedTime(clue_id, ((int)totalTime - timeRequired).ToString());
     }
 	
 	

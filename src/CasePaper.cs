@@ -54,8 +54,7 @@ public class CasePaper : MonoBehaviour {
 	/// the canvas camera.
 	/// </summary>
 	public void PositionToScreen(GameObject obj){
-		Vector3 screenPos = GameObject.FindGameObjectWithTag("Canvas_Camera").GetComponent<Camera>().WorldToScreenPoint(obj.transform.position);
-		Victim_Clue_Position = screenPos;
+		Victim_Clue_Position = GameObject.FindGameObjectWithTag("Canvas_Camera").GetComponent<Camera>().WorldToScreenPoint(obj.transform.position);
 	}
 
 	public void ClosePhoto(){

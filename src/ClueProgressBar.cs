@@ -34,7 +34,6 @@ public class ClueProgressBar : MonoBehaviour {
 	}
 	bool Printed (string id)
 	{
-		string Clue_file_name=string.Empty;
 		int clueIndex = 0;
 		for(int i=0;i<GameMain.clue_manager.clue_list.Count;i++)
 		{
@@ -56,7 +55,6 @@ public class ClueProgressBar : MonoBehaviour {
 	}
 	bool Analyzed (string id)
 	{
-		string Clue_file_name=string.Empty;
 		int clueIndex = 0;
 		for(int i=0;i<GameMain.clue_manager.clue_list.Count;i++)
 		{

@@ -1085,12 +1085,10 @@ public class NoticeBoard : MonoBehaviour
                             child.gameObject.GetComponent<TweenPosition>().duration = time;
                             child.gameObject.GetComponent<TweenPosition>().PlayReverse();
                             EventDelegate zoomFinishedDelegate = new EventDelegate(GetComponent<NoticeBoard>(), "ZoomFinished");
-                            EventDelegate.Parameter tempParameter = new EventDelegate.Parameter(clueMatch1);
-                            zoomFinishedDelegate.parameters[0] = tempParameter;
+                            zoomFinishedDelegate.parameters[0] = new EventDelegate.Parameter(clueMatch1);
                             child.GetComponent<TweenPosition>().AddOnFinished(zoomFinishedDelegate);
                             EventDelegate animationFinishDelegate = new EventDelegate(GetComponent<NoticeBoard>(), "AnimationFinish");
-                            EventDelegate.Parameter tempParameter2 = new EventDelegate.Parameter(clueMatch1);
-                            animationFinishDelegate.parameters[0] = tempParameter2;
+                            animationFinishDelegate.parameters[0] = new EventDelegate.Parameter(clueMatch1);
                             child.GetComponent<TweenPosition>().AddOnFinished(animationFinishDelegate);
                         }
                         else
@@ -1099,12 +1097,10 @@ public class NoticeBoard : MonoBehaviour
                             child.gameObject.GetComponent<TweenPosition>().duration = time;
                             child.gameObject.GetComponent<TweenPosition>().PlayReverse();
                             EventDelegate zoomFinishedDelegate = new EventDelegate(GetComponent<NoticeBoard>(), "ZoomFinished");
-                            EventDelegate.Parameter tempParameter = new EventDelegate.Parameter(clueMatch2);
-                            zoomFinishedDelegate.parameters[0] = tempParameter;
+                            zoomFinishedDelegate.parameters[0] = new EventDelegate.Parameter(clueMatch2);
                             child.GetComponent<TweenPosition>().AddOnFinished(zoomFinishedDelegate);
                             EventDelegate animationFinishDelegate = new EventDelegate(GetComponent<NoticeBoard>(), "AnimationFinish");
-                            EventDelegate.Parameter tempParameter2 = new EventDelegate.Parameter(clueMatch2);
-                            animationFinishDelegate.parameters[0] = tempParameter2;
+                            animationFinishDelegate.parameters[0] = new EventDelegate.Parameter(clueMatch2);
                             child.GetComponent<TweenPosition>().AddOnFinished(animationFinishDelegate);
                         }
                     }
