@@ -25,8 +25,8 @@ public class DigitalTimer : MonoBehaviour {
 		GetComponent<UISpriteAnimation>().enabled = false;
 		minutes = 0;
 		seconds = 0;
-		timeRequired = 900;
-		totalTime = 900;
+		timeRequired = ConfigConstants.WARRANT_TIMER;
+		totalTime = ConfigConstants.WARRANT_TOTAL_TIMER;
 		done = false;
 		timeFloat = 0;
 		currentFrame = 1;
