@@ -291,10 +291,10 @@ public class NoticeBoard : MonoBehaviour
         AddCharacter("26", false, (int)InventoryObject.ITEM_SUB_CATEGORY.PRINCIPAL_SCENE);
     }
 
-    void AddCharacter(string id, bool cat, int typ)
+    void AddCharacter(string id, bool isSuspect, int subCategory)
     {
         InventoryObject.ITEM_SUB_CATEGORY category = InventoryObject.ITEM_SUB_CATEGORY.WORDS_NOT_CLEAR;
-        switch (typ)
+        switch (subCategory)
         {
             case (int)InventoryObject.ITEM_SUB_CATEGORY.SUSPECT:
                 category = InventoryObject.ITEM_SUB_CATEGORY.SUSPECT;
