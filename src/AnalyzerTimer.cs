@@ -96,8 +96,7 @@ public class AnalyzerTimer : MonoBehaviour {
 
         // Value reported to CaseFilesGUI is seconds elapsed minus the extra offset passed in.
         // Example: totalTime 120, 45 left, elapsed 10 gives 65.
-        var t = (int)totalTime - timeRequired - elapsed;
-        CaseFilesGUI.instance.SetElapsedTime(clue_id, t.ToString());
+        CaseFilesGUI.instance.SetElapsedTime(clue_id, ((int)totalTime - timeRequired - elapsed).ToString());
 
 	}
 
@@ -129,14 +128,13 @@ public class AnalyzerTimer : MonoBehaviour {
 		}
         UpdateTimerImage();
 
-        var t = (int)totalTime - timeRequired;
-        CaseFilesGUI.instance.SetElapsedTime(clue_id, t.ToString());
+        CaseFilesGUI.instance.SetElapsedTime(clue_id, ((int)totalTime - timeRequired).ToString());
     }
 	
 	
    void FixedUpdate() {
       // When totalTime is zero this gives 0/0, which is NaN and is reset to 0 below.
-      percentageDone = 1f - ((float)timeRequired / (float)totalTime);
+      percentageDone = 1f - ((float)timeRequired / totalTime);
       
       if(float.IsNaN(percentageDone)) {
          percentageDone = 0; //Initial condition there is no hopefull way to fast solve this
@@ -176,13 +174,13 @@ public class AnalyzerTimer : MonoBehaviour {
 					 timeDisplay.GetComponent<UILabel>().color = new Color(0.3f,0.52f,0.58f);
 					timeDisplay.GetComponent<UILabel>().text = "Complete"; 
 					if(GameObject.Find("Analyzer") != null && GameObject.Find("Analyzer").GetComponent<Analyzer>()!= null) {
-						Analyzer analyzer2 = GameObject.Find("Analyzer").GetComponent<Analyzer>(); 
+						Analyzer analyzerScript = GameObject.Find("Analyzer").GetComponent<Analyzer>(); 
 						// int.Parse throws on a clue_id that is not numeric, which would abort the
 						// remaining result updates.
-						analyzer2.CheckForForensicItemColor(int.Parse(clue_id));
-						analyzer2.CheckForForensicLabelColor(int.Parse(clue_id));
-						analyzer2.CheckForCountBoxColor(clue_id);
-						analyzer2.ShowResult(clue_id);
+						analyzerScript.CheckForForensicItemColor(int.Parse(clue_id));
+						analyzerScript.CheckForForensicLabelColor(int.Parse(clue_id));
+						analyzerScript.CheckForCountBoxColor(clue_id);
+						analyzerScript.ShowResult(clue_id);
 					 }
 
 					// Negative depth draws the label and dial behind other widgets once the
