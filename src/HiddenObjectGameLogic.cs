@@ -96,8 +96,8 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         if (item_go != null)
         {
             Light item_light = item_go.GetComponent<Light>();
-            SpriteRenderer item_mesh = item_go.GetComponent<SpriteRenderer>();
-            MeshRenderer m_mesh = item_go.GetComponent<MeshRenderer>();
+            SpriteRenderer item_sprite = item_go.GetComponent<SpriteRenderer>();
+            MeshRenderer item_mesh_renderer = item_go.GetComponent<MeshRenderer>();
             Main.gui_manager.playSFX("SOUND_SWITCH_ON_OFF", false);
             if (item_light != null)
             {
@@ -111,27 +111,27 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
                 }
             }
 
-            if (item_mesh != null)
+            if (item_sprite != null)
             {
                 if (light_state)
                 {
-                    item_mesh.enabled = true;
+                    item_sprite.enabled = true;
                 }
                 else
                 {
-                    item_mesh.enabled = false;
+                    item_sprite.enabled = false;
                 }
             }
 
-            if (m_mesh != null)
+            if (item_mesh_renderer != null)
             {
                 if (light_state)
                 {
-                    m_mesh.enabled = true;
+                    item_mesh_renderer.enabled = true;
                 }
                 else
                 {
-                    m_mesh.enabled = false;
+                    item_mesh_renderer.enabled = false;
                 }
             }
         }
@@ -550,84 +550,84 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
             }
             else if (obj_category == ItemsCategory.INTERACTIVE_ITEM)
             {
-                InteractiveTwoStateItem component2 = scene_obj_go.AddComponent<InteractiveTwoStateItem>();
-                if (component2 != null)
+                InteractiveTwoStateItem interactive_item = scene_obj_go.AddComponent<InteractiveTwoStateItem>();
+                if (interactive_item != null)
                 {
-                    component2.setActiveState(true);
+                    interactive_item.setActiveState(true);
                     if (scene_obj.lock_object == "true")
                     {
                         // A locked interactive object still gets its click handler but does not
                         // animate. Any lock value other than "true" or "false" leaves animate_door
                         // at its default.
-                        component2.animate_door = false;
+                        interactive_item.animate_door = false;
                     }
                     else if (scene_obj.lock_object == "false")
                     {
-                        component2.animate_door = true;
+                        interactive_item.animate_door = true;
                     }
 
-                    this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onInteractiveItemClickedHandler, component2);
-                    component2.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onInteractiveItemClickedHandler);
+                    this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onInteractiveItemClickedHandler, interactive_item);
+                    interactive_item.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onInteractiveItemClickedHandler);
                     // Add, not a ContainsKey guard, so two interactive configs with the same
                     // instance name throw.
-                    this._interactive_items_list.Add(scene_obj.instance_name, component2);
-                    component2.setSounds(scene_obj.open_sound, scene_obj.close_sound);
+                    this._interactive_items_list.Add(scene_obj.instance_name, interactive_item);
+                    interactive_item.setSounds(scene_obj.open_sound, scene_obj.close_sound);
                 }
             }
             else if (obj_category == ItemsCategory.CLUE_ITEM)
             {
-                ClueItem component3 = scene_obj_go.AddComponent<ClueItem>();
-                component3.setClueConfig(scene_obj.id, scene_obj.instance_name);
-                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onClueItemClickedHandler, component3);
-                this.storeEvent(CUSTOM_EVENT.TRANSITION_COMPLETE.ToString(), this.onAnimationComplete, component3);
+                ClueItem clue_item = scene_obj_go.AddComponent<ClueItem>();
+                clue_item.setClueConfig(scene_obj.id, scene_obj.instance_name);
+                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onClueItemClickedHandler, clue_item);
+                this.storeEvent(CUSTOM_EVENT.TRANSITION_COMPLETE.ToString(), this.onAnimationComplete, clue_item);
                 this.storeEvent(GUI_EVENT.CHANGE_CLUE_ANIM_STATE.ToString(), this.onAnimationOnStayComplete,
-                    component3);
-                component3.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onClueItemClickedHandler);
-                component3.addEventListener(CUSTOM_EVENT.TRANSITION_COMPLETE.ToString(), this.onAnimationComplete);
-                component3.addEventListener(GUI_EVENT.CHANGE_CLUE_ANIM_STATE.ToString(),
+                    clue_item);
+                clue_item.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onClueItemClickedHandler);
+                clue_item.addEventListener(CUSTOM_EVENT.TRANSITION_COMPLETE.ToString(), this.onAnimationComplete);
+                clue_item.addEventListener(GUI_EVENT.CHANGE_CLUE_ANIM_STATE.ToString(),
                     this.onAnimationOnStayComplete);
                 // Hides clue items in IDLE. _current_room_state is set only later in Start, by
                 // loadGameNode, so the state is read from the scene config here.
                 if ((ROOM_STATE) (Enum.Parse(typeof(ROOM_STATE), Main.scene_manager.current_scene.scene_config.state)) ==
                     ROOM_STATE.IDLE)
                 {
-                    component3.GetComponent<Renderer>().enabled = false;
+                    clue_item.GetComponent<Renderer>().enabled = false;
                 }
 
                 if (!this._clue_items_list.ContainsKey(scene_obj.instance_name))
                 {
-                    this._clue_items_list.Add(scene_obj.instance_name, component3);
+                    this._clue_items_list.Add(scene_obj.instance_name, clue_item);
                 }
             }
             else if (obj_category == ItemsCategory.EXIT_ITEM)
             {
-                ExitItem component4 = scene_obj_go.AddComponent<ExitItem>();
-                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onExitItemClickedHandler, component4);
-                component4.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onExitItemClickedHandler);
+                ExitItem exit_item = scene_obj_go.AddComponent<ExitItem>();
+                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onExitItemClickedHandler, exit_item);
+                exit_item.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onExitItemClickedHandler);
                 // Exits start inactive. closeEntrySetExit enables them.
-                component4.setActiveState(false);
+                exit_item.setActiveState(false);
                 if (!this._exit_item_list.ContainsKey(scene_obj.instance_name))
                 {
-                    this._exit_item_list.Add(scene_obj.instance_name, component4);
+                    this._exit_item_list.Add(scene_obj.instance_name, exit_item);
                 }
             }
             else if (obj_category == ItemsCategory.ENTRY_ITEM)
             {
-                EntryItem component5 = scene_obj_go.AddComponent<EntryItem>();
-                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onEntryItemClickedHandler, component5);
-                component5.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onEntryItemClickedHandler);
-                component5.setActiveState(true);
+                EntryItem entry_item = scene_obj_go.AddComponent<EntryItem>();
+                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onEntryItemClickedHandler, entry_item);
+                entry_item.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onEntryItemClickedHandler);
+                entry_item.setActiveState(true);
                 if (!this._entry_item_list.ContainsKey(scene_obj.instance_name))
                 {
-                    this._entry_item_list.Add(scene_obj.instance_name, component5);
+                    this._entry_item_list.Add(scene_obj.instance_name, entry_item);
                 }
             }
             else if (obj_category == ItemsCategory.FORENSIC_ITEM)
             {
-                ForensicItem component6 = Main.main_canvas.forensic_list_pool[scene_obj.instance_name].forensic_go.GetComponent<ForensicItem>();
-                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onForensicItemClickedHandler, component6);
-                component6.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onForensicItemClickedHandler);
-                this._forensic_items_list[scene_obj.instance_name] = component6;
+                ForensicItem forensic_item = Main.main_canvas.forensic_list_pool[scene_obj.instance_name].forensic_go.GetComponent<ForensicItem>();
+                this.storeEvent(INTERFACE_EVENT.CLICK.ToString(), this.onForensicItemClickedHandler, forensic_item);
+                forensic_item.addEventListener(INTERFACE_EVENT.CLICK.ToString(), this.onForensicItemClickedHandler);
+                this._forensic_items_list[scene_obj.instance_name] = forensic_item;
             }
 
             // Interactive items skip setLockState because their lock value is applied to
@@ -675,10 +675,10 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 
     private void onProximityHandler(BaseEvent evt, Hashtable values)
     {
-        Boolean flag = (Boolean) evt.arguments["IS_CLOSE"];
+        Boolean is_close = (Boolean) evt.arguments["IS_CLOSE"];
         GameObject game_obj = (GameObject) evt.arguments["ITEM_GO"];
         InteractiveTwoStateItem item_clip = game_obj.GetComponent<InteractiveTwoStateItem>();
-        if (flag)
+        if (is_close)
         {
             // Adds the interactive component the first time the player gets close, and detaches
             // its click handler when the player moves away. These handlers are not recorded in
@@ -709,15 +709,15 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
             InteractiveTwoStateItem item_clip = pair.Value;
         }
 
-        foreach (KeyValuePair<string, EntryItem> pair2 in this._entry_item_list)
+        foreach (KeyValuePair<string, EntryItem> entry_pair in this._entry_item_list)
         {
-            EntryItem item2 = pair2.Value;
-            item2.setActiveState(false);
+            EntryItem entry_item = entry_pair.Value;
+            entry_item.setActiveState(false);
         }
 
-        foreach (KeyValuePair<string, ExitItem> pair3 in this._exit_item_list)
+        foreach (KeyValuePair<string, ExitItem> exit_pair in this._exit_item_list)
         {
-            ExitItem exit_item = pair3.Value;
+            ExitItem exit_item = exit_pair.Value;
             exit_item.setActiveState(true);
             // Each exit must have an InteractiveTwoStateItem on itself or a parent, otherwise the
             // next line throws.
@@ -872,7 +872,7 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
 
     private void onInteractiveItemClickedHandler(BaseEvent evt, Hashtable values)
     {
-        Boolean flag = (Boolean) evt.arguments["state"];
+        Boolean is_state_open = (Boolean) evt.arguments["state"];
         string instance_name = (string) evt.arguments["instance_name"];
         Main.scene_manager.onInteractiveObjectClicked(instance_name);
         Main.gui_manager.addEventListener(GUI_EVENT.DIALOGUE_COMPLETE.ToString(),
@@ -927,7 +927,7 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         }
     }
 
-    private void updateHoList(IClickableItem item_list, string instance_name)
+    private void updateHoList(IClickableItem item, string instance_name)
     {
         if (this._clue_inventory_object_cache.ContainsKey(instance_name))
         {
@@ -962,16 +962,16 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         this.checkGameStatus();
     }
 
-    private void updateForensicList(IClickableItem item_list, string instance_name)
+    private void updateForensicList(IClickableItem item, string instance_name)
     {
         if (this._forensic_object_cache.ContainsKey(instance_name))
         {
             // Forensic saves look the node up in the forensic_items node by instance name.
             this.saveItemStateinXml(this._forensic_object_cache[instance_name], true);
             this._forensic_object_cache.Remove(instance_name);
-            item_list.setActiveState(false);
-            item_list.playAnim();
-            item_list.playSound();
+            item.setActiveState(false);
+            item.playAnim();
+            item.playSound();
             this.checkGameStatus();
         }
     }
@@ -1157,39 +1157,39 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
             }
         }
 
-        foreach (KeyValuePair<string, ClueItem> pair2 in this._clue_items_list)
+        foreach (KeyValuePair<string, ClueItem> clue_pair in this._clue_items_list)
         {
-            ClueItem item2 = pair2.Value;
+            ClueItem clue_item = clue_pair.Value;
             switch (this._current_room_state)
             {
                 case ROOM_STATE.FIND_HO_ITEMS:
-                    item2.setActiveState(true);
+                    clue_item.setActiveState(true);
                     break;
                 case ROOM_STATE.FIND_CLUE_ITEMS:
-                    item2.setActiveState(true);
+                    clue_item.setActiveState(true);
                     break;
                 // In IDLE, clue items are hidden from interaction and can't be picked. In every
                 // other listed state, all items stay active.
                 case ROOM_STATE.IDLE:
-                    item2.setActiveState(false);
-                    item2.enableItemPicked(false);
+                    clue_item.setActiveState(false);
+                    clue_item.enableItemPicked(false);
                     break;
             }
         }
 
-        foreach (KeyValuePair<string, ForensicItem> pair3 in this._forensic_items_list)
+        foreach (KeyValuePair<string, ForensicItem> forensic_pair in this._forensic_items_list)
         {
-            ForensicItem item3 = pair3.Value;
+            ForensicItem forensic_item = forensic_pair.Value;
             switch (this._current_room_state)
             {
                 case ROOM_STATE.FIND_HO_ITEMS:
-                    item3.setActiveState(true);
+                    forensic_item.setActiveState(true);
                     break;
                 case ROOM_STATE.FIND_CLUE_ITEMS:
-                    item3.setActiveState(true);
+                    forensic_item.setActiveState(true);
                     break;
                 case ROOM_STATE.IDLE:
-                    item3.setActiveState(true);
+                    forensic_item.setActiveState(true);
                     break;
             }
         }
