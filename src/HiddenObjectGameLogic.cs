@@ -405,7 +405,7 @@ public class HiddenObjectGameLogic : Attachable, IEventDisptacher, IGameMode
         {
             item_node
                 .Attributes["found"]
-                .Value = "0";
+                .Value = NOT_FOUND_STATE;
             Main.scene_manager.current_scene.saveToUserData();
             found = NOT_FOUND_STATE;
         }
