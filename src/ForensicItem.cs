@@ -52,7 +52,7 @@ public class ForensicItem : MonoBehaviour , IEventDisptacher, IClickableItem
 		screen_points = new Vector3(0,0,0);
 		// The collider is grown by 2 units on each axis so clicks near the edge still hit, e.g. a
 		// 1x1x1 box becomes 3x3x3.
-		BoxCollider _box_collider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+		BoxCollider _box_collider = gameObject.AddComponent<BoxCollider>();
 		float _size_x = _box_collider.size.x + 2f;
 		float _size_y = _box_collider.size.y + 2f;
 		float _size_z = _box_collider.size.z + 2f;

@@ -51,7 +51,7 @@ public class HiddenObjectItem : MonoBehaviour, IEventDisptacher, IClickableItem 
 		_show_dialogue = true;
 		shader_outline = Shader.Find("Outlined/Silhouetted Diffuse");
 		_bg_texture = Resources.Load("small_container") as Texture;
-		BoxCollider _box_collider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+		BoxCollider _box_collider = gameObject.AddComponent<BoxCollider>();
 		float _size_x = _box_collider.size.x + 2f;
 		float _size_y = _box_collider.size.y + 2f;
 		float _size_z = _box_collider.size.z + 2f;

@@ -113,7 +113,7 @@ public class PoliceSceneLogic : Attachable
 		// is turned off instead.
 		if(config.state != ROOM_STATE.POLICE_INTRO.ToString())
 		{
-			MouseClickManager mouseClickManager = gameObject.GetComponent<MouseClickManager>() as MouseClickManager;
+			MouseClickManager mouseClickManager = gameObject.GetComponent<MouseClickManager>();
 			mouseClickManager.setActive( false );
 		}
 		else
