@@ -106,14 +106,14 @@ public class PoliceSceneLogic : Attachable
 			Main.game_data.showDialogue( config.current_game );
 		}
 			
-		GameObject gameObject = GameObject.Find("PL_CasePaper"); 
-		if( !gameObject.GetComponent<MeshCollider>() )
-		    gameObject.AddComponent<MeshCollider>();
+		GameObject casePaperGO = GameObject.Find("PL_CasePaper"); 
+		if( !casePaperGO.GetComponent<MeshCollider>() )
+		    casePaperGO.AddComponent<MeshCollider>();
 		// Outside the intro the case paper no longer reacts to clicks; in the intro its collider
 		// is turned off instead.
 		if(config.state != ROOM_STATE.POLICE_INTRO.ToString())
 		{
-			MouseClickManager mouseClickManager = gameObject.GetComponent<MouseClickManager>();
+			MouseClickManager mouseClickManager = casePaperGO.GetComponent<MouseClickManager>();
 			mouseClickManager.setActive( false );
 		}
 		else
@@ -130,14 +130,14 @@ public class PoliceSceneLogic : Attachable
 	// Use this for initialization
 	void Start()
 	{
-		GameObject gameObject = GameObject.Find("PL_CasePaper");
-		gameObject.GetComponent<Renderer>().enabled = true;
+		GameObject casePaperGO = GameObject.Find("PL_CasePaper");
+		casePaperGO.GetComponent<Renderer>().enabled = true;
 
 		// Start runs after Awake has added the collider, so here it exists and is turned off for
 		// analysis.
 		if( config.state == ROOM_STATE.ANALYZE.ToString() )
 		{
-			MeshCollider meshCollider = gameObject.GetComponent<MeshCollider>();
+			MeshCollider meshCollider = casePaperGO.GetComponent<MeshCollider>();
 			if( meshCollider)
 			    meshCollider.enabled = false;
 		}
@@ -212,8 +212,8 @@ public class PoliceSceneLogic : Attachable
 			break;
 		case ANALYZER_ANIM_STATE.NOTICE_BOARD_TO_ZOOM_OUT:
 			
-			GameObject gameObject = GameObject.Find("PL_CasePaper");
-			gameObject.GetComponent<Renderer>().enabled = true;
+			GameObject casePaperGO = GameObject.Find("PL_CasePaper");
+			casePaperGO.GetComponent<Renderer>().enabled = true;
 			
 			Main.game_data.is_cut_scene_on = false;			
 			Main.gui_manager.onInvokeShowClues3D();
@@ -299,20 +299,20 @@ public class PoliceSceneLogic : Attachable
 
 
 
-		GameObject GOC = GameObject.Find("PL_Analyser"); 
+		GameObject analyserGO = GameObject.Find("PL_Analyser"); 
 		// If the component already exists, _animated_board stays null and the board state calls in
 		// goToAnimationState would fail.
-		if( !GOC.GetComponent<InteractiveTwoStateItem>() )
+		if( !analyserGO.GetComponent<InteractiveTwoStateItem>() )
 		{
-			_animated_board = GOC.AddComponent<InteractiveTwoStateItem>();
+			_animated_board = analyserGO.AddComponent<InteractiveTwoStateItem>();
 			_animated_board.setAnimationState( INTERACTIVE_STATES.IDLE );
 			_animated_board.setActiveState( false );
 		}
 
-		GameObject animatedBoardGO = GameObject.Find( "PL_EntranceDoor" ); 
-		if( !animatedBoardGO.GetComponent<InteractiveTwoStateItem>() )
+		GameObject entranceDoorGO = GameObject.Find( "PL_EntranceDoor" ); 
+		if( !entranceDoorGO.GetComponent<InteractiveTwoStateItem>() )
 		{
-			_police_door = animatedBoardGO.AddComponent<InteractiveTwoStateItem>();
+			_police_door = entranceDoorGO.AddComponent<InteractiveTwoStateItem>();
 
 			// In the intro the entrance door starts open; in every other state it starts idle.
 			if(config.state == ROOM_STATE.POLICE_INTRO.ToString())
