@@ -273,11 +273,11 @@ public class Scene: MonoBehaviour, IEventDisptacher {
 				foreach(XmlNode node in game_nodes) {
 					string id = node.Attributes["id"].Value;
 					string game_instance = node.Attributes["instance"].Value;
-					GameObject x = GameObject.Find(game_instance);
-					if(x.GetComponent<MeshCollider>() == null) {
-						MeshCollider meshCollider = x.gameObject.AddComponent<MeshCollider>();
+					GameObject item_go = GameObject.Find(game_instance);
+					if(item_go.GetComponent<MeshCollider>() == null) {
+						MeshCollider meshCollider = item_go.gameObject.AddComponent<MeshCollider>();
 					}
-					MouseClickManager mouse_click_mgr = x.gameObject.AddComponent<MouseClickManager>();
+					MouseClickManager mouse_click_mgr = item_go.gameObject.AddComponent<MouseClickManager>();
 					mouse_click_mgr.addEventListener(INTERFACE_EVENT.CLICK.ToString(), new EventListenerDelegate(onItemClicked), null);
 				}
 			}
@@ -285,16 +285,16 @@ public class Scene: MonoBehaviour, IEventDisptacher {
 	}
 
 	public void getGameObjectPosition(string item_instance) {
-		GameObject gameObject =  GameObject.Find(item_instance);
+		GameObject item_go =  GameObject.Find(item_instance);
 		Vector3 offset = new Vector3();
 		// These two named objects get fixed horizontal arrow offsets; every other object gets a
 		// zero offset.
-		if(gameObject.name == "PL_CasePaper") {
+		if(item_go.name == "PL_CasePaper") {
 			offset = new Vector3(-400f, 0, 0);
-		} else if (gameObject.name == "PL_EntranceDoor") {
+		} else if (item_go.name == "PL_EntranceDoor") {
 			offset = new Vector3(-200f, 0, 0);
 		}
-		Main.instance.createSprite.ShowArrow(gameObject, ArrowDirection.Right, 11, offset);
+		Main.instance.createSprite.ShowArrow(item_go, ArrowDirection.Right, 11, offset);
 	}
 
 	#endregion
@@ -728,9 +728,9 @@ public class Scene: MonoBehaviour, IEventDisptacher {
 			for (int i = 0; i < max_items; i++) {
 				// `Next(0, Count)` is exclusive of `Count`, and removing each picked entry means
 				// no item is placed twice.
-				int num = RandomNumber(0, forensic_items_cache.Count);
-				this.saveToSceneForensicXml(forensic_items_cache, num, list[i]);
-				forensic_items_cache.RemoveAt(num);
+				int random_index = RandomNumber(0, forensic_items_cache.Count);
+				this.saveToSceneForensicXml(forensic_items_cache, random_index, list[i]);
+				forensic_items_cache.RemoveAt(random_index);
 			}
 		}
 
@@ -829,9 +829,9 @@ public class Scene: MonoBehaviour, IEventDisptacher {
 			// Each chosen entry is removed from `list`, so the random picks never repeat.
 			// `saveToSceneHoXml` indexes the same `list` field.
 			for(int i=0; i<max_items; i++) {
-				int num = RandomNumber(0, list.Count);
-				this.saveToSceneHoXml(num, itemsNode);
-				list.RemoveAt(num);
+				int random_index = RandomNumber(0, list.Count);
+				this.saveToSceneHoXml(random_index, itemsNode);
+				list.RemoveAt(random_index);
 			}
 		}
 	}

@@ -345,7 +345,7 @@ public class SceneManager : MonoBehaviour, IEventDisptacher
     {
         Scene scene = (Scene)evt.currentTarget;
         scene.removeEventListener(SCENE_EVENT.SCENE_DELETED.ToString(), onSceneDeleted);
-        GameObject canvas = GameObject.FindGameObjectWithTag("Player");
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
         // A suspect marked guilty, anything other than "NONE", sends the player to the main menu;
         // otherwise back to the map.
         if(GameMain.player_data.suspect_guilty_id != "NONE")
@@ -390,9 +390,9 @@ public class SceneManager : MonoBehaviour, IEventDisptacher
         // ENTERED_ROOM, and the game starts after that.
         scene.current_room_state = ROOM_STATE.ENTERED_ROOM;
 
-        LocationConfig scene_config = new LocationConfig(scene.scene_config.id.ToString(), scene.current_room_state.ToString(),scene.scene_config.instance_name);
+        LocationConfig location_config = new LocationConfig(scene.scene_config.id.ToString(), scene.current_room_state.ToString(),scene.scene_config.instance_name);
         
-        GameMain.player_data.saveLocationState(scene.scene_config.instance_name, scene_config);
+        GameMain.player_data.saveLocationState(scene.scene_config.instance_name, location_config);
         GameMain.player_data.addLocationInorder(scene.scene_config.id);
 
         // Room 1 leaves the player and controls as they are; every other room turns them on.
