@@ -17,7 +17,7 @@ public class ShortestPathAlgorithm : MonoBehaviour
     public CaseName currentLocation;
     public CaseName previousLocation;
 
-    int i = 0;
+    int pathIndex = 0;
 
     private Vector3 _direction;
 
@@ -32,7 +32,7 @@ public class ShortestPathAlgorithm : MonoBehaviour
             previousLocation = CaseName.police_station;
         }
         waypoints = GameObject.FindGameObjectsWithTag("waypoint");
-        i = 0;
+        pathIndex = 0;
     }
 
     void CheckForLastVisitedLocation()
@@ -62,30 +62,30 @@ public class ShortestPathAlgorithm : MonoBehaviour
     {
         if(move)
         {
-            if(i < shortestPath.Count)
+            if(pathIndex < shortestPath.Count)
             { 
                 // A waypoint within 1 local unit counts as reached. On the last one the map is
-                // closed once, then i reaches Count and the next frame stops moving.
-                if(Vector3.Distance(shortestPath[i].transform.localPosition, this.transform.localPosition) < 1) 
+                // closed once, then pathIndex reaches Count and the next frame stops moving.
+                if(Vector3.Distance(shortestPath[pathIndex].transform.localPosition, this.transform.localPosition) < 1) 
                 {
-                    if(i == shortestPath.Count - 1)
+                    if(pathIndex == shortestPath.Count - 1)
                     {
                         GameObject.Find("Main").SendMessage("onInvokeClearMapScreen",SendMessageOptions.DontRequireReceiver);
                     }
-                    if(i >= shortestPath.Count)
+                    if(pathIndex >= shortestPath.Count)
                     {
                         move = false;
                     }
                     else 
                     {
-                        i++;
+                        pathIndex++;
                     }
                 }
                 else
                 {
                     // The step scales with deltaTime, so speed is units per second: 0.5 covers 1
                     // unit in 2 seconds.
-                    this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition, shortestPath[i].transform.localPosition, speed * Time.deltaTime);
+                    this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition, shortestPath[pathIndex].transform.localPosition, speed * Time.deltaTime);
                 }
              }
             else
@@ -141,11 +141,11 @@ public class ShortestPathAlgorithm : MonoBehaviour
         previousLocation = dest;
     }
 
-    public void SetDestination(string start, CaseName dest, int j, bool m)
+    public void SetDestination(string start, CaseName dest, int startIndex, bool startMoving)
     {
         Debug.Log("Setting Destinationfrom: "+ start + "To :" + dest.ToString());
-        i = j;
-        move = m;
+        pathIndex = startIndex;
+        move = startMoving;
         // Same start and destination: nothing to walk, so close the map right away.
         if(start == dest.ToString())
         {
