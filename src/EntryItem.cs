@@ -103,9 +103,9 @@ public class EntryItem : UnityEngine.MonoBehaviour, IEventDisptacher, IClickable
 		vars[GAME_OBJECT] = this;
 
 		// An InteractiveTwoStateItem must sit on this object or one of its parents. Without one,
-		// tst_itm is null and setActiveState throws before the event is dispatched.
-		InteractiveTwoStateItem tst_itm = this.gameObject.GetComponentInParent<InteractiveTwoStateItem>();
-		tst_itm.setActiveState(false);
+		// two_state_item is null and setActiveState throws before the event is dispatched.
+		InteractiveTwoStateItem two_state_item = this.gameObject.GetComponentInParent<InteractiveTwoStateItem>();
+		two_state_item.setActiveState(false);
 
 		BaseEvent evt = new BaseEvent(INTERFACE_EVENT.CLICK.ToString(), vars);
 		_event_dispatcher.dispatchEvent(evt);
