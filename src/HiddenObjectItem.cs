@@ -225,11 +225,11 @@ public class HiddenObjectItem : MonoBehaviour, IEventDisptacher, IClickableItem 
 		// object items and 35 to 36 otherwise; those ids must exist in dialogue_cache or the
 		// lookup throws.
 		int _rand = Random.Range(0, 100);
-		double _current_state = 0;
+		double _cumulative_probability = 0;
 		for (int i=0;i<_dialog_probabiity.Count;i++)
 		{
-			_current_state += _dialog_probabiity[i].Value;
-			if (_rand < _current_state)
+			_cumulative_probability += _dialog_probabiity[i].Value;
+			if (_rand < _cumulative_probability)
 			{
 				string _key = _dialog_probabiity[i].Key;
 				if (_key == "SHOW_DIALOG")
