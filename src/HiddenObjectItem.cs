@@ -51,7 +51,7 @@ public class HiddenObjectItem : MonoBehaviour, IEventDisptacher, IClickableItem 
 		_show_dialogue = true;
 		shader_outline = Shader.Find("Outlined/Silhouetted Diffuse");
 		_bg_texture = Resources.Load("small_container") as Texture;
-		BoxCollider _box_collider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+		BoxCollider _box_collider = gameObject.AddComponent<BoxCollider>();
 		float _size_x = _box_collider.size.x + 2f;
 		float _size_y = _box_collider.size.y + 2f;
 		float _size_z = _box_collider.size.z + 2f;
@@ -225,11 +225,11 @@ public class HiddenObjectItem : MonoBehaviour, IEventDisptacher, IClickableItem 
 		// object items and 35 to 36 otherwise; those ids must exist in dialogue_cache or the
 		// lookup throws.
 		int _rand = Random.Range(0, 100);
-		double _current_state = 0;
+		double _cumulative_probability = 0;
 		for (int i=0;i<_dialog_probabiity.Count;i++)
 		{
-			_current_state += _dialog_probabiity[i].Value;
-			if (_rand < _current_state)
+			_cumulative_probability += _dialog_probabiity[i].Value;
+			if (_rand < _cumulative_probability)
 			{
 				string _key = _dialog_probabiity[i].Key;
 				if (_key == "SHOW_DIALOG")
