@@ -21,60 +21,60 @@ public class ForensicInventory : MonoBehaviour
 		// Rebuilt on each enable so glow objects from an earlier pass are not kept.
 		ForensicGlowAnim = new List<GameObject>();
 		InventoryCategory category = GameMain.player_data.player_inventory.getCategory(ITEM_CATEGORY.FORENSIC);
-		Dictionary<string, Assets.Scripts.Com.Game.Data.InventoryObject.InventoryItem> dictionary = new Dictionary<string, Assets.Scripts.Com.Game.Data.InventoryObject.InventoryItem>();
-		dictionary = new Dictionary<string, Assets.Scripts.Com.Game.Data.InventoryObject.InventoryItem>();
-		foreach (Transform item in base.transform)
+		Dictionary<string, Assets.Scripts.Com.Game.Data.InventoryObject.InventoryItem> items = new Dictionary<string, Assets.Scripts.Com.Game.Data.InventoryObject.InventoryItem>();
+		items = new Dictionary<string, Assets.Scripts.Com.Game.Data.InventoryObject.InventoryItem>();
+		foreach (Transform slot in base.transform)
 		{
-			foreach (Transform item2 in item)
+			foreach (Transform slotChild in slot)
 			{
-				foreach (Transform item3 in item2)
+				foreach (Transform grandchild in slotChild)
 				{
 					// Every grandchild label is greyed first, owned or not.
-					item3.gameObject.GetComponent<UILabel>().color = new Color(0.655f, 0.655f, 0.655f);
-					if (item3.gameObject.name == "count")
+					grandchild.gameObject.GetComponent<UILabel>().color = new Color(0.655f, 0.655f, 0.655f);
+					if (grandchild.gameObject.name == "count")
 					{
-						item3.gameObject.GetComponent<UILabel>().text = "0";
+						grandchild.gameObject.GetComponent<UILabel>().text = "0";
 					}
 				}
 			}
 		}
-		if (category != null && (dictionary = category.inventory) != null)
+		if (category != null && (items = category.inventory) != null)
 		{
-			foreach (KeyValuePair<string, Assets.Scripts.Com.Game.Data.InventoryObject.InventoryItem> item4 in dictionary)
+			foreach (KeyValuePair<string, Assets.Scripts.Com.Game.Data.InventoryObject.InventoryItem> ownedItem in items)
 			{
-				foreach (Transform item5 in base.transform)
+				foreach (Transform slot in base.transform)
 				{
-					GameObject obj = item5.gameObject;
+					GameObject slotObject = slot.gameObject;
 					// Slot objects are matched by name in the form "Forensic_<item id>"; a slot
 					// name with no underscore would throw here.
-					if (obj.name.Split('_')[0] == "Forensic" && obj.name.Split('_')[1] == item4.Value.item.id)
+					if (slotObject.name.Split('_')[0] == "Forensic" && slotObject.name.Split('_')[1] == ownedItem.Value.item.id)
 					{
-						string spriteName = item5.gameObject.GetComponent<UISprite>().spriteName;
+						string spriteName = slot.gameObject.GetComponent<UISprite>().spriteName;
 						// A trailing "lock" is taken as the suffix "_lock", so five characters are
 						// cut, underscore included.
 						if (spriteName.Substring(spriteName.Length - 4, 4) == "lock")
 						{
-							item5.gameObject.GetComponent<UISprite>().spriteName = spriteName.Substring(0, spriteName.Length - 5);
+							slot.gameObject.GetComponent<UISprite>().spriteName = spriteName.Substring(0, spriteName.Length - 5);
 						}
-						foreach (Transform item6 in item5)
+						foreach (Transform slotChild in slot)
 						{
-							if (item6.gameObject.name == "Label")
+							if (slotChild.gameObject.name == "Label")
 							{
-								item6.gameObject.GetComponent<UILabel>().text = item4.Value.item.label;
+								slotChild.gameObject.GetComponent<UILabel>().text = ownedItem.Value.item.label;
 							}
-							if (item6.gameObject.name == "Sprite")
+							if (slotChild.gameObject.name == "Sprite")
 							{
-								foreach (Transform item7 in item6)
+								foreach (Transform spriteChild in slotChild)
 								{
-									if (item7.gameObject.name == "count")
+									if (spriteChild.gameObject.name == "count")
 									{
-										item7.gameObject.GetComponent<UILabel>().text = item4.Value.count.ToString();
+										spriteChild.gameObject.GetComponent<UILabel>().text = ownedItem.Value.count.ToString();
 									}
 								}
 							}
-							if (item6.gameObject.name == "GlowAnim")
+							if (slotChild.gameObject.name == "GlowAnim")
 							{
-								ForensicGlowAnim.Add(item6.gameObject);
+								ForensicGlowAnim.Add(slotChild.gameObject);
 							}
 						}
 					}
@@ -95,36 +95,36 @@ public class ForensicInventory : MonoBehaviour
 	{
 		foreach (GameObject countBox in countBoxes)
 		{
-			string text = countBox.GetComponent<UILabel>().text;
-			string text2 = countBox.transform.parent.gameObject.GetComponent<UISprite>().spriteName;
-			string text3 = countBox.transform.parent.parent.gameObject.GetComponent<UISprite>().spriteName;
+			string count = countBox.GetComponent<UILabel>().text;
+			string iconSprite = countBox.transform.parent.gameObject.GetComponent<UISprite>().spriteName;
+			string slotSprite = countBox.transform.parent.parent.gameObject.GetComponent<UISprite>().spriteName;
 			// A count of "0" or "00" locks the slot and greys its icon; the suffix is only added
 			// when not already present, so repeated runs do not stack it.
-			if (text == "00" || text == "0")
+			if (count == "00" || count == "0")
 			{
-				if (text3.Split('_')[text3.Split('_').Length - 1] != "lock")
+				if (slotSprite.Split('_')[slotSprite.Split('_').Length - 1] != "lock")
 				{
-					text3 += "_lock";
+					slotSprite += "_lock";
 				}
-				if (text2.Split('_')[text2.Split('_').Length - 1] != "gray")
+				if (iconSprite.Split('_')[iconSprite.Split('_').Length - 1] != "gray")
 				{
-					text2 += "_gray";
+					iconSprite += "_gray";
 				}
-				countBox.transform.parent.parent.gameObject.GetComponent<UISprite>().spriteName = text3;
-				countBox.transform.parent.gameObject.GetComponent<UISprite>().spriteName = text2;
+				countBox.transform.parent.parent.gameObject.GetComponent<UISprite>().spriteName = slotSprite;
+				countBox.transform.parent.gameObject.GetComponent<UISprite>().spriteName = iconSprite;
 				continue;
 			}
-			if (text3.Split('_')[text3.Split('_').Length - 1] == "lock")
+			if (slotSprite.Split('_')[slotSprite.Split('_').Length - 1] == "lock")
 			{
 				// Strips the five-character "_lock" or "_gray" suffix once the count is non-zero.
-				text3 = text3.Trim().Remove(text3.Length - 5);
+				slotSprite = slotSprite.Trim().Remove(slotSprite.Length - 5);
 			}
-			if (text2.Split('_')[text2.Split('_').Length - 1] == "gray")
+			if (iconSprite.Split('_')[iconSprite.Split('_').Length - 1] == "gray")
 			{
-				text2 = text2.Trim().Remove(text2.Length - 5);
+				iconSprite = iconSprite.Trim().Remove(iconSprite.Length - 5);
 			}
-			countBox.transform.parent.parent.gameObject.GetComponent<UISprite>().spriteName = text3;
-			countBox.transform.parent.gameObject.GetComponent<UISprite>().spriteName = text2;
+			countBox.transform.parent.parent.gameObject.GetComponent<UISprite>().spriteName = slotSprite;
+			countBox.transform.parent.gameObject.GetComponent<UISprite>().spriteName = iconSprite;
 		}
 	}
 
