@@ -60,7 +60,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 		
 		public List<int> loc_unlocked_in_order;
 
-		private List<string> str_list;
+		private List<string> _unlocked_location_entries;
 
 		private List<string> _log_list;
 
@@ -72,7 +72,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			this._unlocked_location_id = new Dictionary<string, string>();
 			this._location_cache = new Dictionary<string, LocationConfig>();
             this.loc_unlocked_in_order = new List<int>();
-			this.str_list = new List<string>();
+			this._unlocked_location_entries = new List<string>();
 			this._log_list = new List<string>();
 			this._clues_print_order = new List<string>();
 			this._player_inventory = new PlayerInventory();
@@ -387,91 +387,91 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			// Forensic items get the ids "1" to "5". Each gets 2 units, or 50 in testing mode.
 			for (int i = 0; i < 5; i++)
 			{
-				string text = (i + 1).ToString();
+				string forensicId = (i + 1).ToString();
 				if (Config.isInTestingMode())
 				{
-					this._player_inventory.addItemToUserInventory(text, 50u);
+					this._player_inventory.addItemToUserInventory(forensicId, 50u);
 				}
 				else
 				{
-					this._player_inventory.addItemToUserInventory(text, 2u);
+					this._player_inventory.addItemToUserInventory(forensicId, 2u);
 				}
 			}
 		}
 
 		private void processUserProfileXml(XmlDocument _player_profile_xml)
 		{
-			XmlNode xmlNode = _player_profile_xml.SelectSingleNode("root/player");
-			this._user_name = xmlNode.Attributes["name"].Value;
-			this._difficulty_mode = xmlNode.Attributes["difficulty_mode"].Value;
-			this._at_location = xmlNode.Attributes["at_location"].Value;
-			this._saved_log_id = xmlNode.Attributes["log_id"].Value;
+			XmlNode playerNode = _player_profile_xml.SelectSingleNode("root/player");
+			this._user_name = playerNode.Attributes["name"].Value;
+			this._difficulty_mode = playerNode.Attributes["difficulty_mode"].Value;
+			this._at_location = playerNode.Attributes["at_location"].Value;
+			this._saved_log_id = playerNode.Attributes["log_id"].Value;
 			// An empty attribute keeps the list the constructor created. Splitting "" would give
 			// one empty entry instead.
 			if (this._saved_log_id != string.Empty)
 			{
-				string[] array = this._saved_log_id.Split(new char[]
+				string[] logIds = this._saved_log_id.Split(new char[]
 				{
 					','
 				});
-				this._log_list = new List<string>(array);
+				this._log_list = new List<string>(logIds);
 			}
-			this._saved_print_id = xmlNode.Attributes["clue_print_order"].Value;
+			this._saved_print_id = playerNode.Attributes["clue_print_order"].Value;
 			if (this._saved_print_id != string.Empty)
 			{
-				string[] array2 = this._saved_print_id.Split(new char[]
+				string[] printIds = this._saved_print_id.Split(new char[]
 				{
 					','
 				});
-				this._clues_print_order = new List<string>(array2);
+				this._clues_print_order = new List<string>(printIds);
 			}
-			this._has_logged_in = xmlNode.Attributes["has_logged_in"].Value;
-			this._warrant_issued = xmlNode.Attributes["warrant_ui"].Value;
-			this._last_visited_location = xmlNode.Attributes["last_scene_visited"].Value;
-			this._loading_anim_complete = xmlNode.Attributes["loading_anim_complete"].Value;
-			this._back_story_played = xmlNode.Attributes["back_story_played"].Value;
-			string value = xmlNode.Attributes["unlocked_locations"].Value;
-			string[] array3 = value.Split(new char[]
+			this._has_logged_in = playerNode.Attributes["has_logged_in"].Value;
+			this._warrant_issued = playerNode.Attributes["warrant_ui"].Value;
+			this._last_visited_location = playerNode.Attributes["last_scene_visited"].Value;
+			this._loading_anim_complete = playerNode.Attributes["loading_anim_complete"].Value;
+			this._back_story_played = playerNode.Attributes["back_story_played"].Value;
+			string unlockedLocations = playerNode.Attributes["unlocked_locations"].Value;
+			string[] locationEntries = unlockedLocations.Split(new char[]
 			{
 				','
 			});
-			List<string> list = new List<string>(array3);
-			this.str_list = list;
+			List<string> locationList = new List<string>(locationEntries);
+			this._unlocked_location_entries = locationList;
 			this._unlocked_location_id = new Dictionary<string, string>();
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < locationList.Count; i++)
 			{
-				string text = list[i];
-				string[] array4 = text.Split(new char[]
+				string entry = locationList[i];
+				string[] idAndState = entry.Split(new char[]
 				{
 					'|'
 				});
 				// Each entry has the form "id|state", for example "3|UNLOCKED". An entry with no
-				// '|' makes array4[1] throw, and that includes the single "" you get from an empty
+				// '|' makes idAndState[1] throw, and that includes the single "" you get from an empty
 				// attribute. Duplicate ids keep their first state.
-				if (!this._unlocked_location_id.ContainsKey(array4[0]))
+				if (!this._unlocked_location_id.ContainsKey(idAndState[0]))
 				{
-					this._unlocked_location_id.Add(array4[0], array4[1]);
+					this._unlocked_location_id.Add(idAndState[0], idAndState[1]);
                     // The id must be an integer string, or int.Parse throws. Order follows the
                     // saved attribute, not the numeric value.
-                    addLocationInorder(int.Parse(array4[0]));
+                    addLocationInorder(int.Parse(idAndState[0]));
 				}
 			}
-			XmlNode xmlNode2 = xmlNode.SelectSingleNode("suspect_guilty");
-			this._suspect_guilty_id = xmlNode2.InnerText;
-			XmlNode xmlNode3 = xmlNode.SelectSingleNode("is_purchased");
+			XmlNode suspectGuiltyNode = playerNode.SelectSingleNode("suspect_guilty");
+			this._suspect_guilty_id = suspectGuiltyNode.InnerText;
+			XmlNode xmlNode3 = playerNode.SelectSingleNode("is_purchased");
 			this._isPurchased = xmlNode3.InnerText;
-			XmlNode xmlNode4 = xmlNode.SelectSingleNode("price_label");
-			this._price_label = xmlNode4.InnerText;
-			XmlNode xmlNode5 = xmlNode.SelectSingleNode("warrant_timer");
-			this._warrant_timer = xmlNode5.InnerText;
-			XmlNode xmlNode6 = xmlNode.SelectSingleNode("time");
-			string inputText = xmlNode6.InnerText;
+			XmlNode priceLabelNode = playerNode.SelectSingleNode("price_label");
+			this._price_label = priceLabelNode.InnerText;
+			XmlNode warrantTimerNode = playerNode.SelectSingleNode("warrant_timer");
+			this._warrant_timer = warrantTimerNode.InnerText;
+			XmlNode timeNode = playerNode.SelectSingleNode("time");
+			string inputText = timeNode.InnerText;
 			// "0" marks a profile that has never run. The first load stamps it with the current
 			// time, so the elapsed time starts at about 0 seconds.
 			if (inputText == "0")
 			{
-				xmlNode6.InnerText = this.getCurrentTimeString();
-				inputText = xmlNode6.InnerText;
+				timeNode.InnerText = this.getCurrentTimeString();
+				inputText = timeNode.InnerText;
 			}
 			// The time is written in the invariant round-trip form, so it reads back whatever the
 			// culture is now.
@@ -487,18 +487,18 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 				TimeSpan timeSpan2 = now - dateTime;
 				player._time_elapsed = (float)timeSpan2.TotalSeconds;
 			}
-			XmlNode xmlNode7 = xmlNode.SelectSingleNode("clue_tutorial");
-			this._is_tutorial_clue_collected = xmlNode7.InnerText;
-			XmlNode xmlNode8 = xmlNode.SelectSingleNode("next_loc_tutorial");
-			this._next_tutorial_location = xmlNode8.InnerText;
-			XmlNode xmlNode9 = xmlNode.SelectSingleNode("location_tutorial_on");
-			this._is_location_tutorial_on = xmlNode9.InnerText;
-			XmlNodeList xmlNodeList = xmlNode.SelectNodes("location_state");
-			foreach (XmlNode xmlNode10 in xmlNodeList)
+			XmlNode clueTutorialNode = playerNode.SelectSingleNode("clue_tutorial");
+			this._is_tutorial_clue_collected = clueTutorialNode.InnerText;
+			XmlNode nextLocTutorialNode = playerNode.SelectSingleNode("next_loc_tutorial");
+			this._next_tutorial_location = nextLocTutorialNode.InnerText;
+			XmlNode locationTutorialNode = playerNode.SelectSingleNode("location_tutorial_on");
+			this._is_location_tutorial_on = locationTutorialNode.InnerText;
+			XmlNodeList locationStateNodes = playerNode.SelectNodes("location_state");
+			foreach (XmlNode locationStateNode in locationStateNodes)
 			{
-				string id = xmlNode10.Attributes["id"].Value;
-				string instance_name = xmlNode10.Attributes["instance"].Value;
-				string state = xmlNode10.Attributes["state"].Value;
+				string id = locationStateNode.Attributes["id"].Value;
+				string instance_name = locationStateNode.Attributes["instance"].Value;
+				string state = locationStateNode.Attributes["state"].Value;
 				LocationConfig config = new LocationConfig(id, state, instance_name);
 				this.saveLocationState(instance_name, config);
 			}
@@ -549,12 +549,12 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			// name. The scene cache must be filled before a new profile is created.
 			foreach (KeyValuePair<int, SceneConfig> keyValuePair in Main.scene_manager.scene_cache)
 			{
-				ROOM_STATE room_STATE = ROOM_STATE.LOCKED;
+				ROOM_STATE roomState = ROOM_STATE.LOCKED;
 				if (Config.isInTestingMode())
 				{
-					room_STATE = ROOM_STATE.ENTERED_ROOM;
+					roomState = ROOM_STATE.ENTERED_ROOM;
 				}
-				LocationConfig config = new LocationConfig(keyValuePair.Value.id.ToString(), room_STATE.ToString(), keyValuePair.Value.instance_name);
+				LocationConfig config = new LocationConfig(keyValuePair.Value.id.ToString(), roomState.ToString(), keyValuePair.Value.instance_name);
 				this.saveLocationState(keyValuePair.Value.instance_name, config);
 			}
 		}
@@ -562,97 +562,97 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 		private XmlDocument getDefaultTemplate()
 		{
 			XmlDocument xmlDocument = new XmlDocument();
-			XmlNode newChild = xmlDocument.CreateXmlDeclaration("1.0", "UTF-8", null);
-			xmlDocument.AppendChild(newChild);
-			XmlElement newChild2 = xmlDocument.CreateElement("root");
-			xmlDocument.AppendChild(newChild2);
+			XmlNode declaration = xmlDocument.CreateXmlDeclaration("1.0", "UTF-8", null);
+			xmlDocument.AppendChild(declaration);
+			XmlElement rootElement = xmlDocument.CreateElement("root");
+			xmlDocument.AppendChild(rootElement);
 			return xmlDocument;
 		}
 
 		private void generateDefaultPlayerData(XmlDocument player_def_xml)
 		{
-			XmlNode xmlNode = player_def_xml.SelectSingleNode("root/player");
-			XmlNode node = this._player_profile_xml.ImportNode(xmlNode, false);
+			XmlNode defaultPlayerNode = player_def_xml.SelectSingleNode("root/player");
+			XmlNode node = this._player_profile_xml.ImportNode(defaultPlayerNode, false);
 			this._player_profile_xml.DocumentElement.AppendChild(node);
-			XmlAttribute xmlAttribute = node.Attributes["name"];
-			xmlAttribute.Value = this._user_name;
-			XmlAttribute xmlAttribute2 = node.Attributes["difficulty_mode"];
-			xmlAttribute2.Value = this._difficulty_mode;
-			XmlAttribute xmlAttribute3 = node.Attributes["at_location"];
-			xmlAttribute3.Value = this._at_location;
-			XmlAttribute xmlAttribute4 = node.Attributes["log_id"];
+			XmlAttribute nameAttribute = node.Attributes["name"];
+			nameAttribute.Value = this._user_name;
+			XmlAttribute difficultyAttribute = node.Attributes["difficulty_mode"];
+			difficultyAttribute.Value = this._difficulty_mode;
+			XmlAttribute atLocationAttribute = node.Attributes["at_location"];
+			atLocationAttribute.Value = this._at_location;
+			XmlAttribute logIdAttribute = node.Attributes["log_id"];
 			// The log and print lists are emptied here, so a new profile saves empty lists. The
 			// "33" and "100" set in setDefaultSettings are not written from these fields.
 			this._log_list = new List<string>();
 			string value = string.Join(",", this._log_list.ToArray());
-			xmlAttribute4.Value = value;
-			XmlAttribute xmlAttribute5 = node.Attributes["clue_print_order"];
+			logIdAttribute.Value = value;
+			XmlAttribute printOrderAttribute = node.Attributes["clue_print_order"];
 			this._clues_print_order = new List<string>();
 			string value2 = string.Join(",", this._clues_print_order.ToArray());
-			xmlAttribute5.Value = value2;
-			XmlAttribute xmlAttribute6 = node.Attributes["has_logged_in"];
-			xmlAttribute6.Value = this._has_logged_in;
-			XmlAttribute xmlAttribute7 = node.Attributes["loading_anim_complete"];
-			xmlAttribute7.Value = this._loading_anim_complete;
-			XmlAttribute xmlAttribute8 = node.Attributes["back_story_played"];
-			xmlAttribute8.Value = this._back_story_played;
-			XmlAttribute xmlAttribute9 = node.Attributes["warrant_ui"];
-			xmlAttribute9.Value = this._warrant_issued;
-			XmlNode xmlNode2 = this._player_profile_xml.CreateElement("time");
-			xmlNode2.InnerText = "0";
-			node.AppendChild(xmlNode2);
-			XmlNode xmlNode3 = this._player_profile_xml.CreateElement("clue_tutorial");
-			xmlNode3.InnerText = this._is_tutorial_clue_collected.ToString();
-			node.AppendChild(xmlNode3);
-			XmlNode xmlNode4 = this._player_profile_xml.CreateElement("next_loc_tutorial");
-			xmlNode4.InnerText = this._next_tutorial_location.ToString();
-			node.AppendChild(xmlNode4);
-			XmlNode xmlNode5 = this._player_profile_xml.CreateElement("location_tutorial_on");
-			xmlNode5.InnerText = this._is_location_tutorial_on.ToString();
-			node.AppendChild(xmlNode5);
+			printOrderAttribute.Value = value2;
+			XmlAttribute loggedInAttribute = node.Attributes["has_logged_in"];
+			loggedInAttribute.Value = this._has_logged_in;
+			XmlAttribute loadingAnimAttribute = node.Attributes["loading_anim_complete"];
+			loadingAnimAttribute.Value = this._loading_anim_complete;
+			XmlAttribute backStoryAttribute = node.Attributes["back_story_played"];
+			backStoryAttribute.Value = this._back_story_played;
+			XmlAttribute warrantUiAttribute = node.Attributes["warrant_ui"];
+			warrantUiAttribute.Value = this._warrant_issued;
+			XmlNode timeNode = this._player_profile_xml.CreateElement("time");
+			timeNode.InnerText = "0";
+			node.AppendChild(timeNode);
+			XmlNode clueTutorialNode = this._player_profile_xml.CreateElement("clue_tutorial");
+			clueTutorialNode.InnerText = this._is_tutorial_clue_collected.ToString();
+			node.AppendChild(clueTutorialNode);
+			XmlNode nextLocTutorialNode = this._player_profile_xml.CreateElement("next_loc_tutorial");
+			nextLocTutorialNode.InnerText = this._next_tutorial_location.ToString();
+			node.AppendChild(nextLocTutorialNode);
+			XmlNode locationTutorialNode = this._player_profile_xml.CreateElement("location_tutorial_on");
+			locationTutorialNode.InnerText = this._is_location_tutorial_on.ToString();
+			node.AppendChild(locationTutorialNode);
 			foreach (KeyValuePair<string, LocationConfig> keyValuePair in this._location_cache)
 			{
-				XmlNode xmlNode6 = this._player_profile_xml.CreateElement("location_state");
-				XmlAttribute xmlAttribute10 = xmlNode6.OwnerDocument.CreateAttribute("id");
-				xmlAttribute10.Value = keyValuePair.Value.id;
-				xmlNode6.Attributes.Append(xmlAttribute10);
-				XmlAttribute xmlAttribute11 = xmlNode6.OwnerDocument.CreateAttribute("state");
-				xmlAttribute11.Value = keyValuePair.Value.state;
-				xmlNode6.Attributes.Append(xmlAttribute11);
-				XmlAttribute xmlAttribute12 = xmlNode6.OwnerDocument.CreateAttribute("instance");
-				xmlAttribute12.Value = keyValuePair.Value.instance_name;
-				xmlNode6.Attributes.Append(xmlAttribute12);
-				node.AppendChild(xmlNode6);
+				XmlNode locationStateNode = this._player_profile_xml.CreateElement("location_state");
+				XmlAttribute idAttribute = locationStateNode.OwnerDocument.CreateAttribute("id");
+				idAttribute.Value = keyValuePair.Value.id;
+				locationStateNode.Attributes.Append(idAttribute);
+				XmlAttribute stateAttribute = locationStateNode.OwnerDocument.CreateAttribute("state");
+				stateAttribute.Value = keyValuePair.Value.state;
+				locationStateNode.Attributes.Append(stateAttribute);
+				XmlAttribute instanceAttribute = locationStateNode.OwnerDocument.CreateAttribute("instance");
+				instanceAttribute.Value = keyValuePair.Value.instance_name;
+				locationStateNode.Attributes.Append(instanceAttribute);
+				node.AppendChild(locationStateNode);
 			}
-			XmlAttribute xmlAttribute13 = node.Attributes["unlocked_locations"];
-			this.str_list = new List<string>();
-			foreach (KeyValuePair<string, string> keyValuePair2 in this.unlocked_location_id)
+			XmlAttribute unlockedLocationsAttribute = node.Attributes["unlocked_locations"];
+			this._unlocked_location_entries = new List<string>();
+			foreach (KeyValuePair<string, string> unlockedLocation in this.unlocked_location_id)
 			{
-				string item = keyValuePair2.Key.ToString() + "|" + keyValuePair2.Value.ToString();
-				this.str_list.Add(item);
+				string item = unlockedLocation.Key.ToString() + "|" + unlockedLocation.Value.ToString();
+				this._unlocked_location_entries.Add(item);
 			}
-			string value3 = string.Join(",", this.str_list.ToArray());
-			xmlAttribute13.Value = value3;
-			XmlNode xmlNode7 = this._player_profile_xml.CreateElement("suspect_guilty");
+			string value3 = string.Join(",", this._unlocked_location_entries.ToArray());
+			unlockedLocationsAttribute.Value = value3;
+			XmlNode suspectGuiltyNode = this._player_profile_xml.CreateElement("suspect_guilty");
 			if (Config.isInTestingMode())
 			{
-				xmlNode7.InnerText = "NONE";
+				suspectGuiltyNode.InnerText = "NONE";
 			}
 			else
 			{
-				xmlNode7.InnerText = "NONE";
+				suspectGuiltyNode.InnerText = "NONE";
 			}
-			node.AppendChild(xmlNode7);
+			node.AppendChild(suspectGuiltyNode);
 			XmlNode xmlNode8 = this._player_profile_xml.CreateElement("is_purchased");
 			xmlNode8.InnerText = string.Empty;
 			node.AppendChild(xmlNode8);
-			XmlNode xmlNode9 = this._player_profile_xml.CreateElement("price_label");
-			xmlNode9.InnerText = string.Empty;
-			node.AppendChild(xmlNode9);
-			XmlNode xmlNode10 = this._player_profile_xml.CreateElement("warrant_timer");
+			XmlNode priceLabelNode = this._player_profile_xml.CreateElement("price_label");
+			priceLabelNode.InnerText = string.Empty;
+			node.AppendChild(priceLabelNode);
+			XmlNode warrantTimerNode = this._player_profile_xml.CreateElement("warrant_timer");
 			// A new profile starts the warrant timer at 900.
-			xmlNode10.InnerText = 900.ToString();
-			node.AppendChild(xmlNode10);
+			warrantTimerNode.InnerText = 900.ToString();
+			node.AppendChild(warrantTimerNode);
 		}
 
         public void addLocationInorder(int val)
@@ -758,61 +758,61 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 		/// </summary>
 		private void saveUserData()
 		{
-			XmlNode xmlNode = this._player_profile_xml.SelectSingleNode("root/player");
-			xmlNode.Attributes["log_id"].Value = string.Join(",", this._log_list.ToArray());
-			xmlNode.Attributes["clue_print_order"].Value = string.Join(",", this._clues_print_order.ToArray());
-			xmlNode.Attributes["name"].Value = this._user_name;
-			xmlNode.Attributes["loading_anim_complete"].Value = this._loading_anim_complete;
-			xmlNode.Attributes["has_logged_in"].Value = this._has_logged_in;
-			xmlNode.Attributes["back_story_played"].Value = this._back_story_played;
-			xmlNode.Attributes["warrant_ui"].Value = this._warrant_issued;
-			xmlNode.Attributes["last_scene_visited"].Value = this._last_visited_location;
-			// Writes str_list as it is, not the dictionary. Anything that changes
-			// _unlocked_location_id directly must rebuild str_list through convertToList, or the
+			XmlNode playerNode = this._player_profile_xml.SelectSingleNode("root/player");
+			playerNode.Attributes["log_id"].Value = string.Join(",", this._log_list.ToArray());
+			playerNode.Attributes["clue_print_order"].Value = string.Join(",", this._clues_print_order.ToArray());
+			playerNode.Attributes["name"].Value = this._user_name;
+			playerNode.Attributes["loading_anim_complete"].Value = this._loading_anim_complete;
+			playerNode.Attributes["has_logged_in"].Value = this._has_logged_in;
+			playerNode.Attributes["back_story_played"].Value = this._back_story_played;
+			playerNode.Attributes["warrant_ui"].Value = this._warrant_issued;
+			playerNode.Attributes["last_scene_visited"].Value = this._last_visited_location;
+			// Writes _unlocked_location_entries as it is, not the dictionary. Anything that changes
+			// _unlocked_location_id directly must rebuild _unlocked_location_entries through convertToList, or the
 			// change is lost on save.
-			xmlNode.Attributes["unlocked_locations"].Value = string.Join(",", this.str_list.ToArray());
-			XmlNode xmlNode2 = xmlNode.SelectSingleNode("suspect_guilty");
-			xmlNode2.InnerText = this._suspect_guilty_id;
-			XmlNode xmlNode3 = xmlNode.SelectSingleNode("is_purchased");
+			playerNode.Attributes["unlocked_locations"].Value = string.Join(",", this._unlocked_location_entries.ToArray());
+			XmlNode suspectGuiltyNode = playerNode.SelectSingleNode("suspect_guilty");
+			suspectGuiltyNode.InnerText = this._suspect_guilty_id;
+			XmlNode xmlNode3 = playerNode.SelectSingleNode("is_purchased");
 			xmlNode3.InnerText = this._isPurchased;
-			XmlNode xmlNode4 = xmlNode.SelectSingleNode("price_label");
-			xmlNode4.InnerText = this._price_label;
-			XmlNode xmlNode5 = xmlNode.SelectSingleNode("warrant_timer");
-			xmlNode5.InnerText = this._warrant_timer;
+			XmlNode priceLabelNode = playerNode.SelectSingleNode("price_label");
+			priceLabelNode.InnerText = this._price_label;
+			XmlNode warrantTimerNode = playerNode.SelectSingleNode("warrant_timer");
+			warrantTimerNode.InnerText = this._warrant_timer;
 			// This call writes the file itself as well, so a full save writes the file twice.
 			this.saveTimeElapsed();
-			XmlNode xmlNode6 = xmlNode.SelectSingleNode("clue_tutorial");
-			xmlNode6.InnerText = this._is_tutorial_clue_collected;
-			XmlNode xmlNode7 = xmlNode.SelectSingleNode("next_loc_tutorial");
-			xmlNode7.InnerText = this._next_tutorial_location;
-			XmlNode xmlNode8 = xmlNode.SelectSingleNode("location_tutorial_on");
-			xmlNode8.InnerText = this._is_location_tutorial_on;
+			XmlNode clueTutorialNode = playerNode.SelectSingleNode("clue_tutorial");
+			clueTutorialNode.InnerText = this._is_tutorial_clue_collected;
+			XmlNode nextLocTutorialNode = playerNode.SelectSingleNode("next_loc_tutorial");
+			nextLocTutorialNode.InnerText = this._next_tutorial_location;
+			XmlNode locationTutorialNode = playerNode.SelectSingleNode("location_tutorial_on");
+			locationTutorialNode.InnerText = this._is_location_tutorial_on;
 			foreach (KeyValuePair<string, LocationConfig> keyValuePair in this._location_cache)
 			{
 				// A location added by saveLocationState after the profile was built has no
 				// location_state element yet, so one is made for it here.
 				string xpath = "root/player/location_state [@instance='" + keyValuePair.Value.instance_name + "']";
-				XmlNode xmlNode9 = this._player_profile_xml.SelectSingleNode(xpath);
-				if (xmlNode9 == null)
+				XmlNode locationStateNode = this._player_profile_xml.SelectSingleNode(xpath);
+				if (locationStateNode == null)
 				{
 					XmlElement xmlElement = this._player_profile_xml.CreateElement("location_state");
 					xmlElement.SetAttribute("id", string.Empty);
 					xmlElement.SetAttribute("state", string.Empty);
 					xmlElement.SetAttribute("instance", string.Empty);
-					xmlNode9 = xmlNode.AppendChild(xmlElement);
+					locationStateNode = playerNode.AppendChild(xmlElement);
 				}
-				xmlNode9.Attributes["id"].Value = keyValuePair.Value.id;
-				xmlNode9.Attributes["instance"].Value = keyValuePair.Value.instance_name;
-				xmlNode9.Attributes["state"].Value = keyValuePair.Value.state;
+				locationStateNode.Attributes["id"].Value = keyValuePair.Value.id;
+				locationStateNode.Attributes["instance"].Value = keyValuePair.Value.instance_name;
+				locationStateNode.Attributes["state"].Value = keyValuePair.Value.state;
 			}
 			FileIO.saveFileToUserProfile(this._player_profile_xml.OuterXml, "user_profile", string.Empty, Config.file_ext);
 		}
 
 		public void saveTimeElapsed()
 		{
-			XmlNode xmlNode = this._player_profile_xml.SelectSingleNode("root/player");
-			XmlNode xmlNode2 = xmlNode.SelectSingleNode("time");
-			string inputText = xmlNode2.InnerText;
+			XmlNode playerNode = this._player_profile_xml.SelectSingleNode("root/player");
+			XmlNode timeNode = playerNode.SelectSingleNode("time");
+			string inputText = timeNode.InnerText;
 			// The stored time is parsed before the "0" check. The "0" written by
 			// generateDefaultPlayerData must be replaced by processUserProfileXml before any save,
 			// or this parse throws.
@@ -821,12 +821,12 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			if (inputText != "0")
 			{
 				TimeSpan timeSpan = now - dateTime;
-				float num = (float)timeSpan.TotalSeconds;
-				if (num > 0f)
+				float secondsSinceSave = (float)timeSpan.TotalSeconds;
+				if (secondsSinceSave > 0f)
 				{
 					// The stamp moves to now only when it is in the past. This means time_elapsed,
 					// read at the next load, measures the time since the last save.
-					xmlNode2.InnerText = this.getCurrentTimeString();
+					timeNode.InnerText = this.getCurrentTimeString();
 				}
 			}
 			FileIO.saveFileToUserProfile(this._player_profile_xml.OuterXml, "user_profile", string.Empty, Config.file_ext);
@@ -834,11 +834,11 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 
 		private void convertToList()
 		{
-			this.str_list = new List<string>();
+			this._unlocked_location_entries = new List<string>();
 			foreach (KeyValuePair<string, string> keyValuePair in this.unlocked_location_id)
 			{
 				string item = keyValuePair.Key.ToString() + "|" + keyValuePair.Value.ToString();
-				this.str_list.Add(item);
+				this._unlocked_location_entries.Add(item);
 			}
 			this.saveUserData();
 		}
