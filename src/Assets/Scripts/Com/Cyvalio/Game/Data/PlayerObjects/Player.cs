@@ -390,11 +390,11 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 				string forensicId = (i + 1).ToString();
 				if (Config.isInTestingMode())
 				{
-					this._player_inventory.addItemToUserInventory(forensicId, 50u);
+					this._player_inventory.addItemToUserInventory(forensicId, ConfigConstants.FORENSIC_GIVABLE_TESTING);
 				}
 				else
 				{
-					this._player_inventory.addItemToUserInventory(forensicId, 2u);
+					this._player_inventory.addItemToUserInventory(forensicId, ConfigConstants.FORENSIC_GIVABLE);
 				}
 			}
 		}
@@ -651,7 +651,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			node.AppendChild(priceLabelNode);
 			XmlNode warrantTimerNode = this._player_profile_xml.CreateElement("warrant_timer");
 			// A new profile starts the warrant timer at 900.
-			warrantTimerNode.InnerText = 900.ToString();
+			warrantTimerNode.InnerText = ConfigConstants.WARRANT_TIMER.ToString();
 			node.AppendChild(warrantTimerNode);
 		}
 
