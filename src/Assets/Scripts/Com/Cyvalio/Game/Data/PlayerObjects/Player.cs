@@ -483,9 +483,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			float time_elapsed = (float)timeSpan.TotalSeconds;
 			if (time_elapsed > 0f)
 			{
-				Player player = this;
-				TimeSpan timeSpan2 = now - dateTime;
-				player._time_elapsed = (float)timeSpan2.TotalSeconds;
+				this._time_elapsed = (float)(now - dateTime).TotalSeconds;
 			}
 			XmlNode clueTutorialNode = playerNode.SelectSingleNode("clue_tutorial");
 			this._is_tutorial_clue_collected = clueTutorialNode.InnerText;
@@ -584,12 +582,10 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			// The log and print lists are emptied here, so a new profile saves empty lists. The
 			// "33" and "100" set in setDefaultSettings are not written from these fields.
 			this._log_list = new List<string>();
-			string value = string.Join(",", this._log_list.ToArray());
-			logIdAttribute.Value = value;
+			logIdAttribute.Value = string.Join(",", this._log_list.ToArray());
 			XmlAttribute printOrderAttribute = node.Attributes["clue_print_order"];
 			this._clues_print_order = new List<string>();
-			string value2 = string.Join(",", this._clues_print_order.ToArray());
-			printOrderAttribute.Value = value2;
+			printOrderAttribute.Value = string.Join(",", this._clues_print_order.ToArray());
 			XmlAttribute loggedInAttribute = node.Attributes["has_logged_in"];
 			loggedInAttribute.Value = this._has_logged_in;
 			XmlAttribute loadingAnimAttribute = node.Attributes["loading_anim_complete"];
@@ -631,8 +627,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 				string item = unlockedLocation.Key.ToString() + "|" + unlockedLocation.Value.ToString();
 				this._unlocked_location_entries.Add(item);
 			}
-			string value3 = string.Join(",", this._unlocked_location_entries.ToArray());
-			unlockedLocationsAttribute.Value = value3;
+			unlockedLocationsAttribute.Value = string.Join(",", this._unlocked_location_entries.ToArray());
 			XmlNode suspectGuiltyNode = this._player_profile_xml.CreateElement("suspect_guilty");
 			if (Config.isInTestingMode())
 			{
