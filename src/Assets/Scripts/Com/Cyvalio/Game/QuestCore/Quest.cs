@@ -565,9 +565,9 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 				#region ON_ANALYZER_ANIM_STATE
 				case TASK_EVENT.ON_ANALYZER_ANIM_STATE:
 				commandAttributes = parameter["state"];
-				string state3 = commandAttributes.value;
+				string anim_state = commandAttributes.value;
 				Hashtable anim_complete_task_data = new Hashtable();
-				anim_complete_task_data["anim_state"] = state3;
+				anim_complete_task_data["anim_state"] = anim_state;
 				anim_complete_task_data["task"] = task;
 				storeEvent(CUSTOM_EVENT.ANIM_COMPLETE.ToString(), onAnimCompleteTaskHandler, Main.scene_manager);
 				Main.scene_manager.addEventListener(CUSTOM_EVENT.ANIM_COMPLETE.ToString(), onAnimCompleteTaskHandler, anim_complete_task_data);
@@ -869,8 +869,8 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 				if (_command_instance=="PL_CasePaper")
 				{
 					Main.game_data.is_cut_scene_on = true;
-					GameObject PL_CasePaper = GameObject.Find("Cut_Sc-Police_Cam");
-					PL_CasePaper.SetActive(false);
+					GameObject police_cam = GameObject.Find("Cut_Sc-Police_Cam");
+					police_cam.SetActive(false);
 				}
 				onTaskComplete(task);
 			}
@@ -1215,7 +1215,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 				// lowercase "true" and "false", so other spellings change the saved lock state but
 				// not the colliders.
 				Boolean toLock = Boolean.Parse(unlock);
-				GameObject item1;
+				GameObject unlock_item;
 				if(room_scene.ContainsKey(unlock_id))
 				{
 					Main.scene_manager.setItemLockState(room_scene[unlock_id], unlock_ins, !toLock);
@@ -1225,27 +1225,27 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 				// be numeric.
 				if(Main.scene_manager.current_scene.id == Int32.Parse(unlock_id))
 				{
-					item1 = GameObject.Find(unlock_ins);
-					if(item1 != null && unlock=="false")
+					unlock_item = GameObject.Find(unlock_ins);
+					if(unlock_item != null && unlock=="false")
 					{
-						if(item1.GetComponent<MeshCollider>()!= null)
+						if(unlock_item.GetComponent<MeshCollider>()!= null)
 						{
-							item1.GetComponent<MeshCollider>().enabled=false;
+							unlock_item.GetComponent<MeshCollider>().enabled=false;
 						}
-						else if(item1.GetComponent<BoxCollider>()!= null)
+						else if(unlock_item.GetComponent<BoxCollider>()!= null)
 						{
-							item1.GetComponent<BoxCollider>().enabled=false;
+							unlock_item.GetComponent<BoxCollider>().enabled=false;
 						}
 					}
-					else if(item1 != null && unlock=="true")
+					else if(unlock_item != null && unlock=="true")
 					{
-						if(item1.GetComponent<MeshCollider>()!= null)
+						if(unlock_item.GetComponent<MeshCollider>()!= null)
 						{
-							item1.GetComponent<MeshCollider>().enabled=true;
+							unlock_item.GetComponent<MeshCollider>().enabled=true;
 						}
-						else if(item1.GetComponent<BoxCollider>()!= null)
+						else if(unlock_item.GetComponent<BoxCollider>()!= null)
 						{
-							item1.GetComponent<BoxCollider>().enabled=true;
+							unlock_item.GetComponent<BoxCollider>().enabled=true;
 						}
 					}
 				}
