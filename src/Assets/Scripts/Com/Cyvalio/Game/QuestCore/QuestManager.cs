@@ -393,8 +393,8 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
         {
           if (_update_delegates.Count > 0)
           {
-            Action f=_update_delegates.Dequeue();
-            f();
+            Action gui_update=_update_delegates.Dequeue();
+            gui_update();
           }
         }
       }
@@ -509,8 +509,8 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
       List<Quest> gui_quest_list=(from element in _gui_quest_array where element!=null select element).ToList();
       // A quest already holding a slot is not built again. This avoids a duplicate when its pack
       // is loaded a second time.
-      Quest qw=gui_quest_list.FirstOrDefault(quest_item=>quest_item.config.id == id);
-      if (qw != null)
+      Quest quest_on_gui=gui_quest_list.FirstOrDefault(quest_item=>quest_item.config.id == id);
+      if (quest_on_gui != null)
         yield break;
 
       QuestConfig qConfig=new QuestConfig(quest_name,id);
@@ -953,15 +953,15 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
         // list.
         if (_gui_quests_potentials.Count == 0 || updating_from_potentials == true){
           _gui_quest=quest;
-          int v=_gui_quest.config.index;
+          int slot=_gui_quest.config.index;
           // A negative index means the quest has no slot yet. It takes the first free one, and the
           // choice is saved.
-          if (v < 0)
+          if (slot < 0)
           {
-            v=getEmptyIndex();
-            updateQuestIndex(_gui_quest.config.id,(uint)v);
+            slot=getEmptyIndex();
+            updateQuestIndex(_gui_quest.config.id,(uint)slot);
           }
-          _gui_quest_array[v]=_gui_quest;
+          _gui_quest_array[slot]=_gui_quest;
         }else{
           _gui_quests_potentials.Add(quest);
         }
@@ -1157,8 +1157,8 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
 
     // On the first run there is no saved copy, so the bundled text is saved to start the player's
     // profile.
-    bool file_c=FileIO.fileExistsInUserStreamingAssets("quests","Users",".xml");
-    if (file_c == false)
+    bool saved_copy_exists=FileIO.fileExistsInUserStreamingAssets("quests","Users",".xml");
+    if (saved_copy_exists == false)
     {
       //Make the Quest File
       FileIO.saveFileToUserProfile(ta.text,"quests",String.Empty,".xml");
