@@ -61,13 +61,12 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
         {
             if (FileIO.fileExistsInUserStreamingAssets("user_inventory", "Users", ".xml"))
             {
-                string file_path = FileIO.loadXmlDataFromUserProfile("user_inventory", string.Empty, ".xml");
+                string file_text = FileIO.loadXmlDataFromUserProfile("user_inventory", string.Empty, ".xml");
 
                 XmlDocument inventory_xml = new XmlDocument();
                 // LoadXml parses its argument as XML text, so the value returned by
-                // loadXmlDataFromUserProfile is used here as file content despite the variable
-                // name.
-                inventory_xml.LoadXml(file_path);
+                // loadXmlDataFromUserProfile is used here as file content.
+                inventory_xml.LoadXml(file_text);
 
                 processInventoryXml(inventory_xml);
             }
