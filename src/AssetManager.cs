@@ -34,9 +34,9 @@ public class AssetManager : MonoBehaviour {
 
 			XmlDocument doc = new XmlDocument();
 
-			TextAsset b = (TextAsset)o;
+			TextAsset room_asset = (TextAsset)o;
 
-			doc.LoadXml(b.text);
+			doc.LoadXml(room_asset.text);
 
 			// A saved copy in the user profile replaces the bundled XML; with no saved copy, the
 			// bundled text is written out so later loads read the saved one.
@@ -51,7 +51,7 @@ public class AssetManager : MonoBehaviour {
 				doc.LoadXml(xml);
 			} else {
 				//save the loaded xml for persistence
-				FileIO.saveFileToUserProfile(b.text, o.name, string.Empty, ".xml");
+				FileIO.saveFileToUserProfile(room_asset.text, o.name, string.Empty, ".xml");
 			}
 
 			XmlNode node = doc.SelectSingleNode("scene");

@@ -104,9 +104,9 @@ public class CommandManager : MonoBehaviour
         XmlDocument command_req_xml = new XmlDocument();
         
         // A missing commandsRequirements asset leaves a null here, so the next line throws.
-        TextAsset a = (TextAsset)Resources.Load("commandsRequirements", typeof(TextAsset));
-        command_req_xml.LoadXml(a.text);
-        Resources.UnloadAsset(a);
+        TextAsset requirements_asset = (TextAsset)Resources.Load("commandsRequirements", typeof(TextAsset));
+        command_req_xml.LoadXml(requirements_asset.text);
+        Resources.UnloadAsset(requirements_asset);
         processCommandRequirementXml(command_req_xml);
     }
     
