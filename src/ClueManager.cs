@@ -412,8 +412,7 @@ public class ClueManager : MonoBehaviour, IEventDisptacher
                 slot = i;        
             }
         }
-        Clue temp = clue_list[slot];
-        return temp;
+        return clue_list[slot];
     }
     /// <summary>
     /// Counts clue-category inventory items that match a clue by instance_name. A clue whose own

@@ -175,7 +175,7 @@ public class EventDispatcher : IEventDisptacher {
 					if(wrapper._delegate == listener) {
 						//If it is a match then remove the item from the array
 						//in the collection
-						bool boolean = ev_col.Remove(wrapper);
+						ev_col.Remove(wrapper);
 					}
 				}
 			}

@@ -224,9 +224,8 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data
 		/// </summary>
 		public void RenderNewScene( string scene_instance_name )
 		{
-			string inst_name = scene_instance_name;
 			AbstractCommand _commad = CommandFactory.generateCommand (
-				COMMAND.RENDER_SCENE, inst_name, null);
+				COMMAND.RENDER_SCENE, scene_instance_name, null);
 			Main.command_manager.Enqueue(_commad);
 			Main.gui_manager.onInvokeSetPercentageMoved(45f);
 		}
@@ -237,9 +236,8 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data
 		/// </summary>
 		public void DeleteCurrentScene( string scene_instance_name )
 		{
-			string inst_name = scene_instance_name;
 			AbstractCommand _commad = CommandFactory.generateCommand (
-				COMMAND.DELETE_SCENE, inst_name, null);
+				COMMAND.DELETE_SCENE, scene_instance_name, null);
 			Main.command_manager.Enqueue(_commad);
 		}
 	}
