@@ -418,7 +418,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore
 		private void clearTaskEvents()
 		{
 			foreach (EventListenerData td in _task_event_hooks) {
-				IEventDisptacher  taskParent = td._parent as IEventDisptacher;
+				IEventDisptacher  taskParent = td._parent;
 				taskParent.removeEventListener(td._event_type, td._callback);
 			}
 		}
