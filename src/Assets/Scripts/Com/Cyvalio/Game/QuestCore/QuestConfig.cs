@@ -59,8 +59,8 @@ namespace Assets.Scripts.Com.Cyvalio.Game.QuestCore{
 
 		public void addAction(ACTION_COMMAND action, Dictionary<string,CommandAttributes> attr_list){
 
-			ActionCommandData task_command = new ActionCommandData(action , attr_list);
-			_action_command_table.Add(task_command);
+			ActionCommandData action_command = new ActionCommandData(action , attr_list);
+			_action_command_table.Add(action_command);
 
 		}
 
