@@ -49,9 +49,9 @@ public static class CustomDebug{
 		if( Config.isInShowLogMode() || force_show)
 		{
 			string msg = "----------------------------- Reading List --------------------------------- \n";
-			foreach(V k_v_p in list_to_read)
+			foreach(V list_value in list_to_read)
 			{
-				msg += "Value:"+k_v_p+"\n";
+				msg += "Value:"+list_value+"\n";
 			}
 		}
 	}

@@ -21,7 +21,7 @@ public class FPSDisplay : MonoBehaviour
 
         // The build line sits 20 px above the frame-time line, and the font scales with screen
         // height, at 3% of it.
-        Rect rect2 = new Rect(0, 100, w, h * 2 / 100);
+        Rect versionRect = new Rect(0, 100, w, h * 2 / 100);
         Rect rect = new Rect(0, 120, w, h * 2 / 100);
         screen_style.alignment = TextAnchor.UpperLeft;
         screen_style.fontSize = h * 3 / 100;
@@ -31,6 +31,6 @@ public class FPSDisplay : MonoBehaviour
         float fps = 1.0f / deltaTime;
         string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
         GUI.Label(rect, text, screen_style);
-        GUI.Label(rect2, "Build ver :: "+ver, screen_style);
+        GUI.Label(versionRect, "Build ver :: "+ver, screen_style);
     }
 }
