@@ -327,14 +327,14 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 
 		private void init()
 		{
-			TextAsset textAsset = (TextAsset)Resources.Load("playerDefault", typeof(TextAsset));
-			XmlDocument xmlDocument = new XmlDocument();
-			xmlDocument.LoadXml(textAsset.text);
-			Resources.UnloadAsset(textAsset);
+			TextAsset defaultAsset = (TextAsset)Resources.Load("playerDefault", typeof(TextAsset));
+			XmlDocument defaultXml = new XmlDocument();
+			defaultXml.LoadXml(defaultAsset.text);
+			Resources.UnloadAsset(defaultAsset);
 			if (FileIO.fileExistsInUserStreamingAssets("user_profile", "Users", Config.file_ext))
 			{
-				string source = FileIO.loadXmlDataFromUserProfile("user_profile", string.Empty, Config.file_ext);
-				this._player_profile_xml.LoadXml(source);
+				string savedProfile = FileIO.loadXmlDataFromUserProfile("user_profile", string.Empty, Config.file_ext);
+				this._player_profile_xml.LoadXml(savedProfile);
 			}
 			else
 			{
@@ -346,7 +346,7 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 				// The player element is imported without its children (deep = false), so only its
 				// attributes come from the default asset. Every child element is created again
 				// below.
-				this.generateDefaultPlayerData(xmlDocument);
+				this.generateDefaultPlayerData(defaultXml);
 				FileIO.saveFileToUserProfile(this._player_profile_xml.OuterXml, "user_profile", string.Empty, Config.file_ext);
 				this.addDefaultForensicItemsToInventory();
 				if (Config.isInTestingMode())
@@ -465,25 +465,25 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			XmlNode warrantTimerNode = playerNode.SelectSingleNode("warrant_timer");
 			this._warrant_timer = warrantTimerNode.InnerText;
 			XmlNode timeNode = playerNode.SelectSingleNode("time");
-			string inputText = timeNode.InnerText;
+			string savedTime = timeNode.InnerText;
 			// "0" marks a profile that has never run. The first load stamps it with the current
 			// time, so the elapsed time starts at about 0 seconds.
-			if (inputText == "0")
+			if (savedTime == "0")
 			{
 				timeNode.InnerText = this.getCurrentTimeString();
-				inputText = timeNode.InnerText;
+				savedTime = timeNode.InnerText;
 			}
 			// The time is written in the invariant round-trip form, so it reads back whatever the
 			// culture is now.
-			DateTime dateTime = this.parseTime(inputText);
+			DateTime savedAt = this.parseTime(savedTime);
 			DateTime now = DateTime.Now;
-			TimeSpan timeSpan = now - dateTime;
+			TimeSpan sinceSaved = now - savedAt;
 			// A stamp in the future, for example after a clock change, gives a negative span.
 			// _time_elapsed then stays at its previous value, which is 0 on a fresh object.
-			float time_elapsed = (float)timeSpan.TotalSeconds;
+			float time_elapsed = (float)sinceSaved.TotalSeconds;
 			if (time_elapsed > 0f)
 			{
-				this._time_elapsed = (float)(now - dateTime).TotalSeconds;
+				this._time_elapsed = (float)(now - savedAt).TotalSeconds;
 			}
 			XmlNode clueTutorialNode = playerNode.SelectSingleNode("clue_tutorial");
 			this._is_tutorial_clue_collected = clueTutorialNode.InnerText;
@@ -545,26 +545,26 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			}
 			// Every scene in the scene manager's cache gets a location state keyed by its instance
 			// name. The scene cache must be filled before a new profile is created.
-			foreach (KeyValuePair<int, SceneConfig> keyValuePair in Main.scene_manager.scene_cache)
+			foreach (KeyValuePair<int, SceneConfig> sceneEntry in Main.scene_manager.scene_cache)
 			{
 				ROOM_STATE roomState = ROOM_STATE.LOCKED;
 				if (Config.isInTestingMode())
 				{
 					roomState = ROOM_STATE.ENTERED_ROOM;
 				}
-				LocationConfig config = new LocationConfig(keyValuePair.Value.id.ToString(), roomState.ToString(), keyValuePair.Value.instance_name);
-				this.saveLocationState(keyValuePair.Value.instance_name, config);
+				LocationConfig config = new LocationConfig(sceneEntry.Value.id.ToString(), roomState.ToString(), sceneEntry.Value.instance_name);
+				this.saveLocationState(sceneEntry.Value.instance_name, config);
 			}
 		}
 
 		private XmlDocument getDefaultTemplate()
 		{
-			XmlDocument xmlDocument = new XmlDocument();
-			XmlNode declaration = xmlDocument.CreateXmlDeclaration("1.0", "UTF-8", null);
-			xmlDocument.AppendChild(declaration);
-			XmlElement rootElement = xmlDocument.CreateElement("root");
-			xmlDocument.AppendChild(rootElement);
-			return xmlDocument;
+			XmlDocument template = new XmlDocument();
+			XmlNode declaration = template.CreateXmlDeclaration("1.0", "UTF-8", null);
+			template.AppendChild(declaration);
+			XmlElement rootElement = template.CreateElement("root");
+			template.AppendChild(rootElement);
+			return template;
 		}
 
 		private void generateDefaultPlayerData(XmlDocument player_def_xml)
@@ -606,17 +606,17 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			XmlNode locationTutorialNode = this._player_profile_xml.CreateElement("location_tutorial_on");
 			locationTutorialNode.InnerText = this._is_location_tutorial_on.ToString();
 			node.AppendChild(locationTutorialNode);
-			foreach (KeyValuePair<string, LocationConfig> keyValuePair in this._location_cache)
+			foreach (KeyValuePair<string, LocationConfig> location in this._location_cache)
 			{
 				XmlNode locationStateNode = this._player_profile_xml.CreateElement("location_state");
 				XmlAttribute idAttribute = locationStateNode.OwnerDocument.CreateAttribute("id");
-				idAttribute.Value = keyValuePair.Value.id;
+				idAttribute.Value = location.Value.id;
 				locationStateNode.Attributes.Append(idAttribute);
 				XmlAttribute stateAttribute = locationStateNode.OwnerDocument.CreateAttribute("state");
-				stateAttribute.Value = keyValuePair.Value.state;
+				stateAttribute.Value = location.Value.state;
 				locationStateNode.Attributes.Append(stateAttribute);
 				XmlAttribute instanceAttribute = locationStateNode.OwnerDocument.CreateAttribute("instance");
-				instanceAttribute.Value = keyValuePair.Value.instance_name;
+				instanceAttribute.Value = location.Value.instance_name;
 				locationStateNode.Attributes.Append(instanceAttribute);
 				node.AppendChild(locationStateNode);
 			}
@@ -624,8 +624,8 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			this._unlocked_location_entries = new List<string>();
 			foreach (KeyValuePair<string, string> unlockedLocation in this.unlocked_location_id)
 			{
-				string item = unlockedLocation.Key.ToString() + "|" + unlockedLocation.Value.ToString();
-				this._unlocked_location_entries.Add(item);
+				string entry = unlockedLocation.Key.ToString() + "|" + unlockedLocation.Value.ToString();
+				this._unlocked_location_entries.Add(entry);
 			}
 			unlockedLocationsAttribute.Value = string.Join(",", this._unlocked_location_entries.ToArray());
 			XmlNode suspectGuiltyNode = this._player_profile_xml.CreateElement("suspect_guilty");
@@ -782,23 +782,23 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 			nextLocTutorialNode.InnerText = this._next_tutorial_location;
 			XmlNode locationTutorialNode = playerNode.SelectSingleNode("location_tutorial_on");
 			locationTutorialNode.InnerText = this._is_location_tutorial_on;
-			foreach (KeyValuePair<string, LocationConfig> keyValuePair in this._location_cache)
+			foreach (KeyValuePair<string, LocationConfig> location in this._location_cache)
 			{
 				// A location added by saveLocationState after the profile was built has no
 				// location_state element yet, so one is made for it here.
-				string xpath = "root/player/location_state [@instance='" + keyValuePair.Value.instance_name + "']";
+				string xpath = "root/player/location_state [@instance='" + location.Value.instance_name + "']";
 				XmlNode locationStateNode = this._player_profile_xml.SelectSingleNode(xpath);
 				if (locationStateNode == null)
 				{
-					XmlElement xmlElement = this._player_profile_xml.CreateElement("location_state");
-					xmlElement.SetAttribute("id", string.Empty);
-					xmlElement.SetAttribute("state", string.Empty);
-					xmlElement.SetAttribute("instance", string.Empty);
-					locationStateNode = playerNode.AppendChild(xmlElement);
+					XmlElement newLocationState = this._player_profile_xml.CreateElement("location_state");
+					newLocationState.SetAttribute("id", string.Empty);
+					newLocationState.SetAttribute("state", string.Empty);
+					newLocationState.SetAttribute("instance", string.Empty);
+					locationStateNode = playerNode.AppendChild(newLocationState);
 				}
-				locationStateNode.Attributes["id"].Value = keyValuePair.Value.id;
-				locationStateNode.Attributes["instance"].Value = keyValuePair.Value.instance_name;
-				locationStateNode.Attributes["state"].Value = keyValuePair.Value.state;
+				locationStateNode.Attributes["id"].Value = location.Value.id;
+				locationStateNode.Attributes["instance"].Value = location.Value.instance_name;
+				locationStateNode.Attributes["state"].Value = location.Value.state;
 			}
 			FileIO.saveFileToUserProfile(this._player_profile_xml.OuterXml, "user_profile", string.Empty, Config.file_ext);
 		}
@@ -807,16 +807,16 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 		{
 			XmlNode playerNode = this._player_profile_xml.SelectSingleNode("root/player");
 			XmlNode timeNode = playerNode.SelectSingleNode("time");
-			string inputText = timeNode.InnerText;
+			string savedTime = timeNode.InnerText;
 			// The stored time is parsed before the "0" check. The "0" written by
 			// generateDefaultPlayerData must be replaced by processUserProfileXml before any save,
 			// or this parse throws.
-			DateTime dateTime = this.parseTime(inputText);
+			DateTime savedAt = this.parseTime(savedTime);
 			DateTime now = DateTime.Now;
-			if (inputText != "0")
+			if (savedTime != "0")
 			{
-				TimeSpan timeSpan = now - dateTime;
-				float secondsSinceSave = (float)timeSpan.TotalSeconds;
+				TimeSpan sinceSaved = now - savedAt;
+				float secondsSinceSave = (float)sinceSaved.TotalSeconds;
 				if (secondsSinceSave > 0f)
 				{
 					// The stamp moves to now only when it is in the past. This means time_elapsed,
@@ -830,10 +830,10 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 		private void convertToList()
 		{
 			this._unlocked_location_entries = new List<string>();
-			foreach (KeyValuePair<string, string> keyValuePair in this.unlocked_location_id)
+			foreach (KeyValuePair<string, string> unlockedLocation in this.unlocked_location_id)
 			{
-				string item = keyValuePair.Key.ToString() + "|" + keyValuePair.Value.ToString();
-				this._unlocked_location_entries.Add(item);
+				string entry = unlockedLocation.Key.ToString() + "|" + unlockedLocation.Value.ToString();
+				this._unlocked_location_entries.Add(entry);
 			}
 			this.saveUserData();
 		}
@@ -866,12 +866,12 @@ namespace Assets.Scripts.Com.Cyvalio.Game.Data.PlayerObjects
 						this._unlocked_location_id.Add(room_id, "LOCKED");
 					}
 					addLocationInorder(int.Parse(room_id));
-					Hashtable hashtable = new Hashtable();
-					hashtable["room_id"] = room_id;
+					Hashtable values = new Hashtable();
+					values["room_id"] = room_id;
 					// The profile is saved before listeners hear about the unlock, so a handler
 					// that reads the file sees the new location.
 					this.convertToList();
-					BaseEvent evt = new BaseEvent(ROOM_STATE.ROOM_UNLOCKED.ToString(), hashtable);
+					BaseEvent evt = new BaseEvent(ROOM_STATE.ROOM_UNLOCKED.ToString(), values);
 					this.dispatchEvent(evt);
 				}
 			}
