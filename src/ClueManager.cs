@@ -381,9 +381,9 @@ public class ClueManager : MonoBehaviour, IEventDisptacher
                             String rId = ritem_node.Attributes[CLUE_ATTRIBUTES.ID].Value;
                             // Each required_items id in the XML must exist in the config's table,
                             // or this throws.
-                            ForensicRequirementConfig temp = f_config[rId];
-                            ritem_node.Attributes[CLUE_ATTRIBUTES.CLUE_STATE].Value = temp.clue_state;
-                            ritem_node.Attributes[CLUE_ATTRIBUTES.TIME_REQUIRED].Value = temp.time_required;
+                            ForensicRequirementConfig requirement = f_config[rId];
+                            ritem_node.Attributes[CLUE_ATTRIBUTES.CLUE_STATE].Value = requirement.clue_state;
+                            ritem_node.Attributes[CLUE_ATTRIBUTES.TIME_REQUIRED].Value = requirement.time_required;
                         }
                     }
 

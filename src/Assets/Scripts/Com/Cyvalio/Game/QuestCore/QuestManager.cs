@@ -1150,10 +1150,10 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
     XmlDocument file_data=new XmlDocument();
     //Load Data from file
     
-    TextAsset ta = (TextAsset)Resources.Load("quests", typeof (TextAsset));
+    TextAsset quests_asset = (TextAsset)Resources.Load("quests", typeof (TextAsset));
 
 		// The bundled file is always parsed, even when a saved copy replaces it below.
-		file_data.LoadXml(ta.text);
+		file_data.LoadXml(quests_asset.text);
 
     // On the first run there is no saved copy, so the bundled text is saved to start the player's
     // profile.
@@ -1161,7 +1161,7 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
     if (saved_copy_exists == false)
     {
       //Make the Quest File
-      FileIO.saveFileToUserProfile(ta.text,"quests",String.Empty,".xml");
+      FileIO.saveFileToUserProfile(quests_asset.text,"quests",String.Empty,".xml");
     
     }else{
       file_data.RemoveAll();
@@ -1172,8 +1172,8 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
     }
 
     _quests_data=file_data;
-    // Safe only because ta.text has already been copied into the document.
-    Resources.UnloadAsset(ta);
+    // Safe only because quests_asset.text has already been copied into the document.
+    Resources.UnloadAsset(quests_asset);
     _quest_data_loaded=true;
     init();
   }
