@@ -347,7 +347,7 @@ public class QuestManager:MonoBehaviour,IEventDisptacher
 #region trigger
 
     // The trigger events listed here are the only ones allowed. Any other name parses but then has
-    // no entry, and the lookup at 482 throws.
+    // no entry, and the lookup of its parameter keys in init throws.
     _trigger_event_param_table[TRIGGER_EVENTS.ON_DIALOG_COMPLETE]=new String[]{
       QuestManager.DIALOG_KEY
     };
